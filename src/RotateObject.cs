@@ -1,0 +1,39 @@
+using UnityEngine;
+
+#if UNITY_WEBPLAYER
+using UnityPlayerPrefs = KPlayerPrefs;
+#elif UNITY_ANDROID
+using UnityPlayerPrefs = KPlayerPrefs;
+#elif UNITY_IOS
+using UnityPlayerPrefs = KPlayerPrefs;
+#endif
+
+[AddComponentMenu("Jalvovik/Misc/RotateObject")]
+/// <summary>
+/// Example script showing how to make an object rotate.
+/// </summary>
+
+public class RotateObject : MonoBehaviour
+{
+	Transform myTransform;
+	public float speed = 12f;
+
+	void Awake ()
+	{
+		myTransform = transform;
+	}
+	
+	void Start(){
+		if(speed > 0.0f){
+			//default
+			speed = 12f;
+		}else{
+			speed = -4f;
+		}
+	}
+
+	void Update ()
+	{
+		myTransform.Rotate (myTransform.forward * Time.deltaTime * speed);
+	}
+}
