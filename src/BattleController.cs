@@ -182,6 +182,7 @@ public class BattleController
 			ControllerHelper.replay.StartRecording(this.replayObject);
 			ReplayObject.ReplayCommandParameters replayCommandParameters = new ReplayObject.ReplayCommandParameters();
 			ControllerHelper.replay.TakeCommand(ReplayObject.ReplayCommandType.NewUnitTypesAtBattleStart, replayCommandParameters);
+			ControllerHelper.touchClicker.NewUnitTypesAtBattleStart();
 			int seed = BattleRandom.NewRandomSeed();
 			ControllerHelper.buildingController.InitBattleRandom(seed);
 			replayCommandParameters = new ReplayObject.ReplayCommandParameters(seed);
@@ -205,6 +206,7 @@ public class BattleController
 			{
 				replayCommandParameters = new ReplayObject.ReplayCommandParameters(GVar.Instance.playerBase.GetUnitTypeInSlot(i + 1));
 				ControllerHelper.replay.TakeCommand(ReplayObject.ReplayCommandType.AddUnitTypeToUnitTypesAtBattleStart, replayCommandParameters);
+				ControllerHelper.touchClicker.AddUnitTypeToUnitTypesAtBattleStart(GVar.Instance.playerBase.GetUnitTypeInSlot(i + 1));
 			}
 		}
 		else if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.ReplayHq)
@@ -1633,6 +1635,7 @@ public class BattleController
 
 	public enum BattleState
 	{
+		NotStarted,
 		Planning,
 		Started,
 		Ended,

@@ -109,7 +109,7 @@ public class BuildingBase
 		return buildingState;
 	}
 	
-	public void SetBuildingState(BuildingState buildingState, bool force)
+	public void SetBuildingState(BuildingState buildingState, bool force = false)
 	{
 		if(this.buildingState==BuildingState.Destroyed)
 			return;
@@ -170,7 +170,7 @@ public class BuildingBase
 			
 			if(shouldAddExperience)
 			{
-				if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OwnHq)
+				if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 				{
 					GVar.Instance.user.GiveXp(GVar.Instance.GetBuildingExperienceAmount(buildingType, level));
 				}
@@ -353,7 +353,7 @@ public class BuildingBase
 		{
 			bool useBlueprintBoost = false;
 			
-			if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OwnHq)
+			if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 			{
 				useBlueprintBoost = GVar.Instance.user.IsBlueprintBoostActive(BlueprintBonusType.SteelMillBoost, actionTime);
 			}
@@ -366,7 +366,7 @@ public class BuildingBase
 			{
 				BlueprintBoost boostToCheck = null;
 				
-				if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OwnHq)
+				if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 				{
 		            boostToCheck = GVar.Instance.user.GetBlueprintBoostData(BlueprintBonusType.SteelMillBoost);
 				}
@@ -389,7 +389,7 @@ public class BuildingBase
 		{
 			bool useBlueprintBoost = false;
 			
-			if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OwnHq)
+			if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 			{
 				useBlueprintBoost = GVar.Instance.user.IsBlueprintBoostActive(BlueprintBonusType.GoldMineBoost, actionTime);
 			}
@@ -402,7 +402,7 @@ public class BuildingBase
 			{
 				BlueprintBoost boostToCheck = null;
 				
-				if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OwnHq)
+				if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 				{
 		            boostToCheck = GVar.Instance.user.GetBlueprintBoostData(BlueprintBonusType.GoldMineBoost);
 				}
@@ -531,7 +531,7 @@ public class BuildingBase
 			{
 				if(level == 2 || level == 3)
 				{
-					if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OwnHq)
+					if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 					{
 						GVar.Instance.user.AddIdForOneTimeBubbleList(id);
 						
@@ -554,7 +554,7 @@ public class BuildingBase
 
 			thisBase.gameEventSystem.DoInstantEvent(GameEventType.BuildingUpgrade, id);
 			
-			if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OwnHq)
+			if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 			{
 				// Achievements
 				if(buildingType == Base.BuildingType.Vault)
@@ -607,7 +607,7 @@ public class BuildingBase
 				}
 			}
 				
-			if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OwnHq)
+			if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 			{
 				GVar.Instance.user.GiveXp(GVar.Instance.GetBuildingExperienceAmount(buildingType, level));
 			}
@@ -797,7 +797,7 @@ public class BuildingBase
         if (damageType == Base.DamageType.APMine ||
             damageType == Base.DamageType.ATMine ||
             damageType == Base.DamageType.AAMine ||
-            damageType == Base.DamageType.None)
+            damageType == Base.DamageType.NONE)
         {
             return false;
         }
@@ -1267,8 +1267,8 @@ public class BuildingBase
 			{
 				damage = GVar.Instance.GetBattleCardEffectValue(cardType, GVar.Instance.GetPlayerBase().GetBattleCardLevel(cardType));
 
-                if (cardType == BattleCardBase.CardType.ART)
-                    damage *= 1 / GVar.Instance.artilleryStrikeShellCount;
+                if (cardType == BattleCardBase.CardType.ArtilleryStrike)
+                    damage *= 1f / GVar.Instance.artilleryStrikeShellCount;
 				
 				if (GVar.Instance.battleController.currentBattleState != BattleController.BattleState.Started)
 					GVar.Instance.battleController.StartBattle();

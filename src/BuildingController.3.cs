@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Holoville.HOTween;
-using IxdaRen.KDGameServerRestApiClient.Model;
 
 public partial class BuildingController : MonoBehaviour {
 
@@ -432,7 +430,7 @@ public partial class BuildingController : MonoBehaviour {
 						ChangeAnimation(Sprite3dAnimated.AnimationPrefixPart.Idle, (Sprite3dAnimated.AnimationLevelPart)(buildingBase.level - 1), lastDirection, true, playbackFPSIdle, (int)lastDirectionEnum);
 					}
 				
-					if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.PlayerHq) {
+					if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq) {
 						buildingBase.SetBuildingState(BuildingBase.BuildingState.Idle);
 					}
 					break;
@@ -493,7 +491,7 @@ public partial class BuildingController : MonoBehaviour {
 						
 					}
 				
-					if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.PlayerHq) {
+					if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq) {
 						buildingBase.SetBuildingState(BuildingBase.BuildingState.Idle);
 					}
 					break;
@@ -541,7 +539,7 @@ public partial class BuildingController : MonoBehaviour {
 			} 
 			
 			
-			if (buildingBase.buildingType == Base.BuildingType.AllianceBuilding && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.PlayerHq) {
+			if (buildingBase.buildingType == Base.BuildingType.AllianceBuilding && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq) {
 				if (GVar.Instance.user.allianceId != 0) {
 					if (allianceIconNumber != GVar.Instance.user.allianceBannerNumber) {
 						ChangeAllianceIconInAllianceBuilding();

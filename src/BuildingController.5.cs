@@ -145,7 +145,7 @@ public partial class BuildingController : MonoBehaviour {
 						allianceIconNumber		= 0;
 					}
 				}
-			} else if (GVar.Instance.playerMap.GetCurrentMapMode () == PlayerMap.MapMode.Home) {
+			} else if (GVar.Instance.playerMap.GetCurrentMapMode () == PlayerMap.MapMode.OurHq) {
 				allianceIconNumber 				= GVar.Instance.user.allianceBannerNumber;
 				if (GVar.Instance.user.allianceId == 0) {
 					allianceIconNumber			= 0;

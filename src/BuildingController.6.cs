@@ -5,13 +5,6 @@ public partial class BuildingController : MonoBehaviour
 {
 	public partial class BuildingObject
 	{
-		private enum AmountVisualizationStage {
-			Empty,
-			Low,
-			Medium,
-			High
-		}
-		
 		private bool ShootLightningBolt(Transform lightningBolt, Transform lightningBoltWrapper, Transform hitTransform, GameObject shootingTarget, Transform shootingTargetWrapper, PeopleController.Direction direction, 
 			string directionString, int multipleTargetLightningIndex)
 		{
@@ -403,8 +396,8 @@ public partial class BuildingController : MonoBehaviour
 					float maxCapacity = 0.5f;
 					if (this.buildingBase.DoesSupport(BuildingBase.BuildingActions.Harvest))
 					{
-						harvestBuildingMaxCapacity = GVar.Instance.GetBuildingMaxCapacity(this.buildingBase.buildingType, (int)this.buildingBase.level);
-						float currentProduction = GVar.Instance.GetBuildingMaxCapacity(this.buildingBase.buildingType, (int)this.buildingBase.level);
+						harvestBuildingMaxCapacity = GVar.Instance.GetBuildingMaxCapacity(this.buildingBase.buildingType, this.buildingBase.level);
+						float currentProduction = GVar.Instance.GetBuildingMaxCapacity(this.buildingBase.buildingType, this.buildingBase.level);
 						if (this.currentBase != GVar.Instance.playerBase)
 						{
 							currentProduction = currentProduction / 2.0f;
@@ -578,7 +571,7 @@ public partial class BuildingController : MonoBehaviour
 		public void ChangeBuildingBoostParticleRelatedToTerrain()
 		{
 			if (this.isBuildingBoostParticleOn && this.buildingBoostParticle != null 
-			    && ControllerHelper.touchClicker.GetBaseEditorMode() == TouchClicker.BaseEditorMode.NONE)
+			    && ControllerHelper.touchClicker.GetBaseEditorMode() == BaseEditorMode.Normal)
 			{
 				for(int i = 0; i < this.buildingBoostParticle.transform.childCount; i++)
 				{
@@ -628,7 +621,7 @@ public partial class BuildingController : MonoBehaviour
 		
 		public void CheckBuildingSingUpgradeAndArmor()
 		{
-			if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.NORMAL)
+			if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 			{
 				if (this.partSignUpgrade != null)
 				{
@@ -687,7 +680,7 @@ public partial class BuildingController : MonoBehaviour
             }
 			else
 			{
-				BuildingController.SetBuildingGroundRelatedToArmorLevel(this.ground, this.buildingBase.buildingType, (int)this.buildingBase.armourLevel);
+				BuildingObject.SetBuildingGroundRelatedToArmorLevel(this.ground, this.buildingBase.buildingType, (int)this.buildingBase.armourLevel);
 			}
 		}
 	}

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Base;
+using static Base;
 
 public partial class BuildingController : MonoBehaviour
 {
@@ -7,6 +7,7 @@ public partial class BuildingController : MonoBehaviour
 	{
 		private enum AmountVisualizationStage
 		{
+			Zero,
 			Empty,
 			Low,
 			Medium,

@@ -120,7 +120,7 @@ public class EditorPopup : SubMenuBase
             {
                 return false;
             }
-            else if (actionResult == ActionResult.Success)
+            else if (actionResult == ActionResult.Ok)
             {
                 editorController.HideRemoveDestroyableButton(true);
                 if (removeDestroyable.medalsGotFromDestroyable > 0)
@@ -138,7 +138,7 @@ public class EditorPopup : SubMenuBase
                 editorController.ShowWhiteNotificationText(TextManager.GetText("NOT_ENOUGH_MEDALS"));
                 GameObject.FindGameObjectWithTag("GUIController").GetComponent<EditorController>().CancelThemeSwap();
             }
-            else if (actionResult == ActionResult.Success)
+            else if (actionResult == ActionResult.Ok)
             {
                 GameObject.FindGameObjectWithTag("GUIController").GetComponent<EditorController>().SetNextPossibleThemeChangeTimeToReasonableValue();
                 GVar.Instance.playerBase.ChangeTerrain(terrainTypeToUnlock, false);

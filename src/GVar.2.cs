@@ -327,6 +327,7 @@ public partial class GVar
         this.FindIntFromList(inputList, "goldBlueprintProbability", ref Instance.goldBlueprintProbability, 1);
         this.FindIntFromList(inputList, "dailyMissionsLengthHours", ref Instance.dailyMissionsLengthHours, 1);
         this.FindIntFromList(inputList, "dailyMissionsCooldownHours", ref Instance.dailyMissionsCooldownHours, 1);
+        this.FindIntFromList(inputList, "cooldownBRBoostInHours", ref Instance.cooldownBRBoostInHours, 1);
 
 
 

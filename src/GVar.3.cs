@@ -1371,7 +1371,7 @@ public partial class GVar
     /// loading is skipped and the tables already held are kept. In both cases the agents are
     /// rebuilt and Init is forced to recreate session state.
     /// </summary>
-    public void LoadCsvAndForceInit(GVar baseGVar)
+    public void LoadCsvAndForceInit(GVar baseGVar = null)
     {
         if (baseGVar == null)
         {

@@ -10,7 +10,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using intGame;
 using System;
 
 public partial class GVar
@@ -112,7 +111,7 @@ public partial class GVar
 	/// missing from destroyableProperties has a count of 0, so nothing is placed for it. Each copy
 	/// gets the next value of the shared destroyableId counter.
 	/// </summary>
-	private void CreateDestroyable(DestroyableBase.DestroyableType destroyableType, int id)
+	public void CreateDestroyable(DestroyableBase.DestroyableType destroyableType, int id)
 	{
 		HqMap map = playerMap.GetCurrentMap();
 		

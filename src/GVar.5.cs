@@ -9,11 +9,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using SimpleJSON;
-using Parabox;
-using com.projectrover.proto;
-using com.projectrover.proto.world;
-using com.projectrover.proto.building;
 
 public partial class GVar
 {

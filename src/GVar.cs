@@ -236,7 +236,7 @@ public partial class GVar
 	/// exist. Because it is private, only members of this class can read or set it.
 	/// </summary>
 	private static GVar instance;
-	public SaveSystem saveSystem;
+	public SaveSystem saveSystem = new SaveSystem();
 	public BattleController battleController;
 	public AchievementAgent achievementAgent;
 	public DailyMissionAgent dailyMissionAgent;

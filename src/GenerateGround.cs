@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using MyProtocol;
 using System.Xml;
 
 public class GenerateGround : MonoBehaviour {

@@ -188,15 +188,15 @@ public partial class InGameGUIController : MonoBehaviour
 		{
 			this.SetupBubbleToBuilding(ControllerHelper.touchClicker.GetBuildingWithId(itemId).transform.FindChild(GVar.Instance.GUITarget).position, GVar.Instance.playerBase.GetBuildingWithId(itemId));
 		}
-		if (GVar.Instance.playerBase.GetHQ().level >= 3 && this.editorButton != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.HellFire)
+		if (GVar.Instance.playerBase.GetHQ().level >= 3 && this.editorButton != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 		{
 			this.editorButton.SetActive(true);
 		}
-		if (GVar.Instance.playerBase.GetHQ().level >= 3 && this.dailyTasksButton != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.HellFire)
+		if (GVar.Instance.playerBase.GetHQ().level >= 3 && this.dailyTasksButton != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 		{
 			this.dailyTasksButton.SetActive(true);
 		}
-		if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.HellFire)
+		if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 		{
 			this.CheckIfWeShouldShowLevelUpNotifications();
 		}

@@ -11,8 +11,6 @@
  */
 using UnityEngine;
 using System;
-using Base;
-using MyProtoBuffer;
 
 public partial class InGameGUIController : MonoBehaviour
 {
@@ -289,7 +287,7 @@ public partial class InGameGUIController : MonoBehaviour
                         // HQ and the current step has reached
                         // D_GoBackToTheRightClickAndClickUpgradeHQ. The < comparison depends on
                         // the declared order of TutorialStep.
-                        if (!(GVar.Instance.user.tutorial.tutorialStatus == TutorialStatus.Started && (ControllerHelper.touchClicker.GetLastClickedBuilding().buildingType != Base.BuildingType.HQ || GVar.Instance.user.tutorial.currentStep < TutorialManager.TutorialStep.D_GoBackToTheRightClickAndClickUpgradeHQ)))
+                        if (!(GVar.Instance.user.tutorial.tutorialStatus == TutorialStatus.Started && (ControllerHelper.touchClicker.GetLastClickedBuilding().buildingType != Base.BuildingType.HQ || GVar.Instance.user.tutorial.currentStep < TutorialStep.D_GoBackToTheRightClickAndClickUpgradeHQ)))
                         {
                             array[num] = true;
                             GameResource upgradeCost = lastClickedBuilding.GetUpgradeCost();

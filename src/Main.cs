@@ -5,7 +5,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Container;
 
 /// <summary>
 /// The FIRST loaded scene, just asks for user name and gets player settings and stuff.

@@ -234,7 +234,7 @@ public static class NetClient {
 							ProtoSaveFile proto = new ProtoSaveFile();
 							proto = (ProtoSaveFile)protoBuffer.Deserialize(ms2, proto, typeof(ProtoSaveFile));
 
-							if(GVar.Instance.ownBaseLoadedFromNet && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.PlayerHq) {
+							if(GVar.Instance.ownBaseLoadedFromNet && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq) {
 								Debug.Log("TRYING TO LOAD OWN BASE AGAIN! ABORT! proto.user: " + proto.user + " proto.saveFileUser: " + proto.saveFileUser);
 								continue;
 							}
@@ -255,7 +255,7 @@ public static class NetClient {
 							}
 
 							// Init CSV data when loading own base
-							if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.PlayerHq && proto.user != "old_version") {
+							if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq && proto.user != "old_version") {
 								Debug.Log("Init CSV");
 								GVar.Instance.LoadCsvAndForceInit();
 							}
@@ -269,7 +269,7 @@ public static class NetClient {
 							
 							// After that load network wants to modify some things in app, do it here
 							Debug.Log(proto.user);
-							if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.PlayerHq) {
+							if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq) {
 								GVar.Instance.ownBaseLoadedFromNet = true;
 								if(proto.user == "_locked_") {
 									GVar.Instance.lockedUserConnecting = true;
@@ -288,6 +288,7 @@ public static class NetClient {
 									GVar.Instance.olderVersionThanServer = false;
 									GVar.Instance.personalBreakActive = false;
 									GVar.Instance.netLoaded = true;
+									GVar.Instance.isPlaying = true;
 								}
 							}
 
@@ -308,13 +309,13 @@ public static class NetClient {
 							ProtoSaveFileWithUserId proto = new ProtoSaveFileWithUserId();
 							proto = (ProtoSaveFileWithUserId)protoBuffer.Deserialize(ms2, proto, typeof(ProtoSaveFileWithUserId));
 
-							if(GVar.Instance.ownBaseLoadedFromNet && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.PlayerHq) {
+							if(GVar.Instance.ownBaseLoadedFromNet && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq) {
 								Debug.Log("TRYING TO LOAD OWN BASE AGAIN! ABORT! proto.user: " + proto.userName + " proto.userId: " + proto.userId);
 								continue;
 							}
 							
 							// Init CSV data when loading own base
-							if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.PlayerHq && proto.userName != "old_version") {
+							if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq && proto.userName != "old_version") {
 								Debug.Log("Init CSV");
 								GVar.Instance.LoadCsvAndForceInit();
 							}
@@ -348,7 +349,7 @@ public static class NetClient {
 							}
 
 							// After that load network wants to modify some things in app, do it here
-							if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.PlayerHq) {
+							if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq) {
 								GVar.Instance.ownBaseLoadedFromNet = true;
 								if(proto.userName == "old_version") {
 									GVar.Instance.olderVersionThanServer = true;
@@ -367,6 +368,7 @@ public static class NetClient {
 									GVar.Instance.olderVersionThanServer = false;
 									GVar.Instance.personalBreakActive = false;
 									GVar.Instance.netLoaded = true;
+									GVar.Instance.isPlaying = true;
 								}
 
 								
@@ -1138,14 +1140,18 @@ public static class NetClient {
 		}
 	}
 
-	public static bool Connect(bool reconnecting) {
+	public static bool Connect(bool reconnecting = false) {
 		lock(netClientLock) {
 			try{
+				// GAME_SERVER ("host:port") points the game at another server, e.g. the stand-in on this machine.
+				string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+				string host = string.IsNullOrEmpty(server) ? url : server.Substring(0, server.LastIndexOf(':'));
+				int serverPort = string.IsNullOrEmpty(server) ? port : int.Parse(server.Substring(server.LastIndexOf(':') + 1));
 				if(reconnecting && reconnectDns != null && reconnectDns.Length > 1) {
 					Debug.Log("Reconnect with dns: " + reconnectDns);
-					client = new TcpClient(reconnectDns, port);
+					client = new TcpClient(reconnectDns, serverPort);
 				} else {
-					client = new TcpClient(url, port);
+					client = new TcpClient(host, serverPort);
 				}
 				client.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, true);
 				networkStream = client.GetStream();
@@ -1176,7 +1182,7 @@ public static class NetClient {
 		}
 	}
 
-	public static void LoadSaveFile(string name, string saveFileName, bool start) {
+	public static void LoadSaveFile(string name, string saveFileName, bool start = false) {
 		lock(netClientLock) {
 			ProtoSaveFile load = new ProtoSaveFile(name, saveFileName, new byte[0] ,"2.3.0.0", DateTime.UtcNow);
 			AddContainer("load", SerializeContainer(load));
@@ -1206,7 +1212,7 @@ public static class NetClient {
 		}
 	}
 
-	public static void LoadSinglePlayerLevel(string name, string saveFileName, bool start) {
+	public static void LoadSinglePlayerLevel(string name, string saveFileName, bool start = false) {
 		lock(netClientLock) {
 			ProtoSaveFile load = new ProtoSaveFile(name, saveFileName, new byte[0], "2.3.0.0", DateTime.UtcNow);
 			AddContainer("loadSinglePlayer", SerializeContainer(load));

@@ -158,7 +158,8 @@ public partial class PeopleController : MonoBehaviour
         W,
         WNW,
         NW,
-        NNW
+        NNW,
+        Z
     }
 
     private class PathFindQueueItem

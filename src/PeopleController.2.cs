@@ -16,7 +16,7 @@ public partial class PeopleController : MonoBehaviour
     {
         if (GVar.Instance.user.tutorial.tutorialStatus == TutorialStatus.Started
             && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.EnemyHq
-            && GVar.Instance.user.tutorial.currentStep < Ids.TutorialStep.RecruitFirstTank)
+            && GVar.Instance.user.tutorial.currentStep < TutorialStep.RecruitFirstTank)
         {
             return;
         }

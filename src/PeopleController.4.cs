@@ -1171,7 +1171,7 @@ public partial class PeopleController : MonoBehaviour
 		/// <summary>
 		/// Last animation prefix part enum, used to avoid doing sprite changes when direction is old.
 		/// </summary>
-		private Sprite3dAnimated.AnimationPrefixPart lastAnimationPrefixPart = Sprite3dAnimated.AnimationPrefixPart.None;
+		private Sprite3dAnimated.AnimationPrefixPart lastAnimationPrefixPart = Sprite3dAnimated.AnimationPrefixPart.NONE;
 		
 		/// <summary>
 		/// Boolean indicating whether this instance should check smooth turning move.

@@ -21,7 +21,7 @@ public partial class PeopleController : MonoBehaviour
 			#region Check every second if needed to hide the unit (when map is resurrecting)
 			if(isBuildingHidingInResurrection)
 			{
-				if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.PlayerHq)
+				if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 				{
 					if(ControllerHelper.buildingController.IsBuildingHidingInResurrection(buildingToFollowId))
 					{

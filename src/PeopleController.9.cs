@@ -160,7 +160,7 @@ public partial class PeopleController : MonoBehaviour
 					GetBattleCardLevel(cardType));
 				
 				// check for artillery strike
-				if(cardType == BattleCardBase.CardType.ARTILLERY_STRIKE)
+				if(cardType == BattleCardBase.CardType.ArtilleryStrike)
 				{
 					damageWithArmourBonus *= 1.0f / GVar.Instance.artilleryStrikeShellCount;
 				}

@@ -263,7 +263,7 @@ public partial class PeopleController : MonoBehaviour {
 				}
 	
 				// If building editor is open, then hide new unit.
-				if (ControllerHelper.touchClicker.GetBaseEditorMode() != TouchClicker.BaseEditorMode.NormalClickMode) {
+				if (ControllerHelper.touchClicker.GetBaseEditorMode() != BaseEditorMode.Normal) {
 					unitClone.SetActive(false);
 				}
 			}

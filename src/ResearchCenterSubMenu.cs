@@ -704,7 +704,7 @@ public class ResearchCenterSubMenu : SubMenuBase
 	{
 		ActionResult result = GVar.Instance.user.UpgradeBlueprintBoost(selectedBonus);
 		
-		if(result == ActionResult.Success)
+		if(result == ActionResult.Ok)
 		{
 			ResetValuesAfterUpgrade();
 			BlueprintBoost bb = GVar.Instance.user.GetBlueprintBoostData(selectedBonus);

@@ -94,7 +94,7 @@ public class SelectedBuilding : MonoBehaviour {
 				if (redMovingPlaneTexture==null) { redMovingPlaneTexture = Resources.Load("Textures/Grids/grid_10x10_red") as Texture2D; }
 			}
 			
-			if (GVar.Instance.playerMap.GetCurrentMapMode()==MapModeEnum.MAP_MOVE) {
+			if (GVar.Instance.playerMap.GetCurrentMapMode()==PlayerMap.MapMode.OurHq) {
 				arrows = this.selectedBuildingTransform.FindChild("Arrows");
 				if (arrows!=null && arrows.GetComponent<Renderer>()!=null) {
 					arrows.GetComponent<Renderer>().enabled = true;

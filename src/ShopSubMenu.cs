@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Base;
+using static Base;
 using UnityEngine;
 using System.Collections;
 

@@ -6,6 +6,7 @@ public partial class SoundManager : MonoBehaviour
     private enum MusicMode
     {
         NONE,
+        Own_Base_Building_Mode,
 
         OwnBaseReset,
         OwnBaseAmbientFadeIn,
@@ -61,7 +62,7 @@ public partial class SoundManager : MonoBehaviour
 
         switch (GVar.Instance.playerMap.GetCurrentMapMode())
         {
-            case PlayerMap.MapMode.Own:
+            case PlayerMap.MapMode.OurHq:
             case PlayerMap.MapMode.VisitHq:
                 switch (musicMode)
                 {
@@ -714,7 +715,7 @@ public partial class SoundManager : MonoBehaviour
 
             switch (GVar.Instance.playerMap.GetCurrentMapMode())
             {
-                case PlayerMap.MapMode.Own:
+                case PlayerMap.MapMode.OurHq:
                 case PlayerMap.MapMode.VisitHq:
                     if (requestTutorialStart)
                     {

@@ -81,22 +81,8 @@ public partial class SoundManager : MonoBehaviour
 	private enum Fade { In = 0, Out = 1 };
 
 	public enum FadeType { FastestFadeIn = 0, FastFadeIn = 1, MediumFadeIn = 2, SlowFadeIn = 3,
-		FastestFadeOut = 4, FastFadeOut = 5, MediumFadeOut = 6, SlowFadeOut = 7 };
+		FastestFadeOut = 4, FastFadeOut = 5, MediumFadeOut = 6, SlowFadeOut = 7, None = 8 };
 
-	private enum MusicMode
-	{
-	    NONE,
-		OwnBaseReset, OwnBaseAmbientFadeIn, OwnBaseAmbient, OwnBaseAmbientFadeOutAndMusicFadeIn, OwnBaseMusic, OwnBaseMusicFadeOutAndAmbientFadeIn,
-		EditorAmbientFadeOutAndMusicFadeIn, EditorMusicFadeIn, EditorMusic,
-		TutorialReset, TutorialMusicFadeIn, TutorialAttackFadeIn, TutorialAttack, TutorialAttackFadeOut,
-		ReplayBaseReset,
-		BattleMusicFadeIn, BattleMusic,
-		EnemyBaseReset,
-		DebloyMusicFadeIn, DebloyMusic, DebloyMusicFadeOutAndBattleMusicFadeIn,
-		BattleMusicFadeOutAndLoseMusicFadeIn, LoseMusic,
-		BattleMusicFadeOutAndWinMusicFadeIn, WinMusic,
-		Silence
-	};
 
 
 	public enum SoundType { Deploy = 0, Select = 1, AttackTo = 2, MoveTo = 3, Shoot = 4, Die = 5, ProjectileExplosion = 6, SelectBuilding = 7, BuildBuilding = 8, 

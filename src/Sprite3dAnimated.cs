@@ -18,6 +18,11 @@ public class Sprite3dAnimated:MonoBehaviour
 		Level1, Level2, Level3, Level4, Level5, Level6, Level7, Level8, Level9, NONE
 	}
 	
+	public enum AnimationDirectionPart
+	{
+		_00, _01, _02, _03, _04, _05, _06, _07, _08, _09, _10, _11, _12, _13, _14, _15
+	}
+	
 	private Transform myTransform;
 	private Transform parentTransform;
 	

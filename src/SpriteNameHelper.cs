@@ -520,7 +520,7 @@ public static class SpriteNameHelper
 
     public static string GetEditorThemeSprite( Base.TerrainType tt ) {
         string retVal = "HD_editor_skin_header_";
-        if ( tt == Base.TerrainType.Desert ) {
+        if ( tt == Base.TerrainType.Sand ) {
             retVal += "orange";
         } else if ( tt == Base.TerrainType.Grass ) {
             retVal += "green";

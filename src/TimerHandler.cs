@@ -287,7 +287,7 @@ public class TimerHandler : MonoBehaviour
 				break;
 			case TimerMode.Training:
 
-				if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home)
+				if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 				{
 					SetDynamicLight(followTransform, buildingInfo);
 
@@ -302,7 +302,7 @@ public class TimerHandler : MonoBehaviour
 				break;
 			case TimerMode.Develop:
 
-				if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home)
+				if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 				{
 					SetDynamicLight(followTransform, buildingInfo);
 				}
@@ -310,7 +310,7 @@ public class TimerHandler : MonoBehaviour
 				break;
 		}
 
-		if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home)
+		if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 		{
 			if (timerMode == TimerMode.Training || timerMode == TimerMode.Develop)
 			{
@@ -598,7 +598,7 @@ public class TimerHandler : MonoBehaviour
 			return;
 		}
 
-		if (GVar.Instance.playerMap.GetCurrentMapMode() != PlayerMap.MapMode.Home)
+		if (GVar.Instance.playerMap.GetCurrentMapMode() != PlayerMap.MapMode.OurHq)
 		{
 			return;
 		}
@@ -826,7 +826,7 @@ public class TimerHandler : MonoBehaviour
 						snowWrapper.gameObject.SetActive(true);
 					}
 
-					if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home && partTroop != null)
+					if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq && partTroop != null)
 					{
 						partTroop.gameObject.SetActive(true);
 					}
@@ -1416,7 +1416,7 @@ public class TimerHandler : MonoBehaviour
 			constructionPart.gameObject.SetActive(false);
 		}
 
-		if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home && partTroop != null)
+		if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq && partTroop != null)
 		{
 			partTroop.gameObject.SetActive(true);
 		}
@@ -1426,7 +1426,7 @@ public class TimerHandler : MonoBehaviour
 			ControllerHelper.buildingController.SetBuildingState(buildingBase.id, BuildingBase.BuildingState.Idle);	
 		}
 
-		if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home)
+		if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 		{
 			ControllerHelper.buildingController.CheckBuildingSingUpgradeAndArmor(buildingBase.id);
 		}

@@ -97,6 +97,23 @@ public class TopListSubMenu : SubMenuBase
 
     private bool hasFirstNetLoadCompleted = false;
 
+    // The context menu sits below the clicked row; with two buttons they stand at +/- the button
+    // offset and the background is the taller one.
+    private Vector3 contextMenuOffset = new Vector3(0f, -90f, 0f);
+
+    private Vector3 contextMenuButtonOffset = new Vector3(0f, 40f, 0f);
+
+    private int contextMenuBGHeight1 = 100;
+
+    private int contextMenuBGHeight2 = 180;
+
+    // Where the top players list stood before a visit, so the list scrolls back there on return.
+    private Vector3 scrollListOriginalLocalPosition;
+
+    private bool isScrollListOriginalLocalPositionSet = false;
+
+    private bool isAutoScrollDoneAfterReturnFromVisit = false;
+
     #endregion
 
     #region Public_Methods
@@ -783,6 +800,18 @@ public class TopListSubMenu : SubMenuBase
         parentScript.FadeInBlackClouds(true);
 
         StartCoroutine(parentScript.LoadVisitLevelAfterDelay(fadeTime, playerId));
+    }
+
+    private System.Collections.IEnumerator WaitToSetScrollListOriginalLocalPosition(UIScrollView scrollView)
+    {
+        yield return null;
+        scrollListOriginalLocalPosition = scrollView.transform.localPosition;
+    }
+
+    private System.Collections.IEnumerator WaitToScrollToListItem(UIScrollView scrollView)
+    {
+        yield return null;
+        scrollView.MoveRelative(new Vector3(0f, -GVar.Instance.scrollListPositionDistance, 0f));
     }
 
     private void SelectLeagueViaStand(GameObject newSelectionButton)

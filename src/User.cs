@@ -1,7 +1,7 @@
 using System;
 using System.Collections; // hashtable
 using System.Collections.Generic; // list
-using Base;
+using static Base;
 
 [System.Serializable]
 public class User
@@ -1222,7 +1222,7 @@ public class User
 			return;
 		}
 		
-		if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.MyBase)
+		if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq)
 		{
 			if(!alreadyShownInGameTips.Contains(AdditionalInGameTip.NotInAlliance) && GVar.Instance.user.allianceId <= 0)
 			{

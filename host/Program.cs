@@ -1,0 +1,118 @@
+/*
+ * The engine host: registers the game's scenes, loads the first one and runs the player loop at
+ * the device's pace, taking the player's input as lines on standard input:
+ *   click <object path>      a tap on a UI object (or on an OnGUI button with that text)
+ *   type <object path> <text> text entered into an input field
+ *   wait <seconds>           let the game run
+ *   screen                   print the screen: the active labels' texts and the active buttons
+ *   quit
+ * It first runs until the player's base is loaded (or two minutes pass) and prints the screen.
+ */
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	const float FrameSeconds = 1f / 30f;
+	static readonly Stopwatch clock = Stopwatch.StartNew();
+
+	public static int Main(string[] args)
+	{
+		// The age gate screen is not in the game's code: the player has passed it.
+		PlayerPrefs.SetInt("AgeGateValue", 1);
+		GameScenes.Register();
+		StandInEngine.LoadFirstScene();
+
+		bool inBase = RunUntil(IsInOwnBase, 120f);
+		Run(1f);
+		Console.WriteLine(inBase ? "== in the player's base ==" : "== the base did not load ==");
+		PrintScreen();
+
+		string line;
+		while (!StandInEngine.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			string argument = words.Length > 1 ? words[1] : "";
+			switch (words[0])
+			{
+				case "click": Click(argument); break;
+				case "type": Type(argument); break;
+				case "wait": Run(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "screen": PrintScreen(); break;
+				case "quit": return 0;
+				default: Console.WriteLine("unknown command: " + words[0]); break;
+			}
+		}
+		return 0;
+	}
+
+	public static bool IsInOwnBase()
+	{
+		return ControllerHelper.resourceGUI != null && ControllerHelper.resourceGUI.isDelayedStartRun()
+			&& GameObject.Find("MainLogic") == null;
+	}
+
+	static void Click(string path)
+	{
+		GameObject target = StandInEngine.FindPath(path);
+		if (target != null) StandInEngine.ClickObject(target);
+		else if (!StandInEngine.ClickGuiButton(path)) Console.WriteLine("no object or button: " + path);
+		Run(0.5f);
+	}
+
+	static void Type(string argument)
+	{
+		string[] parts = argument.Split(new[] { ' ' }, 2);
+		GameObject target = StandInEngine.FindPath(parts[0]);
+		UIInput input = target != null ? target.GetComponent<UIInput>() : null;
+		if (input == null) { Console.WriteLine("no input field: " + parts[0]); return; }
+		input.value = parts.Length > 1 ? parts[1] : "";
+		Run(0.1f);
+	}
+
+	// Frames at the device's pace, so that the game's clock and the server's replies keep step.
+	static void Run(float seconds)
+	{
+		for (float t = 0f; t < seconds && !StandInEngine.QuitRequested; t += FrameSeconds) Frame();
+	}
+
+	static bool RunUntil(Func<bool> condition, float maxSeconds)
+	{
+		for (float t = 0f; t < maxSeconds && !StandInEngine.QuitRequested; t += FrameSeconds)
+		{
+			if (condition()) return true;
+			Frame();
+		}
+		return false;
+	}
+
+	static void Frame()
+	{
+		double due = clock.Elapsed.TotalSeconds + FrameSeconds;
+		StandInEngine.RunFrame(FrameSeconds);
+		int wait = (int)((due - clock.Elapsed.TotalSeconds) * 1000);
+		if (wait > 0) System.Threading.Thread.Sleep(wait);
+	}
+
+	public static void PrintScreen()
+	{
+		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+			if (label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text))
+				Console.WriteLine("label  " + PathOf(label.transform) + ": " + label.text.Replace("\n", " | "));
+		HashSet<GameObject> buttons = new HashSet<GameObject>();
+		foreach (UIButton button in UnityEngine.Object.FindObjectsOfType<UIButton>()) buttons.Add(button.gameObject);
+		foreach (UIButtonMessage button in UnityEngine.Object.FindObjectsOfType<UIButtonMessage>()) buttons.Add(button.gameObject);
+		foreach (GameObject button in buttons.Where(b => b.activeInHierarchy).OrderBy(b => PathOf(b.transform)))
+			Console.WriteLine("button " + PathOf(button.transform));
+		foreach (string text in StandInEngine.GuiTexts) Console.WriteLine("gui    " + text);
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+}

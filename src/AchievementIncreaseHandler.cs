@@ -1,0 +1,2 @@
+// Called by AchievementAgent when an achievement's counter changes.
+public delegate void AchievementIncreaseHandler(AchievementType at);

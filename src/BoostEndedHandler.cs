@@ -1,0 +1,2 @@
+// Called by GameEventSystem with the id of the building or obstacle the event belongs to.
+public delegate void BoostEndedHandler(int id);

@@ -1,0 +1,32 @@
+using ProtoBuf;
+
+/// <summary>
+/// Changes the player's alliance.
+/// </summary>
+[ProtoContract]
+public class EditAlliance {
+	[ProtoMember(1)]
+	public string name;
+	[ProtoMember(2)]
+	public byte lockType;
+	[ProtoMember(3)]
+	public int minBattleRank;
+	[ProtoMember(4)]
+	public short flagFrame;
+	[ProtoMember(5)]
+	public short flagBanner;
+	[ProtoMember(6)]
+	public string description;
+
+	public EditAlliance() {
+	}
+
+	public EditAlliance(string name, byte lockType, int minBattleRank, short flagFrame, short flagBanner, string description) {
+		this.name = name;
+		this.lockType = lockType;
+		this.minBattleRank = minBattleRank;
+		this.flagFrame = flagFrame;
+		this.flagBanner = flagBanner;
+		this.description = description;
+	}
+}

@@ -1,0 +1,2 @@
+// Stands in for the Facebook SDK's HttpMethod: the verb of a Graph API request.
+public enum HttpMethod { GET }

@@ -1,0 +1,2 @@
+// Stands in for LeanTween's LeanTweenType: the ease curves.
+public enum LeanTweenType { linear, easeOutBounce }

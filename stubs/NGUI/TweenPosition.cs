@@ -1,0 +1,18 @@
+// Stands in for NGUI's TweenPosition: moves the object's local position (see UITweener).
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void OnUpdate(float factor) { transform.localPosition = Vector3.Lerp(from, to, factor); }
+
+	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+	{
+		TweenPosition tween = Begin<TweenPosition>(go, duration);
+		tween.from = go.transform.localPosition;
+		tween.to = pos;
+		return tween;
+	}
+}

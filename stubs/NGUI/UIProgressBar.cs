@@ -1,0 +1,6 @@
+// Stands in for NGUI's UIProgressBar: a bar the game fills through its own sprites.
+using UnityEngine;
+
+public class UIProgressBar : MonoBehaviour
+{
+}

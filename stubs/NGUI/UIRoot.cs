@@ -1,0 +1,7 @@
+// Stands in for NGUI's UIRoot: the top of a UI hierarchy; keeps the height the UI is laid out for.
+using UnityEngine;
+
+public class UIRoot : MonoBehaviour
+{
+	public int manualHeight = 720;
+}

@@ -1,0 +1,2 @@
+// Stands in for the spline library's EasingType: the ease of a move along a spline.
+public enum EasingType { QUADEASEINOUT }

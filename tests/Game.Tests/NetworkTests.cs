@@ -1,0 +1,168 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+// NetClient against a socket that the test answers itself (the GAME_SERVER setting points it there).
+[Collection("NetClient")]
+public class NetworkTests : IDisposable
+{
+	private readonly MyProtoBuffer protoBuffer = new MyProtoBuffer();
+	private readonly TcpListener listener;
+	private readonly TcpClient serverSide;
+	private readonly NetworkStream stream;
+
+	public NetworkTests()
+	{
+		GVar.Clean();
+		GVar.Instance.Init();
+		NetClient.Reset();
+		NetClient.currentOrderNumber = 0;
+		NetClient.containerNames = new List<string>();
+		NetClient.containerDatas = new ArrayList();
+		NetClient.containerOrderNumbers = new List<int>();
+		NetClient.backupContainerNames = new List<string>();
+		NetClient.backupContainerDatas = new ArrayList();
+		NetClient.backupContainerOrderNumbers = new List<int>();
+		NetClient.newChatMessages.Clear();
+
+		listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+		Assert.True(NetClient.Connect());
+		serverSide = listener.AcceptTcpClient();
+		stream = serverSide.GetStream();
+		stream.ReadTimeout = 5000;
+	}
+
+	public void Dispose()
+	{
+		NetClient.Reset();
+		serverSide.Close();
+		listener.Stop();
+		Environment.SetEnvironmentVariable("GAME_SERVER", null);
+	}
+
+	[Fact]
+	public void FrameWrittenByTheClientReadsBackToTheQueuedMessages()
+	{
+		NetClient.CheckCsvData("abc");
+		NetClient.LoadSaveFileWithUserId(0, "Bob", true, 0, DateTime.MinValue);
+
+		Container frame = ReadClientFrame();
+
+		Assert.Equal(new[] { "CSVDataUpdate", "LoadWithUserId" }, frame.name);
+		Assert.Equal(new[] { 0, 1 }, frame.orderNumbers);
+		Assert.Equal("abc", Read<CSVDataUpdate>(frame.data[0]).md5);
+		ProtoSaveFileWithUserId load = Read<ProtoSaveFileWithUserId>(frame.data[1]);
+		Assert.Equal(0L, load.userId);
+		Assert.Equal("Bob", load.userName);
+		Assert.Equal("2.3.0.0", load.version);
+		lock (NetClient.netClientLock)
+		{
+			Assert.Equal(new[] { 0, 1 }, NetClient.backupContainerOrderNumbers);
+			Assert.Empty(NetClient.containerNames);
+		}
+	}
+
+	[Fact]
+	public void SyncAcknowledgesSentMessagesAndTheRestIsSentAgain()
+	{
+		NetClient.SendSaveAsCommand("first");
+		NetClient.LoadSaveFile("Bob", "Bob", true);
+		ReadClientFrame();
+		GVar.Instance.isPlaying = true;
+
+		WriteServerFrame("sync", new SyncConnection(0, 0, 0, 0, 0, new[] { 0 }, DateTime.UtcNow, DateTime.MinValue));
+		Container answer = ReadClientFrame();
+
+		lock (NetClient.netClientLock)
+		{
+			Assert.DoesNotContain(0, NetClient.backupContainerOrderNumbers);
+			Assert.Contains(1, NetClient.backupContainerOrderNumbers);
+		}
+		Assert.Equal("load", answer.name[0]);
+		Assert.Equal(1, answer.orderNumbers[0]);
+		Assert.Equal("sync", answer.name[answer.name.Length - 1]);
+		Assert.Equal(new[] { 0 }, Read<SyncConnection>(answer.data[answer.data.Length - 1]).messageReceipts);
+	}
+
+	[Fact]
+	public void ChatMessageFromTheServerLandsInTheChatList()
+	{
+		WriteServerFrame("ChatMessage", new ChatMessage("Ann", 7, string.Empty, 0, "hello, all"));
+		ReadClientFrame();
+
+		lock (NetClient.netClientLock)
+		{
+			ChatMessage message = Assert.Single(NetClient.newChatMessages);
+			Assert.Equal("Ann", message.name);
+			Assert.Equal(7L, message.id);
+			Assert.Equal("hello, all", message.message);
+		}
+	}
+
+	[Fact]
+	public void FrameWithInvalidLengthIsDroppedAndEndsTheReadLoop()
+	{
+		stream.Write(BitConverter.GetBytes(-1), 0, 4);
+		WriteServerFrame("ChatMessage", new ChatMessage("Ann", 7, string.Empty, 0, "hello"));
+
+		stream.ReadTimeout = 1500;
+		Assert.Throws<IOException>(() => stream.Read(new byte[4], 0, 4));
+		lock (NetClient.netClientLock)
+		{
+			Assert.Empty(NetClient.newChatMessages);
+		}
+	}
+
+	/// <summary>
+	/// Reads one client frame: the length, the Container and the zero padding of the client's send
+	/// buffer (256 bytes in all for a small frame).
+	/// </summary>
+	private Container ReadClientFrame()
+	{
+		int length = BitConverter.ToInt32(ReadExactly(4), 0);
+		byte[] body = ReadExactly(length);
+		Assert.True(4 + length <= 256);
+		Assert.All(ReadExactly(256 - 4 - length), b => Assert.Equal(0, b));
+		return Read<Container>(body);
+	}
+
+	private void WriteServerFrame(string name, object message)
+	{
+		MemoryStream body = new MemoryStream();
+		protoBuffer.Serialize(body, new Container(new[] { name }, new[] { Serialize(message) }, new[] { 0 }));
+		byte[] frame = new byte[4 + body.Length];
+		BitConverter.GetBytes((int)body.Length).CopyTo(frame, 0);
+		body.ToArray().CopyTo(frame, 4);
+		stream.Write(frame, 0, frame.Length);
+	}
+
+	private byte[] ReadExactly(int count)
+	{
+		byte[] buffer = new byte[count];
+		for (int done = 0; done < count;)
+		{
+			int read = stream.Read(buffer, done, count - done);
+			Assert.True(read > 0, "The client closed the connection");
+			done += read;
+		}
+		return buffer;
+	}
+
+	private byte[] Serialize(object message)
+	{
+		MemoryStream ms = new MemoryStream();
+		protoBuffer.Serialize(ms, message);
+		return ms.ToArray();
+	}
+
+	private T Read<T>(byte[] data) where T : new()
+	{
+		return (T)protoBuffer.Deserialize(new MemoryStream(data), new T(), typeof(T));
+	}
+}
