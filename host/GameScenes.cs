@@ -46,13 +46,20 @@ public static class GameScenes
 	static void BuildGameScene()
 	{
 		GameObject cameraRig = Root("CameraRig", null, typeof(IsometricCameraJalvovik));
-		Child(cameraRig, "Main Camera", "MainCamera", typeof(Camera));
+		// The game camera looks down on the whole 96x96 map from above its middle.
+		Camera mainCamera = Child(cameraRig, "Main Camera", "MainCamera", typeof(Camera)).GetComponent<Camera>();
+		mainCamera.transform.localPosition = new Vector3(0f, 30f, 0f);
+		mainCamera.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
+		mainCamera.orthographic = true;
+		mainCamera.orthographicSize = 48f;
 		GameObject uiRoot = Root("UI Root", null, typeof(UIRoot));
 		GameObject guiCamera = Child(uiRoot, "Camera", "SecondCamera", typeof(Camera), typeof(UICamera));
-		guiCamera.GetComponent<Camera>().enabled = false;
-		guiCamera.GetComponent<UICamera>().enabled = false;
+		// The GUI camera is on, as in the scene: ResourceGUI switches it off while the loading screen
+		// is up (the first load) and MainNew switches it on again when it hands over.
 		Child(guiCamera, "GUIController", "GUIController", typeof(InGameGUIController), typeof(EditorController));
 		Child(guiCamera, "SceneChangeCircle", "LooneyToonsCircle", typeof(SceneChangeCircleAnimation));
+		// The GUI's font loader: the loading screen's one is gone after the first base.
+		Root("AsianFontLoader", null, typeof(AsianFontLoader));
 		// The terrain's eight exit areas, which the base's map opens or closes.
 		Root("ResourceGUI", null, typeof(ResourceGUI)).GetComponent<ResourceGUI>().exitAreas = new GameObject[8];
 		Root("BuildingController", "BuildingController", typeof(BuildingController));
@@ -65,6 +72,7 @@ public static class GameScenes
 		Root("WorldGround", "WorldGround", typeof(GenerateGround));
 		Root("WorldCreator", "WorldCreator", typeof(WorldCreator3));
 		Root("Grid", "Grid");
+		Root("GameSceneHud", null, typeof(GameSceneHud));
 	}
 
 	static GameObject Root(string name, string tag, params System.Type[] scripts)

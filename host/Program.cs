@@ -2,6 +2,8 @@
  * The engine host: registers the game's scenes, loads the first one and runs the player loop at
  * the device's pace, taking the player's input as lines on standard input:
  *   click <object path>      a tap on a UI object (or on an OnGUI button with that text)
+ *   tap <object path>        a tap on the screen where an object of the world is (a building:
+ *                            the middle of the map cell at its corner, where it stands)
  *   type <object path> <text> text entered into an input field
  *   wait <seconds>           let the game run
  *   screen                   print the screen: the active labels' texts and the active buttons
@@ -40,6 +42,7 @@ public static class Program
 			switch (words[0])
 			{
 				case "click": Click(argument); break;
+				case "tap": Tap(argument); break;
 				case "type": Type(argument); break;
 				case "wait": Run(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "screen": PrintScreen(); break;
@@ -64,14 +67,32 @@ public static class Program
 		Run(0.5f);
 	}
 
+	static void Tap(string path)
+	{
+		GameObject target = StandInEngine.FindPath(path);
+		if (target == null) { Console.WriteLine("no object: " + path); return; }
+		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position + new Vector3(0.5f, 0f, 0.5f));
+		StandInEngine.Mouse(new Vector2(screen.x, screen.y));
+		StandInEngine.MouseButton(0, true);
+		Run(0.1f);
+		StandInEngine.MouseButton(0, false);
+		Run(0.5f);
+	}
+
+	// The path is the longest run of words that names an input field (paths hold spaces too).
 	static void Type(string argument)
 	{
-		string[] parts = argument.Split(new[] { ' ' }, 2);
-		GameObject target = StandInEngine.FindPath(parts[0]);
-		UIInput input = target != null ? target.GetComponent<UIInput>() : null;
-		if (input == null) { Console.WriteLine("no input field: " + parts[0]); return; }
-		input.value = parts.Length > 1 ? parts[1] : "";
-		Run(0.1f);
+		string[] words = argument.Split(' ');
+		for (int n = words.Length; n > 0; n--)
+		{
+			GameObject target = StandInEngine.FindPath(string.Join(" ", words, 0, n));
+			UIInput input = target != null ? target.GetComponent<UIInput>() : null;
+			if (input == null) continue;
+			input.value = string.Join(" ", words, n, words.Length - n);
+			Run(0.1f);
+			return;
+		}
+		Console.WriteLine("no input field: " + argument);
 	}
 
 	// Frames at the device's pace, so that the game's clock and the server's replies keep step.

@@ -277,7 +277,7 @@ public class AchievementsSubMenu : SubMenuBase
 	private void UpdateAchievementInScrollList(Transform achievementParent)
 	{
 		string[] splittedText = achievementParent.name.Split(' ');
-		AchievementType achievementType = (AchievementType)(int.Parse(splittedText[1].TrimStart('0'))); // 01, 02 ... etc 
+		AchievementType achievementType = (AchievementType)(int.Parse(splittedText[1])); // 00, 01, 02 ... etc 
 		AchievementItem achievementItem = GVar.Instance.achievementAgent.GetAchievementItem(achievementType);
 
 		achievementParent.Find("Label - Title").GetComponent<UILabel>().text = 

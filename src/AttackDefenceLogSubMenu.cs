@@ -64,7 +64,22 @@ public class AttackDefenceLogSubMenu : SubMenuBase
 		{
 			return;
 		}
-		GVar.Instance.playerBase.playReplayId = GetEntryOfRow(caller).replayId;
+		BattleLogEntry entry = GetEntryOfRow(caller);
+		GVar.Instance.playerBase.playReplayId = entry.replayId;
+
+		// The replay screen names both sides and counts down from the first deployment to the battle's end.
+		ReplaySubMenu.attackerNameStatic = entry.attackerName;
+		ReplaySubMenu.attackerAllianceNameStatic = entry.attackerAllianceName;
+		ReplaySubMenu.attackerLevelStatic = entry.attackerXpLevel.ToString();
+		ReplaySubMenu.attackerAttackBoostValue = entry.attackBoostPercentage;
+		ReplaySubMenu.defenderNameStatic = entry.defenderName;
+		ReplaySubMenu.defenderAllianceNameStatic = entry.defenderAllianceName;
+		ReplaySubMenu.defenderLevelStatic = entry.defenderXpLevel.ToString();
+		ReplayObject replay = GVar.Instance.playerBase.GetReplayObject(entry.replayId);
+		ReplayObject.ReplayCommand firstAction = replay != null ? replay.replayCommands.Find(c => c.commandType == ReplayObject.ReplayCommandType.Deploy || c.commandType == ReplayObject.ReplayCommandType.BattleCard) : null;
+		ReplaySubMenu.replayStartFrame = firstAction != null ? firstAction.fixedFrameNumber : 0;
+		ReplaySubMenu.replayEndFrame = replay != null ? replay.FindReplayBattleEndFrame() : 0;
+
 		StartReplayLoad(parentScript.GetSceneChangeFadeInTime());
 	}
 

@@ -5,8 +5,9 @@ using UnityEngine;
  * The battle menu shown in an enemy base. When the enemy is loaded it lists the player's unit slots
  * (row "Slots/Slot <n>", n from 1, the alliance reinforcement slot last) with the type and number of
  * units each brought to the battle; choosing a slot makes it the one the next tap on the map deploys
- * (TouchClicker). While the battle runs it shows the time left, the destruction and the loot taken;
- * once the battle has ended it shows the result, and its button takes the player home.
+ * (TouchClicker); the developed battle cards (row "Cards/Card <n>") are dragged onto the map
+ * (DragDropBattleCard). While the battle runs it shows the time left, the destruction and the loot
+ * taken; once the battle has ended it shows the result, and its button takes the player home.
  */
 public class BattleSubMenu : SubMenuBase
 {
@@ -54,6 +55,18 @@ public class BattleSubMenu : SubMenuBase
 				SetLabelText(path + "/Label - Amount", "x" + unitAmountsAtBattleStart[slot - 1]);
 				targetParent.transform.Find(path + "/Sprite - Deployed").gameObject.SetActive(false);
 				targetParent.transform.Find(path + "/Sprite - Hit").gameObject.SetActive(false);
+			}
+		}
+
+		// The developed battle cards, each dragged onto the map from its row (DragDropBattleCard).
+		for (int card = 1; card <= playerBase.cardSlots.Count; card++)
+		{
+			Base.CardSlot cardSlot = playerBase.cardSlots[card - 1];
+			GameObject cardRow = targetParent.transform.Find("Cards/Card " + card).gameObject;
+			cardRow.SetActive(cardSlot.isCardCompleted);
+			if (cardSlot.isCardCompleted)
+			{
+				SetLabelText("Cards/Card " + card + "/Label - Name", TextManager.GetText("CARD_NAME_" + cardSlot.cardType.ToString().ToUpper()));
 			}
 		}
 
@@ -128,7 +141,7 @@ public class BattleSubMenu : SubMenuBase
 		SetLabelText("Result/Label - RankChange", battleController.GetRankChangeForAttacker().ToString("+#;-#;0"));
 		SetLabelText("Result/Label - Loot",
 			StringHelper.GetSpaceToResourceAmount(battleController.coinsGivenToPlayer) + StringHelper.coinsTag + " "
-			+ StringHelper.GetSpaceToResourceAmount(Mathf.RoundToInt(battleController.suppliesStolen)) + StringHelper.steelTag);
+			+ StringHelper.GetSpaceToResourceAmount(battleController.SuppliesGivenToPlayer) + StringHelper.steelTag);
 	}
 
 	/// <summary>

@@ -308,6 +308,7 @@ public partial class BuildingController : MonoBehaviour
 			}
 
 			HideMuzzleFlames();
+			UpdateBuildingBorderAreaCache();
 		}
 
 		private void FindDirectionPositions(Transform[] positions, string pathStart)

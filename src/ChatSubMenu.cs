@@ -6,7 +6,9 @@ using UnityEngine;
  * The chat: the global chat that every player sees and, for a member of an alliance, the alliance's
  * own chat. New global messages come in one by one through NetClient.newChatMessages; the alliance
  * chat comes as a whole list (NetClient.allianceChatMessagesList), which is asked for again after
- * the player has written to it. Both are kept in the static lists so they outlive the scene.
+ * the player has written to it. Both are kept in the static lists so they outlive the scene. The
+ * alliance chat is asked for when the GUI starts too: the server's count of the messages the player
+ * hasn't seen goes to the HUD's chat badge while the chat is closed.
  */
 public class ChatSubMenu : SubMenuBase
 {
@@ -43,6 +45,10 @@ public class ChatSubMenu : SubMenuBase
 				ChatMessage message = lastAllianceChatList[i].message;
 				allianceChatMessageContents.Add(new ChatMessageContents(message.id, message.allianceId, message, lastAllianceChatList[i].timeStamp));
 			}
+			if (!isVisible && parentScript != null)
+			{
+				parentScript.SetChatBadgeNumber(NetClient.newAllianceChatMessagesAmount);
+			}
 			changed = true;
 		}
 
@@ -50,6 +56,12 @@ public class ChatSubMenu : SubMenuBase
 		{
 			ShowMessages();
 		}
+	}
+
+	public override void Init()
+	{
+		base.Init();
+		RequestAllianceChatIfMember();
 	}
 
 	protected override void LocalizeNeededSubMenuElements()
@@ -68,6 +80,7 @@ public class ChatSubMenu : SubMenuBase
 		targetParent.transform.Find("Button - Alliance").gameObject.SetActive(GVar.Instance.user.allianceId > 0);
 
 		RequestAllianceChatIfMember();
+		parentScript.SetChatBadgeNumber(0);
 		ShowMessages();
 	}
 

@@ -26,6 +26,13 @@ public class FinishWithMedalsPopup : SubMenuBase
 	private EventHandler eventAction;
 	private LocalizationLanguages languageToChangeTo;
 
+	// The server's notices (no enemy, revenge not available, account locked...) can come before the
+	// HUD has started and called Init.
+	void Awake()
+	{
+		parentScript = ControllerHelper.inGameGUIController;
+	}
+
 	public enum ActionType
 	{
 		None = 0,

@@ -10,7 +10,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Parabox;
 
 public class GameEventSystem
 {

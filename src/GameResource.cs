@@ -4,9 +4,7 @@
  */
 using UnityEngine;
 using System;
-using Parabox;
 
-using Container = Parabox.GameObjectExtension;
 
 public class GameResource
 {

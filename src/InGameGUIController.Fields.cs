@@ -860,4 +860,12 @@ public partial class InGameGUIController : MonoBehaviour
 		}
 	}
 	#endregion
+
+	/// <summary>
+	/// The HUD's attack button (battleButton) opens the find-match menu.
+	/// </summary>
+	public void BattleButtonClicked()
+	{
+		ChangeStateTo(InGameGUIState.FindMatch);
+	}
 }

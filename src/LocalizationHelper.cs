@@ -124,11 +124,11 @@ public static class LocalizationHelper
 	}
 
 	/// <summary>
-	/// The achievement's name with its level counted from 1 (level 0 is the first level).
+	/// The achievement's name with the level being worked on (1..3; AchievementItem.GetCurrentLevel, 4 once all are reached).
 	/// </summary>
 	public static string GetLocalizedAchievementString(AchievementType achievementType, byte level)
 	{
-		return GetEnumText("ACHIEVEMENT_TITLE_", achievementType) + " " + (level + 1);
+		return GetEnumText("ACHIEVEMENT_TITLE_", achievementType) + " " + Math.Min(level, AchievementItem.maxLevel);
 	}
 
 	public static string GetLocalizedAchievementDescriptionString(AchievementType achievementType, byte level)

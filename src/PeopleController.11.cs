@@ -158,6 +158,18 @@ public partial class PeopleController : MonoBehaviour
 				(!isThereShootingTargetUnit && shootingTargetBuildingBase != null && shootingTargetBuildingBase.GetBuildingState() == BuildingBase.BuildingState.Destroyed))
 			{
 				HideMuzzleFlames();
+				// The target is gone: the unit takes the next one, as the Attack state does out of range
+				isShooting = false;
+				if(isThereShootingTargetUnit && !isEnemy)
+				{
+					CheckEnemyGroup();
+				}
+				else
+				{
+					ResetAttackToUnit();
+					unitState = UnitState.AttackIdle;
+					triedToFindTarget = false;
+				}
 				return;
 			}
 

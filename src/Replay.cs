@@ -1,13 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-#if UNITY_WEBPLAYER
-using UnityPlayerPrefs = KPlayerPrefs;
-#elif UNITY_ANDROID
-using UnityPlayerPrefs = KPlayerPrefs;
-#elif UNITY_IOS
-using UnityPlayerPrefs = KPlayerPrefs;
-#endif
 
 public class Replay : MonoBehaviour{
 	private bool isRecordActive = false;

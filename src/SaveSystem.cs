@@ -72,6 +72,15 @@ public class SaveSystem
 		if (data.Length == 0)
 		{
 			GVar.Instance.doCleanStart = true;
+			if (!isEnemy)
+			{
+				// A new player starts with the new game's resources (GVar.InitNewGame), under the id
+				// the game logs in with (0 until the server gives a new player one).
+				GVar.Instance.user.userID = GVar.Instance.userId;
+				GVar.Instance.user.coins = 750;
+				GVar.Instance.user.supplies = 750;
+				GVar.Instance.user.medals = 500;
+			}
 			return false;
 		}
 

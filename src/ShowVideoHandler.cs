@@ -1,12 +1,5 @@
 using UnityEngine;
 
-#if UNITY_WEBPLAYER
-using UnityPlayerPrefs = KPlayerPrefs;
-#elif UNITY_ANDROID
-using UnityPlayerPrefs = KPlayerPrefs;
-#elif UNITY_IOS
-using UnityPlayerPrefs = KPlayerPrefs;
-#endif
 
 public class ShowVideoHandler : MonoBehaviour {
 	

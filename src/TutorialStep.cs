@@ -1,7 +1,10 @@
 /*
  * The tutorial's steps in the order Tutorial.GoToNextPhase walks them (currentStep++), ending at
- * Ended (92). Callers compare steps by order: the shop stays shut from 44 to 65, and the lower-case
- * markers decide which HUD parts DoTutorialHUDHidings shows.
+ * Ended (92). ShopSubMenu compares steps by number, and each building's shop steps fall in its
+ * range there: the gold mine is bought below 9, the steel mill below 17, the sniper tower's
+ * category opens from 24 and the barracks' from 31, the shop stays shut from 44 to 65, the vault
+ * is bought from 70 and the steel yard from 77. The lower-case markers decide which HUD parts
+ * DoTutorialHUDHidings shows.
  */
 public enum TutorialStep
 {
@@ -16,8 +19,6 @@ public enum TutorialStep
 	GoldMine6,
 	GoldMine7,
 	GoldMine8,
-	Resources1,
-	Resources2,
 	SteelMill1,
 	SteelMill2,
 	SteelMill3,
@@ -26,6 +27,11 @@ public enum TutorialStep
 	SteelMill6,
 	SteelMill7,
 	SteelMill8,
+	Resources1,
+	Resources2,
+	Resources3,
+	Resources4,
+	Resources5,
 	MgTower1,
 	MgTower2,
 	MgTower3,
@@ -44,11 +50,12 @@ public enum TutorialStep
 	BuildTroops2,
 	BuildTroops3,
 	BuildTroops4,
-	BuildTroops5,
 	Engineer1,
 	Engineer2,
 	Engineer3,
 	Engineer4,
+	Engineer5,
+	Engineer6,
 	OwnBaseAttack1,
 	OwnBaseAttack2,
 	OwnBaseAttack3,
@@ -86,16 +93,12 @@ public enum TutorialStep
 	SteelYard6,
 	Name1,
 	Name2,
-	Name3,
 	show_logs_and_settings,
 	Logs1,
-	Logs2,
 	tutorial_done,
 	Alliance1,
-	Alliance2,
 	discount_shown,
 	DailyTasks1,
 	daily_tasks_available,
-	Final1,
 	Ended
 }

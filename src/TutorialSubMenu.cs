@@ -3,9 +3,13 @@ using UnityEngine;
 
 /*
  * The tutorial's popups. While the tutorial runs, the step info popup (tutorialStepInfoObject)
- * shows the text of the current step (TUTORIAL_<STEP>), and its button moves the tutorial on to the
- * next step. After the tutorial, the same menu shows the additional in-game tips, one popup at a
- * time. The shop hands over its buy buttons so that the steps that build can point at them.
+ * shows the text of the current step (TUTORIAL_<STEP>). A step that asks the player to do
+ * something on the own base ends when it is done (open the shop, choose the category, buy the
+ * building, build it, tap it, finish it, collect, train, upgrade the HQ); the popup's button
+ * ("Button - Next") ends the other steps. Leaving the shop or the placement before the building is
+ * built goes back to the step that opens the shop. After the tutorial, the same menu shows the
+ * additional in-game tips, one popup at a time. The shop hands over its buy buttons so that the
+ * steps that build can point at them; the hand points at the building to tap.
  */
 public class TutorialSubMenu : SubMenuBase
 {
@@ -21,10 +25,137 @@ public class TutorialSubMenu : SubMenuBase
 	public GameObject vaultBuyButtonObject;
 	public GameObject steelYardBuyButtonObject;
 
+	public TutorialHandSwipe tutorialHand;
+
 	public bool infoPopupVisible = false;
 	public bool additionalinfoPopupVisible = false;
 
 	private float tutorialSubMenuLastClickTime = 0f;
+
+	// What ends a step; Button steps end with the popup's button.
+	private enum StepAction
+	{
+		Button,
+		Shop,
+		Category,
+		Buy,
+		Place,
+		Select,
+		Finish,
+		Collect,
+		TrainMenu,
+		Train,
+		UpgradeMenu,
+		Upgrade,
+		FinishUpgrade
+	}
+
+	// The player's coins when the step was shown: a Collect step ends when they grow.
+	private int stepStartCoins;
+
+	private void Update()
+	{
+		Tutorial tutorial = GVar.Instance.user.tutorial;
+		if (parentScript == null || tutorial.tutorialStatus != TutorialStatus.Started || GVar.Instance.playerMap.GetCurrentMapMode() != PlayerMap.MapMode.OurHq)
+		{
+			return;
+		}
+
+		TutorialStep step = tutorial.currentStep;
+		StepAction action = GetStepAction(step);
+		Base.BuildingType buildingType = GetStepBuildingType(step);
+		BuildingBase building = GetNewestBuilding(buildingType);
+		BuildingBase clicked = ControllerHelper.touchClicker.GetLastClickedBuilding();
+		InGameGUIController.InGameGUIState state = parentScript.GetCurrentState();
+		bool inShop = state == InGameGUIController.InGameGUIState.Shop;
+		bool inCategory = inShop && !parentScript.shopSubMenu.tabletCategoriesScroll.activeSelf;
+		bool placing = parentScript.okCancelParent.activeSelf;
+		bool built = GVar.Instance.playerBase.GetLatestAddedBuilding().buildingType == buildingType;
+
+		bool done = false;
+		switch (action)
+		{
+		case StepAction.Shop: done = inShop; break;
+		case StepAction.Category: done = inCategory; break;
+		case StepAction.Buy: done = placing; break;
+		case StepAction.Place: done = built && !placing; break;
+		case StepAction.Select: done = clicked != null && clicked.buildingType == buildingType; break;
+		case StepAction.Finish: done = building != null && !building.IsBuildingUnderWork(); break;
+		case StepAction.Collect: done = GVar.Instance.user.coins > stepStartCoins; break;
+		case StepAction.TrainMenu: done = state == InGameGUIController.InGameGUIState.TrainInfantry; break;
+		case StepAction.Train: done = GVar.Instance.playerBase.unitSlots.Exists(slot => slot.unitType != UnitBase.UnitType.NONE); break;
+		case StepAction.UpgradeMenu: done = state == InGameGUIController.InGameGUIState.BuildingUpgrade; break;
+		case StepAction.Upgrade: done = building.IsUpgradeUnderWork(); break;
+		case StepAction.FinishUpgrade: done = !building.IsUpgradeUnderWork(); break;
+		}
+
+		if (done)
+		{
+			tutorial.GoToNextPhase();
+			ShowCurrentStep();
+		}
+		else if ((action == StepAction.Category && !inShop) || (action == StepAction.Buy && !inCategory && !placing) || (action == StepAction.Place && !placing))
+		{
+			tutorial.JumpBackToStep(step - (action - StepAction.Shop));
+			ShowCurrentStep();
+		}
+		else if (action == StepAction.Upgrade && state != InGameGUIController.InGameGUIState.BuildingUpgrade)
+		{
+			tutorial.JumpBackToStep(TutorialStep.D_GoBackToTheRightClickAndClickUpgradeHQ);
+			ShowCurrentStep();
+		}
+	}
+
+	private static StepAction GetStepAction(TutorialStep step)
+	{
+		switch (step)
+		{
+		case TutorialStep.GoldMine2: case TutorialStep.SteelMill2: case TutorialStep.MgTower1: case TutorialStep.Barracks2:
+		case TutorialStep.Engineer2: case TutorialStep.Vault2: case TutorialStep.SteelYard1:
+			return StepAction.Shop;
+		case TutorialStep.GoldMine3: case TutorialStep.SteelMill3: case TutorialStep.MgTower2: case TutorialStep.Barracks3:
+		case TutorialStep.Engineer3: case TutorialStep.Vault3: case TutorialStep.SteelYard2:
+			return StepAction.Category;
+		case TutorialStep.GoldMine4: case TutorialStep.SteelMill4: case TutorialStep.MgTower3: case TutorialStep.Barracks4:
+		case TutorialStep.Engineer4: case TutorialStep.Vault4: case TutorialStep.SteelYard3:
+			return StepAction.Buy;
+		case TutorialStep.GoldMine5: case TutorialStep.SteelMill5: case TutorialStep.MgTower4: case TutorialStep.Barracks5:
+		case TutorialStep.Engineer5: case TutorialStep.Vault5: case TutorialStep.SteelYard4:
+			return StepAction.Place;
+		case TutorialStep.GoldMine7: case TutorialStep.SteelMill7: case TutorialStep.MgTower6: case TutorialStep.Barracks6:
+		case TutorialStep.Vault6: case TutorialStep.SteelYard5: case TutorialStep.Resources2: case TutorialStep.BuildTroops2: case TutorialStep.HQ4:
+			return StepAction.Select;
+		case TutorialStep.GoldMine8: case TutorialStep.SteelMill8: case TutorialStep.MgTower7: case TutorialStep.Barracks7:
+		case TutorialStep.Vault7: case TutorialStep.SteelYard6:
+			return StepAction.Finish;
+		case TutorialStep.Resources3: return StepAction.Collect;
+		case TutorialStep.BuildTroops3: return StepAction.TrainMenu;
+		case TutorialStep.BuildTroops4: return StepAction.Train;
+		case TutorialStep.D_GoBackToTheRightClickAndClickUpgradeHQ: return StepAction.UpgradeMenu;
+		case TutorialStep.HQ3: return StepAction.Upgrade;
+		case TutorialStep.HQ5: return StepAction.FinishUpgrade;
+		}
+		return StepAction.Button;
+	}
+
+	// The building a step is about, from the step's name.
+	private static Base.BuildingType GetStepBuildingType(TutorialStep step)
+	{
+		string stepAsString = step.ToString();
+		if (stepAsString.StartsWith("GoldMine") || stepAsString.StartsWith("Resources")) return Base.BuildingType.OilWell;
+		if (stepAsString.StartsWith("SteelMill")) return Base.BuildingType.SupplyFactory;
+		if (stepAsString.StartsWith("MgTower")) return Base.BuildingType.SniperTower;
+		if (stepAsString.StartsWith("Barracks") || stepAsString.StartsWith("BuildTroops")) return Base.BuildingType.Barracks;
+		if (stepAsString.StartsWith("Engineer")) return Base.BuildingType.ConstructionYard;
+		if (stepAsString.StartsWith("Vault")) return Base.BuildingType.Vault;
+		if (stepAsString.StartsWith("SteelYard")) return Base.BuildingType.SupplyDepot;
+		return Base.BuildingType.HQ;
+	}
+
+	private static BuildingBase GetNewestBuilding(Base.BuildingType buildingType)
+	{
+		return System.Array.FindLast(GVar.Instance.playerBase.GetBuildingsArray(), b => b.buildingType == buildingType);
+	}
 
 	protected override void PopulateSubMenu()
 	{
@@ -38,11 +169,22 @@ public class TutorialSubMenu : SubMenuBase
 
 		tutorialStepInfoObject.SetActive(isRunning);
 		infoPopupVisible = isRunning;
+		tutorialHand.StopAnimation();
 		if (isRunning)
 		{
+			StepAction action = GetStepAction(tutorial.currentStep);
 			SetLabelText(tutorialStepInfoObject, "Label - Text", StringHelper.TutorialAndLoadingTipColorReplace(TextManager.GetText("TUTORIAL_" + tutorial.currentStep.ToString().ToUpper()),
 				ColorHelper.ColorToNguiHex(ColorHelper.tutorialTextBasic), ColorHelper.ColorToNguiHex(ColorHelper.tutorialTextHighlight)));
+			tutorialStepInfoObject.transform.Find("Button - Next").gameObject.SetActive(action == StepAction.Button);
 			parentScript.DoTutorialHUDHidings(tutorial.currentStep);
+			stepStartCoins = GVar.Instance.user.coins;
+
+			BuildingBase building = GetNewestBuilding(GetStepBuildingType(tutorial.currentStep));
+			if (action == StepAction.Select && building != null)
+			{
+				tutorialHand.endPos = ControllerHelper.touchClicker.GetBuildingWithId(building.id).transform.position;
+				tutorialHand.StartAnimation(tutorialHand.transform.position);
+			}
 		}
 	}
 
@@ -54,11 +196,11 @@ public class TutorialSubMenu : SubMenuBase
 	}
 
 	/// <summary>
-	/// The step info popup's button: the tutorial goes on to its next step.
+	/// The step info popup's button: a step that waits for no action goes on to the next step.
 	/// </summary>
 	public void TutorialNextStepClicked()
 	{
-		if (!GUIHelper.IsGoodClickTimeFor(ref tutorialSubMenuLastClickTime))
+		if (!GUIHelper.IsGoodClickTimeFor(ref tutorialSubMenuLastClickTime) || GetStepAction(GVar.Instance.user.tutorial.currentStep) != StepAction.Button)
 		{
 			return;
 		}

@@ -232,8 +232,9 @@ namespace GameServerStandIn {
 				break;
 			case "GetWarInfo":
 			case "GetPreviousWarInfo":
-				// The stand-in holds no wars: the war asked for, with no alliances in it.
-				Reply(name, new GetWarInfo { warId = Read<GetWarInfo>(data).warId });
+				int warId = Read<GetWarInfo>(data).warId;
+				WarRecord war = store.wars.FirstOrDefault(w => w.id == warId);
+				Reply(name, war != null ? WarInfoOf(war) : new GetWarInfo { warId = warId });
 				break;
 			case "DonateTroops":
 				DonateTroops(Read<DonateTroopsAction>(data));
@@ -269,7 +270,7 @@ namespace GameServerStandIn {
 		private void LoadWithUserId(ProtoSaveFileWithUserId load) {
 			if(load.userName == "Visit") {
 				PlayerRecord visited = store.Find(load.userId);
-				Reply("LoadWithUserId", new ProtoSaveFileWithUserId(load.userId, visited != null ? visited.name : string.Empty, visited != null ? visited.saveData : new byte[0], Version, DateTime.UtcNow, 0));
+				Reply("LoadWithUserId", new ProtoSaveFileWithUserId(load.userId, visited != null ? visited.name : string.Empty, visited != null ? SaveOf(visited) : new byte[0], Version, DateTime.UtcNow, 0));
 				if(visited != null) {
 					Reply("UserInfo", UserInfoOf(visited));
 				}
@@ -279,7 +280,7 @@ namespace GameServerStandIn {
 				// The client reads enemy bases from "load".
 				PlayerRecord enemy = store.Find(load.userId);
 				Reply("load", new ProtoSaveFile(player != null ? player.name : string.Empty, enemy != null ? enemy.name : "revenge_enemy_not_available",
-				                                enemy != null ? enemy.saveData : new byte[0], Version, DateTime.UtcNow));
+				                                enemy != null ? SaveOf(enemy) : new byte[0], Version, DateTime.UtcNow));
 				Reply("InitEnemySync", new InitEnemySync { initEnemyTime = DateTime.UtcNow });
 				return;
 			}
@@ -291,7 +292,10 @@ namespace GameServerStandIn {
 				own.name = load.userName;
 			}
 			Login(own);
+			Welcome();
 			Reply("LoadWithUserId", new ProtoSaveFileWithUserId(own.userId, own.name, own.saveData, Version, DateTime.UtcNow, own.additionalId));
+			// The player's alliance: the save that the stand-in hands out holds none.
+			UserInfo(new ListByID(0));
 		}
 
 		private void Load(ProtoSaveFile load) {
@@ -299,25 +303,56 @@ namespace GameServerStandIn {
 				// The older login by name.
 				PlayerRecord own = store.FindByName(load.user) ?? store.Create(0, 0, load.user);
 				Login(own);
+				Welcome();
 				Reply("load", new ProtoSaveFile(own.name, own.name, own.saveData, Version, DateTime.UtcNow));
 				return;
 			}
-			// An opponent: another player's base, or with none the new-player layout (no save data).
+			// An opponent: another player's base, or with none a base of the new-player layout.
 			PlayerRecord enemy = load.saveFileUser == "random" || load.saveFileUser == "randomWar" ? store.RandomOpponent(player) : store.FindByName(load.saveFileUser);
 			if(enemy == player) {
 				enemy = null;
 			}
-			Reply("load", new ProtoSaveFile(player.name, enemy != null ? enemy.name : string.Empty, enemy != null ? enemy.saveData : new byte[0], Version, DateTime.UtcNow));
+			Reply("load", new ProtoSaveFile(player.name, enemy != null ? enemy.name : string.Empty, SaveOf(enemy), Version, DateTime.UtcNow));
 			Reply("InitEnemySync", new InitEnemySync { initEnemyTime = DateTime.UtcNow });
 			if(enemy != null) {
 				Reply("UserInfo", UserInfoOf(enemy));
 			}
 		}
 
+		/// <summary>
+		/// The base the stand-in holds for a player; for one with no save yet (or no player) the base a
+		/// new player starts with, built by the game's own GVar.InitNewGame in that player's name.
+		/// </summary>
+		private byte[] SaveOf(PlayerRecord p) {
+			if(p != null && p.saveData.Length > 0) {
+				return p.saveData;
+			}
+			GVar newGame = new GVar();
+			newGame.LoadCsvAndForceInit();
+			newGame.InitNewGame();
+			newGame.user.name = p != null ? p.name : string.Empty;
+			newGame.user.userID = p != null ? p.userId : 0;
+			AllianceRecord alliance = p != null ? store.FindAlliance(p.allianceId) : null;
+			if(alliance != null) {
+				newGame.user.allianceId = alliance.id;
+				newGame.user.allianceName = alliance.name;
+			}
+			return SaveSystem.ToBytes(newGame.user, newGame.playerBase);
+		}
+
 		private void Login(PlayerRecord own) {
 			player = own;
 			player.seenOrderNumbers = seenOrderNumbers;
 			chatCursor = store.chat.Count;
+		}
+
+		/// <summary>A player who starts the game gets the recent global chat (as many lines as the chat shows) and the news not yet announced.</summary>
+		private void Welcome() {
+			chatCursor = Math.Max(0, store.chat.Count - ChatSubMenu.shownMessageCount);
+			if(player.announcementsSeen < store.news.Count) {
+				Reply("AnnouncementsMessage", store.News(player.announcementsSeen));
+				player.announcementsSeen = store.news.Count;
+			}
 		}
 
 		private void Reconnect(ReconnectWithId reconnect) {
@@ -355,15 +390,25 @@ namespace GameServerStandIn {
 				Reply("LeaveAlliance", new byte[0]);
 				break;
 			case "RequestAllianceTopList":
-			case "RequestWarTopList":
 				Reply(command.name, AllianceList(store.alliances.OrderByDescending(a => AllianceRank(a))));
+				break;
+			case "RequestWarTopList":
+				// One war league (0 lowest .. 12 top, from the alliance rank by the game's league table); -1 is the player's own.
+				AllianceRecord own = store.FindAlliance(player.allianceId);
+				int league = command.parameter >= 0 ? command.parameter : own != null ? LeagueOf(own) : 0;
+				AllianceListMessage warList = AllianceList(store.alliances.Where(a => LeagueOf(a) == league).OrderByDescending(a => AllianceRank(a)));
+				warList.warLeague = league;
+				Reply(command.name, warList);
 				break;
 			case "GetFreeEnemies":
 				Reply("UserList", new UserList { users = string.Join(",", store.players.Where(p => p != player).Select(p => p.name)) });
 				break;
 			case "GetLatestAnnouncements":
-				// The stand-in has no news.
-				Reply("LatestAnnouncements", new AnnouncementsMessage());
+				Reply("LatestAnnouncements", store.News(0));
+				break;
+			case "StartDailyMissionsCooldown":
+			case "StartDailyMissionsCooldownWithTimeCheck":
+				player.dailyMissionsDue = DateTime.UtcNow.AddHours(GVar.Instance.dailyMissionsCooldownHours);
 				break;
 			case "CheckGooglePlayServerConnection":
 				// There is no purchase server behind the stand-in.
@@ -459,6 +504,10 @@ namespace GameServerStandIn {
 			return store.Members(alliance.id).Sum(p => p.battleRank);
 		}
 
+		private int LeagueOf(AllianceRecord alliance) {
+			return GVar.Instance.CalculateLeagueLevelFromAllianceRank(AllianceRank(alliance));
+		}
+
 		private AllianceListMessage AllianceList(IEnumerable<AllianceRecord> alliances) {
 			List<AllianceRecord> list = alliances.ToList();
 			AllianceListMessage message = new AllianceListMessage();
@@ -470,6 +519,15 @@ namespace GameServerStandIn {
 			message.flagBanners = list.Select(a => a.flagBanner).ToArray();
 			message.flagFrames = list.Select(a => a.flagFrame).ToArray();
 			return message;
+		}
+
+		/// <summary>A war as the game reads it; an alliance that has not been attacked has its last attack at 0 ticks.</summary>
+		private GetWarInfo WarInfoOf(WarRecord war) {
+			AllianceRecord[] alliances = war.allianceIds.Select(id => store.FindAlliance(id) ?? new AllianceRecord { id = id }).ToArray();
+			DateTime nextStart = store.wars.Where(w => w.startTime > DateTime.UtcNow).Select(w => w.startTime).DefaultIfEmpty(DateTime.MinValue).Min();
+			return new GetWarInfo(war.id, war.allianceIds, alliances.Select(a => a.name).ToArray(), war.allianceScores, war.league,
+			                      alliances.Select(a => a.flagBanner).ToArray(), alliances.Select(a => a.flagFrame).ToArray(), war.endTime, nextStart,
+			                      war.allianceIds.Select(id => id + ",0").ToArray(), war.playerScores, alliances.Select(a => store.Members(a.id).Count).ToArray(), new long[0]);
 		}
 
 		private AllianceUsersUpdate7 AllianceUsers(long allianceId) {
@@ -500,6 +558,10 @@ namespace GameServerStandIn {
 
 		private void JoinAlliance(AllianceRecord alliance) {
 			if(alliance == null) {
+				return;
+			}
+			if(store.wars.Any(w => w.allianceIds.Contains(alliance.id) && w.startTime <= DateTime.UtcNow && DateTime.UtcNow < w.endTime)) {
+				Reply("CannotJoinAllianceDuringWar", new Command("CannotJoinAllianceDuringWar", 0, DateTime.UtcNow));
 				return;
 			}
 			player.allianceId = alliance.id;
@@ -592,10 +654,24 @@ namespace GameServerStandIn {
 			Reply("FriendsData", request);
 		}
 
-		/// <summary>What waits for this player: the chat since the last reply and its pending messages.</summary>
+		/// <summary>What waits for this player: the chat since the last reply, its pending messages and its daily missions when due.</summary>
 		private void AddDeliveries() {
 			if(player == null) {
 				return;
+			}
+			foreach(WarRecord war in store.wars.Where(w => player.allianceId != 0 && w.allianceIds.Contains(player.allianceId) && w.startTime <= DateTime.UtcNow)) {
+				if(DateTime.UtcNow < war.endTime && war.id > player.warStartedSeen) {
+					Reply("WarStarted", WarInfoOf(war));
+					player.warStartedSeen = war.id;
+				} else if(DateTime.UtcNow >= war.endTime && war.id > player.warEndedSeen) {
+					Reply("WarEnded", WarInfoOf(war));
+					player.warEndedSeen = war.id;
+					player.warStartedSeen = Math.Max(player.warStartedSeen, war.id);
+				}
+			}
+			if(player.dailyMissionsDue <= DateTime.UtcNow) {
+				Reply("NewDailyMissions", NewDailyMissions());
+				player.dailyMissionsDue = DateTime.MaxValue;
 			}
 			for(; chatCursor < store.chat.Count; chatCursor++) {
 				Reply("ChatMessage", store.chat[chatCursor]);
@@ -604,6 +680,27 @@ namespace GameServerStandIn {
 				Reply(message.name, message.data);
 			}
 			player.pending.Clear();
+		}
+
+		/// <summary>
+		/// Three different missions at random, each with the limit of the game's mission table, and a
+		/// random blueprint for finishing them all. The stand-in holds no bases: they are made for HQ level 1.
+		/// </summary>
+		private DailyMissionsMessage NewDailyMissions() {
+			Random random = new Random();
+			DailyMissionType[] types = ((DailyMissionType[])Enum.GetValues(typeof(DailyMissionType))).OrderBy(t => random.Next()).Take(3).ToArray();
+			DailyMissionsMessage message = new DailyMissionsMessage();
+			message.taskTypes = types.Select(t => (int)t).ToArray();
+			message.taskCounters = types.Select(t => DailyMissionLimit(t)).ToArray();
+			message.hqLevel = 1;
+			message.allCompletedRewardBlueprintType = random.Next(Enum.GetValues(typeof(BlueprintType)).Length);
+			return message;
+		}
+
+		/// <summary>A mission's limit: its row in the first ("Mission type,Limit") table of the game's mission table.</summary>
+		private static int DailyMissionLimit(DailyMissionType type) {
+			string row = CSVDefaultValues.dailyMissionsCSV.Split('\n').First(line => line.StartsWith(type + ","));
+			return int.Parse(row.Split(',')[1].Trim());
 		}
 
 		private void Reply(string name, object message) {

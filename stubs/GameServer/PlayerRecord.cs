@@ -29,6 +29,14 @@ namespace GameServerStandIn {
 		public string gameCenterId;
 		public string facebookId;
 		public string pushNotificationId;
+		public int announcementsSeen;
+
+		// The last wars of the player's alliance whose start and end the player was told of.
+		public int warStartedSeen;
+		public int warEndedSeen;
+
+		/// <summary>When the player gets new daily missions: at once for a new player, after the cooldown the client starts.</summary>
+		public DateTime dailyMissionsDue;
 
 		/// <summary>Every message the client sent, but the syncs.</summary>
 		public List<StoredMessage> actions = new List<StoredMessage>();

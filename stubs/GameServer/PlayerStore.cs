@@ -1,5 +1,5 @@
 // Stands in for the game's server: the players, alliances and chat, kept in a folder
-// (players/<userId>.json, alliances.json, chat.json).
+// (players/<userId>.json, alliances.json, chat.json; the news and the wars are read from news.json and wars.json).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +16,11 @@ namespace GameServerStandIn {
 		public readonly List<AllianceRecord> alliances = new List<AllianceRecord>();
 		public readonly List<ChatMessage> chat = new List<ChatMessage>();
 
+		/// <summary>The news, oldest first: each new one is announced once to every player at login.</summary>
+		public readonly List<NewsItem> news = new List<NewsItem>();
+
+		public readonly List<WarRecord> wars = new List<WarRecord>();
+
 		private readonly string folder;
 		private readonly Random random = new Random();
 
@@ -30,6 +35,12 @@ namespace GameServerStandIn {
 			}
 			if(File.Exists(Path.Combine(folder, "chat.json"))) {
 				chat.AddRange(JsonSerializer.Deserialize<List<ChatMessage>>(File.ReadAllText(Path.Combine(folder, "chat.json")), json));
+			}
+			if(File.Exists(Path.Combine(folder, "news.json"))) {
+				news.AddRange(JsonSerializer.Deserialize<List<NewsItem>>(File.ReadAllText(Path.Combine(folder, "news.json")), json));
+			}
+			if(File.Exists(Path.Combine(folder, "wars.json"))) {
+				wars.AddRange(JsonSerializer.Deserialize<List<WarRecord>>(File.ReadAllText(Path.Combine(folder, "wars.json")), json));
 			}
 		}
 
@@ -73,6 +84,17 @@ namespace GameServerStandIn {
 
 		public List<PlayerRecord> Members(long allianceId) {
 			return players.Where(p => p.allianceId == allianceId).ToList();
+		}
+
+		/// <summary>The news from the given one on, as the game reads them.</summary>
+		public AnnouncementsMessage News(int from) {
+			List<NewsItem> items = news.Skip(from).ToList();
+			AnnouncementsMessage message = new AnnouncementsMessage();
+			message.mainTopics = items.Select(n => n.topic).ToArray();
+			message.mainContents = items.Select(n => n.content).ToArray();
+			message.secondaryContents = items.Select(n => n.secondaryContent).ToArray();
+			message.iconIds = items.Select(n => n.iconId).ToArray();
+			return message;
 		}
 
 		public void Save() {

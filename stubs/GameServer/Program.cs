@@ -14,6 +14,8 @@ namespace GameServerStandIn {
 			int port = string.IsNullOrEmpty(portSetting) ? 10001 : int.Parse(portSetting);
 			string folder = string.IsNullOrEmpty(dataSetting) ? Path.Combine(Directory.GetCurrentDirectory(), "gameserver-data") : dataSetting;
 
+			// The game's rules, which its classes read through GVar.Instance, from its built-in tables.
+			GVar.Instance.LoadCsvAndForceInit();
 			GameServer server = new GameServer(port, folder);
 			server.Start();
 			Console.WriteLine("Game server stand-in listening on 127.0.0.1:" + server.Port + ", players in " + folder);

@@ -1,6 +1,5 @@
-// Stands in for NGUI's UISprite: keeps the sprite name, atlas and draw type. A sprite of a scene or
-// prefab placeholder (the missing scenes') always had its atlas set there: left unset, it reads as
-// the blank atlas placeholder Resources "Atlas" (see UnityEngine's Placeholders).
+// Stands in for NGUI's UISprite: keeps the sprite name, atlas and draw type. A blank placeholder
+// sprite gets a blank atlas (see UnityEngine's Placeholders).
 using UnityEngine;
 
 public class UISprite : UIWidget
@@ -10,16 +9,5 @@ public class UISprite : UIWidget
 	public string spriteName = "";
 	public Type type = Type.Simple;
 
-	UIAtlas mAtlas;
-
-	public UIAtlas atlas
-	{
-		get
-		{
-			if (mAtlas == null && gameObject.lenient)
-				mAtlas = ((GameObject)Resources.Load("Atlas", typeof(GameObject))).GetComponent<UIAtlas>();
-			return mAtlas;
-		}
-		set { mAtlas = value; }
-	}
+	public UIAtlas atlas;
 }

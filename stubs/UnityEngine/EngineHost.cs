@@ -191,12 +191,14 @@ namespace UnityEngine
 		// The device leaves or returns to the app: OnApplicationPause(paused) to every script.
 		public static void ApplicationPause(bool paused) { SendToAll("OnApplicationPause", paused); }
 
-		// Forgets every object, scene, timer and input, for the next test.
+		// Forgets every object, scene, timer and input, for the next test. The objects count as destroyed,
+		// so that what a static still holds (ControllerHelper's singletons) is looked up again.
 		public static void Reset()
 		{
+			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); awaitingAwake.Clear(); coroutines.Clear(); invocations.Clear();
 			destroyAtEndOfFrame.Clear(); destroyLater.Clear(); loads.Clear(); guiClicks.Clear(); scenes.Clear();
-			OpenedUrls.Clear(); GuiTexts.Clear(); Errors.Clear();
+			OpenedUrls.Clear(); GuiTexts.Clear(); Errors.Clear(); Placeholders.SceneScripts.Clear();
 			deferAwake = 0;
 			BuildingScene = false;
 			QuitRequested = false;

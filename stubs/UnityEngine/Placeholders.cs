@@ -10,7 +10,8 @@
 //     path it lacks;
 // (c) GetComponent on such an object adds the component when it lacks it;
 // (d) Resources.Load returns a blank asset of the asked type (a prefab placeholder for GameObject).
-// A blank material shows a blank 1x1 texture; a blank mesh is a unit quad (the sprites' shape).
+// A blank material shows a blank 1x1 texture; a blank mesh is a unit quad (the sprites' shape); a
+// blank NGUI sprite draws from a blank atlas.
 // Objects that the game's own code creates with new GameObject / AddComponent stay strict.
 using System;
 using System.Collections;
@@ -79,10 +80,12 @@ namespace UnityEngine
 			return added;
 		}
 
+		// A blank stands in a blank group of its own, as an object in a scene stands in its panel: code
+		// that hides a field's parent hides that group, not the script's object.
 		static Object BlankFieldValue(MonoBehaviour mb, Type t, string name, List<MonoBehaviour> added)
 		{
-			if (t == typeof(GameObject)) return BlankChild(mb.transform, name).gameObject;
-			if (t == typeof(Transform)) return BlankChild(mb.transform, name);
+			if (t == typeof(GameObject)) return BlankInGroup(mb, name).gameObject;
+			if (t == typeof(Transform)) return BlankInGroup(mb, name);
 			if (typeof(Component).IsAssignableFrom(t))
 			{
 				if (t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
@@ -91,7 +94,7 @@ namespace UnityEngine
 					Object existing = StandInEngine.SceneObjects().SelectMany(g => g.components).FirstOrDefault(t.IsInstanceOfType);
 					if (existing != null || SceneScripts.Contains(t)) return existing;
 				}
-				Component c = AddBlank(BlankChild(mb.transform, name).gameObject, t);
+				Component c = AddBlank(BlankInGroup(mb, name).gameObject, t);
 				if (c is MonoBehaviour script) added.Add(script);
 				return c;
 			}
@@ -115,6 +118,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		static Transform BlankInGroup(MonoBehaviour mb, string name)
+		{
+			return BlankChild(BlankChild(mb.transform, name + " group"), name);
+		}
+
 		static Transform BlankChild(Transform parent, string name)
 		{
 			GameObject go = new GameObject(name, parent.gameObject.isAsset) { lenient = true };
@@ -127,6 +135,7 @@ namespace UnityEngine
 			Component c = go.AddComponent(type);
 			if (c is Renderer r && r.sharedMaterial == null) r.sharedMaterial = (Material)BlankAsset(typeof(Material), go.name);
 			if (c is MeshFilter mf && mf.sharedMesh == null) mf.sharedMesh = (Mesh)BlankAsset(typeof(Mesh), go.name);
+			if (c is UISprite sprite && sprite.atlas == null) sprite.atlas = (UIAtlas)BlankAsset(typeof(UIAtlas), "Atlas");
 			return c;
 		}
 

@@ -5,7 +5,6 @@ using Xunit;
 // The building, people and sound controllers in the game scene: buildings put into the scene as
 // ResourceGUI does, units deployed from the player's unit slot as PeopleController deploys them,
 // and battles fought by the controllers' own frame updates.
-[Collection("NetClient")]
 public class ControllersTests : IDisposable
 {
 	public ControllersTests()
@@ -41,7 +40,7 @@ public class ControllersTests : IDisposable
 			cameraObject.transform.position = new Vector3(0f, 30f, 0f);
 			cameraObject.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 			cameraObject.AddComponent<Camera>();
-			HudTests.AddGuiRootAndLoadingScreen();
+			HudTests.AddGuiRoot();
 			new GameObject("GUIController").AddComponent<InGameGUIController>();
 			new GameObject("TouchClicker").AddComponent<TouchClicker>();
 			new GameObject("BuildingController").AddComponent<BuildingController>();

@@ -6,7 +6,6 @@ using Xunit;
 // The HUD of the own base: a new player's base (past the tutorial) put into the game scene's
 // controllers as ResourceGUI does, then the HUD started as ResourceGUI starts it, seen from a
 // camera straight above the map. The HUD's widgets are the stand-in's blank placeholders.
-[Collection("NetClient")]
 public class HudTests : IDisposable
 {
 	private readonly InGameGUIController gui;
@@ -36,7 +35,7 @@ public class HudTests : IDisposable
 			Camera camera = cameraObject.AddComponent<Camera>();
 			camera.orthographic = true;
 			camera.orthographicSize = 48f;
-			AddGuiRootAndLoadingScreen();
+			AddGuiRoot();
 			new GameObject("GUIController").AddComponent<InGameGUIController>();
 			new GameObject("TouchClicker").AddComponent<TouchClicker>();
 			new GameObject("BuildingController").AddComponent<BuildingController>();
@@ -68,19 +67,16 @@ public class HudTests : IDisposable
 		return System.IO.Path.GetDirectoryName(path);
 	}
 
-	// The GUI camera under its root, and the loading screen's MainNew that ResourceGUI refers to
-	// (not running: the loading is over).
-	internal static void AddGuiRootAndLoadingScreen()
+	// The GUI camera under its root. ResourceGUI's MainNew belongs to the loading scene, not to this one.
+	internal static void AddGuiRoot()
 	{
+		StandInEngine.MarkSceneScript(typeof(MainNew));
 		GameObject uiRoot = new GameObject("UI Root");
 		uiRoot.AddComponent<UIRoot>();
 		GameObject uiCamera = new GameObject("UICamera");
 		uiCamera.tag = "SecondCamera";
 		uiCamera.transform.parent = uiRoot.transform;
 		uiCamera.AddComponent<Camera>();
-		GameObject mainLogic = new GameObject("MainLogic");
-		mainLogic.SetActive(false);
-		mainLogic.AddComponent<MainNew>();
 	}
 
 	// The construction timer cloned over a building: the scene's timer (a label and a three-part

@@ -7,7 +7,6 @@ using Xunit;
 // The game's scripts that work through the outside libraries' stand-ins (NGUI, Prime31, Facebook):
 // analytics buckets, UI effects, the language list, the Facebook-like dialog, the recycled top
 // alliance list and the billing gate.
-[Collection("NetClient")]
 public class LibraryJobsTests : IDisposable
 {
 	private readonly string resources;

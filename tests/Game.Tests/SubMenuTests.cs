@@ -227,7 +227,7 @@ public class SubMenuTests : IDisposable
 		gui.ChangeStateTo(InGameGUIController.InGameGUIState.LevelUp);
 
 		Assert.Equal(3, GVar.Instance.user.lastHqLevelUpLevel);
-		Assert.EndsWith("3", Label(gui.levelUpSubMenu, "Label - Description").text);
+		Assert.Contains("level 3", Label(gui.levelUpSubMenu, "Label - Description").text);
 		gui.levelUpSubMenu.CloseLevelUpButtonClicked();
 		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
 	}

@@ -1,0 +1,232 @@
+/*
+ * The engine host's part of the game scene's HUD that blank placeholders can't stand for: which
+ * script method each button calls, as the scene's inspector sets it on the button's NGUI
+ * UIButtonMessage; the parts of the timer template that TimerHandler looks for among its children;
+ * and names the game's code relies on (the shop clears its cards by the word "Shop", so its scroll
+ * views are named without it). The widgets are the stand-in's blank placeholders, found by the
+ * fields and paths the game's code uses; a button that the game clones (a shop card, a category)
+ * gets its message on the template the code clones.
+ */
+using System;
+using UnityEngine;
+
+public class GameSceneHud : MonoBehaviour
+{
+	void Awake()
+	{
+		InGameGUIController gui = FindObjectOfType<InGameGUIController>();
+		foreach (string part in new[] { "Foreground - 1", "Foreground - 2", "Foreground - 3", "Background" })
+			gui.timerCloneable.transform.Find("ThreePartBar/" + part).GetComponent<UISprite>();
+		ShopSubMenu shop = gui.shopSubMenu;
+		shop.tabletShopScroll.name = shop.phoneShopScroll.name = "Scroll View";
+		Wire(gui.botLeftCorner, "Button - Shop", shop, "ShopButtonClicked");
+		Wire(shop.tabletCategoriesScroll, "UIGrid/Item 0/Top/Select", shop, "ShopCategoryClicked");
+		Wire(shop.tabletCategoriesScroll, "UIGrid/Item 0/Bot/Select", shop, "ShopCategoryClicked");
+		Wire(shop.tabletShopScroll, "UIGrid/Item 0/Top/front/Buy", shop, "ShopSelectBuildingButtonClicked");
+		Wire(shop.tabletShopScroll, "UIGrid/Item 0/Bot/front/Buy", shop, "ShopSelectBuildingButtonClicked");
+		Wire(shop.phoneShopScroll, "UIGrid/Item 0/front/Buy", shop, "ShopSelectBuildingButtonClicked");
+		Wire(shop.backButton.gameObject, null, shop, "ShopBackButtonClicked");
+		Wire(shop.targetParent, "Button - X", shop, "ShopCloseButtonClicked");
+		Wire(gui.okCancelParent, "Button - Ok", gui, "OkButtonClicked");
+		Wire(gui.okCancelParent, "Button - Cancel", gui, "CancelButtonClicked");
+		for (int i = 1; i <= 7; i++) Wire(gui.contextMenuParent, "Button - Context " + i, gui, "ContextButton" + i + "Clicked");
+		Wire(gui.tutorialSubMenu.tutorialStepInfoObject, "Button - Next", gui.tutorialSubMenu, "TutorialNextStepClicked");
+		Wire(gui.tutorialSubMenu.targetParent, "Button - EndTutorial", gui, "EndTutorialButtonClicked");
+		foreach (UnitBase.UnitType unitType in Enum.GetValues(typeof(UnitBase.UnitType)))
+			Wire(gui.trainSubMenu.targetParent, "Units/Unit - " + unitType + "/Button - Train", gui.trainSubMenu, "TrainUnitButtonClicked");
+		Wire(gui.trainSubMenu.targetParent, "Button - X", gui.trainSubMenu, "TrainCloseButtonClicked");
+		Wire(gui.buildingUpgradeSubmenu.targetParent, "Button - Upgrade", gui.buildingUpgradeSubmenu, "UpgradeButtonClicked");
+		Wire(gui.buildingUpgradeSubmenu.targetParent, "Button - X", gui.buildingUpgradeSubmenu, "CloseBuildingUpgrade");
+		Wire(gui.finishWithMedalsPopup.targetParent, "Button - Ok", gui.finishWithMedalsPopup, "FinishWithMedalsOkClicked");
+		Wire(gui.finishWithMedalsPopup.targetParent, "Button - X", gui.finishWithMedalsPopup, "FinishWithMedalsCloseButtonClicked");
+		WireScreens(gui);
+		WireSocial(gui);
+		WireBattle(gui);
+	}
+
+	// The attack button, the find-match and battle menus, the replay's buttons; and the building
+	// prefabs' tap areas, by which units find and measure them: tagged "BuildingArea", in the middle
+	// of the building.
+	static void WireBattle(InGameGUIController gui)
+	{
+		Wire(gui.battleButton, null, gui, "BattleButtonClicked");
+		Wire(gui.findMatchSubMenu.targetParent, "Button - FindOpponent", gui.findMatchSubMenu, "FindOpponentButtonClicked");
+		Wire(gui.findMatchSubMenu.targetParent, "Button - X", gui.findMatchSubMenu, "FindMatchCloseButtonClicked");
+		for (int slot = 1; slot <= 8; slot++) Wire(gui.battleSubMenu.targetParent, "Slots/Slot " + slot, gui.battleSubMenu, "BattleSlotClicked");
+		Wire(gui.battleSubMenu.targetParent, "Button - EndBattle", gui.battleSubMenu, "EndBattleButtonClicked");
+		Wire(gui.battleSubMenu.targetParent, "Result/Button - ReturnHome", gui.battleSubMenu, "ReturnHomeButtonClicked");
+		for (int card = 1; card <= 4; card++) gui.battleSubMenu.targetParent.transform.Find("Cards/Card " + card).gameObject.AddComponent<DragDropBattleCard>();
+		Wire(gui.replaySubMenu.returnToBaseText.gameObject, null, gui.replaySubMenu, "ReturnToBaseButtonClicked");
+		Wire(gui.replaySubMenu.speedNumberSprite.gameObject, null, gui.replaySubMenu, "ReplaySpeedButtonClicked");
+		Wire(gui.replaySubMenu.replayEnd, "Button - Restart", gui.replaySubMenu, "ReplayRestartButtonClicked");
+		// The prefabs wait out of the world (under an inactive object), as assets are not in the scene.
+		ResourceGUI resourceGUI = FindObjectOfType<ResourceGUI>();
+		GameObject prefabs = new GameObject("Building prefabs");
+		prefabs.SetActive(false);
+		foreach (Base.BuildingType type in Enum.GetValues(typeof(Base.BuildingType)))
+		{
+			GameObject prefab = resourceGUI.GetPrefabByType(type);
+			float size = GVar.Instance.GetBuildingSize(type);
+			prefab.transform.parent = prefabs.transform;
+			Transform area = prefab.transform.Find("Area");
+			area.tag = "BuildingArea";
+			area.localPosition = new Vector3(size / 2f, 0f, size / 2f);
+		}
+	}
+
+	// The achievements, research, settings, credits and Facebook-like screens, and the HUD's shop shortcuts.
+	static void WireScreens(InGameGUIController gui)
+	{
+		ShopSubMenu shop = gui.shopSubMenu;
+		foreach (string card in new[] { "Top/", "Bot/" })
+		{
+			Wire(shop.tabletShopScroll, "UIGrid/Item 0/" + card + "front/InfoButton", shop, "BuildingInfoButtonClicked");
+			Wire(shop.tabletShopScroll, "UIGrid/Item 0/" + card + "back/BackButton", shop, "BuildingInfoBackButtonClicked");
+		}
+		Wire(shop.phoneShopScroll, "UIGrid/Item 0/front/InfoButton", shop, "BuildingInfoButtonClicked");
+		Wire(shop.phoneShopScroll, "UIGrid/Item 0/back/BackButton", shop, "BuildingInfoBackButtonClicked");
+		Wire(gui.shieldIcon.gameObject, null, shop, "BuyShieldButtonClicked");
+		Wire(gui.medalIcon.gameObject, null, shop, "BuyMedalsButtonClicked");
+		Wire(gui.engineersLabel.gameObject, null, shop, "BuyEngineersButtonClicked");
+		AchievementsSubMenu achievements = gui.achievementsSubMenu;
+		Wire(gui.playerName.transform.parent.gameObject, "Button - Achievements", achievements, "AchievementButtonClicked");
+		Wire(achievements.clonableAchievementListItem, "Button - Claim", achievements, "ClaimButtonClicked");
+		Wire(achievements.targetParent, "Button - GameCenter", achievements, "GameCenterButtonClicked");
+		Wire(achievements.targetParent, "Button - X", achievements, "CloseAchievementsButtonClicked");
+		ResearchCenterSubMenu research = gui.researchCenterSubMenu;
+		foreach (BlueprintBonusType bonus in Enum.GetValues(typeof(BlueprintBonusType)))
+			Wire(research.targetParent, "LeftButtons/Button - " + bonus, research, "BoostElementButtonClicked");
+		Wire(research.targetParent, "BoostSection/Button - StartBoost", research, "StartBoostButtonClicked");
+		Wire(research.targetParent, "UpgradeParent/Button - RealUpgrade", research, "RealUpgrade");
+		Wire(research.targetParent, "BlueprintsBottom/Button - Converter", research, "StartBlueprintCombine");
+		Wire(research.targetParent, "GoldConversion/BlueConversion/ConvertButton", research, "RealCombine");
+		Wire(research.targetParent, "GoldConversion/Button - X", research, "CloseGoldConversionButtonClicked");
+		Wire(research.targetParent, "Button - X", research, "CloseResearchCenterButtonClicked");
+		SettingsSubMenu settings = gui.settingsSubMenu;
+		Wire(gui.settingsButton, null, gui, "SettingsButtonClicked");
+		Wire(settings.tabButton1, null, settings, "SettingsTabButtonClicked");
+		Wire(settings.tabButton2, null, settings, "SettingsTabButtonClicked");
+		Wire(settings.musicMuteButton, null, settings, "MusicMuteButtonClicked");
+		Wire(settings.soundsMuteButton, null, settings, "SoundMuteButtonClicked");
+		Wire(settings.defaultView, "Button - Language", settings, "SelectLanguageButtonClicked");
+		foreach (string column in new[] { "Left", "Mid", "Right" })
+			Wire(settings.clonableLanguageItem, "Button - Flag " + column, settings, "LanguageButtonClicked");
+		Wire(settings.defaultView, "Button - Help and Support", settings, "HelpSupportButtonClicked");
+		Wire(settings.supportView, "Button - FAQ", settings, "FaqButtonClicked");
+		Wire(settings.supportView, "Button - Forums", settings, "ForumsButtonClicked");
+		// Each legal button opens the page its label names ("Button - EULA" is labelled the privacy policy).
+		Wire(settings.defaultView, "Button - EULA", settings, "PrivacyButtonClicked");
+		Wire(settings.defaultView, "Button - Privacy", settings, "EulaButtonClicked");
+		Wire(settings.defaultView, "Button - ToS", settings, "TosButtonClicked");
+		Wire(settings.defaultView, "Button - Trust", settings, "TrustButton");
+		Wire(settings.defaultView, "Button - Credits", settings, "CreditsButtonClicked");
+		Wire(settings.returnToDefaultViewButton, null, settings, "ReturnToDefaultViewButtonClicked");
+		Wire(settings.targetParent, "Button - X", settings, "CloseSettingsButtonClicked");
+		Wire(gui.creditsSubMenu.targetParent, "Button - X", gui.creditsSubMenu, "CloseCreditsButtonClicked");
+		// The credits' label template, under their scroll view, named as the credits file names it.
+		gui.creditsSubMenu.clonableTexts = new[] { gui.creditsSubMenu.targetParent.transform.Find("Scroll View/COPYRIGHT").gameObject };
+		Wire(gui.facebookLikeSubMenu.targetParent, "Button - Like", gui.facebookLikeSubMenu, "FacebookLikePopupButtonClicked");
+		Wire(gui.facebookLikeSubMenu.targetParent, "Button - X", gui.facebookLikeSubMenu, "CloseFacebookLikeDialog");
+	}
+
+	// The chat, alliance, top list, war, log, friends, daily tasks and announcement screens (their buttons and
+	// the input fields the game reads) and their HUD buttons.
+	static void WireSocial(InGameGUIController gui)
+	{
+		Wire(gui.chatButton, null, gui, "ChatButtonClicked");
+		Wire(gui.leaderBoardButton, null, gui, "TopListButtonClicked");
+		Wire(gui.logsButton, null, gui, "AttackLogButtonClicked");
+		Wire(gui.friendsButton, null, gui, "FriendsButtonClicked");
+		Wire(gui.dailyTasksButton, null, gui, "DailyTasksButtonClicked");
+		Wire(gui.warButton, null, gui, "WarButtonClicked");
+		Wire(gui.allianceParent, null, gui, "OwnAllianceInfoClicked");
+		// The visited player's alliance name stands in the visited base's HUD.
+		gui.visitAllianceName.transform.parent.parent = gui.visitOtherHud.transform;
+		Wire(gui.visitAllianceName.gameObject, null, gui, "VisitAllianceInfoClicked");
+		ChatSubMenu chat = gui.chatSubMenu;
+		chat.targetParent.transform.Find("Input - Message").GetComponent<UIInput>();
+		Wire(chat.targetParent, "Button - Global", chat, "ChatGlobalTabClicked");
+		Wire(chat.targetParent, "Button - Alliance", chat, "ChatAllianceTabClicked");
+		Wire(chat.targetParent, "Button - Send", chat, "ChatSendButtonClicked");
+		Wire(chat.targetParent, "Button - X", chat, "CloseChatButtonClicked");
+		AllianceSubMenu alliance = gui.allianceSubMenu;
+		for (int n = 1; n <= AllianceSubMenu.maxShownAlliances; n++)
+			Wire(alliance.targetParent, "NoAlliance/Alliances/Alliance " + n + "/Button - Join", alliance, "JoinAllianceClicked");
+		alliance.targetParent.transform.Find("NoAlliance/Input - Name").GetComponent<UIInput>();
+		Wire(alliance.targetParent, "NoAlliance/Button - Create", alliance, "CreateAllianceClicked");
+		Wire(alliance.targetParent, "Member/Button - Leave", alliance, "LeaveAllianceClicked");
+		Wire(alliance.targetParent, "Button - X", alliance, "CloseAlliance");
+		Wire(gui.allianceInfoSubMenu.targetParent, "Button - Join", gui.allianceInfoSubMenu, "JoinAllianceClicked");
+		Wire(gui.allianceInfoSubMenu.targetParent, "Button - X", gui.allianceInfoSubMenu, "CloseAllianceInfo");
+		Wire(gui.allianceWarSubMenu.targetParent, "Button - Attack", gui.allianceWarSubMenu, "WarAttackButtonClicked");
+		Wire(gui.allianceWarSubMenu.targetParent, "Button - X", gui.allianceWarSubMenu, "CloseAllianceWarClicked");
+		Wire(gui.warStartedEndedSubMenu.targetParent, "Button - Ok", gui.warStartedEndedSubMenu, "CloseWarStartedEnded");
+		Wire(gui.announcementSubMenu.targetParent, "Button - Ok", gui.announcementSubMenu, "CloseAndClaimIfNeeded");
+		AttackDefenceLogSubMenu log = gui.attackDefenceLogSubMenu;
+		for (int n = 1; n <= AttackDefenceLogSubMenu.maxShownEntries; n++)
+		{
+			Wire(log.targetParent, "Log/Entry " + n + "/Button - Replay", log, "ReplayButtonClicked");
+			Wire(log.targetParent, "Log/Entry " + n + "/Button - Revenge", log, "RevengeButtonClicked");
+		}
+		Wire(log.targetParent, "Button - X", log, "CloseAttackLogButtonClicked");
+		FriendsSubMenu friends = gui.friendsSubMenu;
+		for (int n = 1; n <= FriendsSubMenu.maxShownFriends; n++)
+			Wire(friends.targetParent, "Friends/Friend " + n + "/Button - Visit", friends, "VisitFriendClicked");
+		Wire(friends.facebookButtonText.transform.parent.gameObject, null, friends, "FacebookLoginButtonClicked");
+		Wire(friends.targetParent, "Button - FacebookPage", friends, "OpenFacebookPageButtonAction");
+		Wire(friends.targetParent, "Button - X", friends, "CloseFriendsButtonClicked");
+		DailyTasksSubMenu tasks = gui.dailyTasksSubMenu;
+		for (int n = 1; n <= DailyTasksSubMenu.maxTasks; n++)
+			Wire(tasks.targetParent, "Tasks/Task " + n + "/Button - Claim", tasks, "ClaimTaskClicked");
+		Wire(tasks.targetParent, "Button - ClaimAll", tasks, "ClaimAllClicked");
+		Wire(tasks.targetParent, "Button - X", tasks, "CloseDailyTasksButtonClicked");
+		WireTopList(gui.topListSubmenu);
+	}
+
+	// The top list's tabs are told apart by the digit in their names; its rows, league stands and
+	// context menu buttons are cloned from the templates wired here.
+	static void WireTopList(TopListSubMenu topList)
+	{
+		topList.topPlayersButton.name = "Tab 1";
+		topList.topAlliancesButton.name = "Tab 2";
+		Wire(topList.topPlayersButton, null, topList, "TopListTabButtonClicked");
+		Wire(topList.topAlliancesButton, null, topList, "TopListTabButtonClicked");
+		Wire(topList.globalButton, null, topList, "GlobalButtonClicked");
+		Wire(topList.localButton, null, topList, "LocalButtonClicked");
+		Wire(topList.rankButton, null, topList, "AllianceRankButtonClicked");
+		Wire(topList.bulletsButton, null, topList, "WarBulletsButtonClicked");
+		Wire(topList.topPlayersTab, "UIGrid/Position 01/Button - Info", topList, "TopListPlayerInfoClicked");
+		Wire(topList.topAlliancesTab, "UIGrid/Position 01/Button - Info", topList, "TopListAllianceInfoClicked");
+		Wire(topList.topAlliancesBulletTab, "UIGrid/Position 01/Button - Info", topList, "TopListAllianceInfoClicked");
+		for (int division = 1; division <= 3; division++)
+			Wire(topList.topAlliancesBulletLeagues, "Grid/Item0/Divisions/Button - Divisons " + division, topList, "Division" + division + "Clicked");
+		Wire(topList.clonablePlayerContextMenuButton, null, topList, "TopListVisitButtonClicked");
+		Wire(topList.clonableAllianceContextMenuButton, null, topList, "TopListViewAllianceAlliance");
+		topList.playerContextMenu = ContextMenu(topList.playerContextMenu, topList.clonablePlayerContextMenuButton);
+		topList.allianceContextMenu = ContextMenu(topList.allianceContextMenu, topList.clonableAllianceContextMenuButton);
+		Wire(topList.targetParent, "Button - X", topList, "CloseTopListClicked");
+	}
+
+	// A context menu holds its background and its button template, and looks up the buttons it has
+	// cloned by name: a plain object in the blank one's place (a blank would answer every name).
+	static GameObject ContextMenu(GameObject blank, GameObject buttonTemplate)
+	{
+		GameObject menu = new GameObject(blank.name);
+		menu.transform.parent = blank.transform.parent;
+		GameObject background = new GameObject("BG");
+		background.AddComponent<UISprite>();
+		background.transform.parent = menu.transform;
+		buttonTemplate.transform.parent = menu.transform;
+		buttonTemplate.SetActive(false);
+		blank.SetActive(false);
+		return menu;
+	}
+
+	static void Wire(GameObject parent, string path, Component target, string function)
+	{
+		GameObject button = path == null ? parent : parent.transform.Find(path).gameObject;
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = target.gameObject;
+		message.functionName = function;
+	}
+}

@@ -1,0 +1,467 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+// The HUD's screens from the start: the game's scenes as the host registers them, against the server
+// stand-in started here, for a new player who has ended the tutorial. Every tap is a click on the
+// scene's button (its UIButtonMessage as the host's scene sets it).
+[Collection("NetClient")]
+public class ScreensTests : IDisposable
+{
+	private readonly string folder = Path.Combine(Path.GetTempPath(), "screens-test-" + Guid.NewGuid());
+	private readonly GameServer server;
+	private InGameGUIController gui;
+	private User user;
+
+	public ScreensTests()
+	{
+		server = new GameServer(0, Path.Combine(folder, "server"));
+		server.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Port);
+	}
+
+	public void Dispose()
+	{
+		NetClient.Disconnect();
+		NetClient.Reset();
+		StandInEngine.Reset();
+		server.Stop();
+		Environment.SetEnvironmentVariable("GAME_SERVER", null);
+		Directory.Delete(folder, true);
+	}
+
+	private void StartGame(LocalizationLanguages language = LocalizationLanguages.English)
+	{
+		NetClient.Reset();
+		StandInEngine.Reset();
+		StandInEngine.PersistentDataPath = Path.Combine(folder, "device");
+		PlayerPrefs.SetInt(PlayerPrefsKeys.language, (int)language);
+		TextManager.isStarted = false;
+		GameScenes.Register();
+		PlayerPrefs.SetInt("AgeGateValue", 1);
+		StandInEngine.LoadFirstScene();
+		Assert.True(Run(Program.IsInOwnBase, 60f), "the base did not load");
+		gui = ControllerHelper.inGameGUIController;
+		user = GVar.Instance.user;
+		Click(gui.tutorialSubMenu.targetParent.transform.Find("Button - EndTutorial"));
+	}
+
+	/// <summary>Frames at the device's pace (the server answers in real time) until the condition holds.</summary>
+	private static bool Run(Func<bool> condition, float maxSeconds)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!condition())
+		{
+			if (clock.Elapsed.TotalSeconds > maxSeconds) return false;
+			StandInEngine.RunFrame(1f / 30f);
+			System.Threading.Thread.Sleep(10);
+		}
+		return true;
+	}
+
+	/// <summary>A tap on a button, then the time the menus' click guard and animations take.</summary>
+	private static void Click(Transform button)
+	{
+		StandInEngine.ClickObject(button.gameObject);
+		Run(() => false, 0.7f);
+	}
+
+	private static Transform Find(Transform root, string name)
+	{
+		return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name && t.gameObject.activeInHierarchy);
+	}
+
+	private static string Text(Transform root, string path)
+	{
+		return root.Find(path).GetComponent<UILabel>().text;
+	}
+
+	private bool ServerGot(string command, int parameter)
+	{
+		return Run(() => server.store.players.Single().actions.ToList().Any(a => a.name == "Command"
+			&& ProtoBuf.Serializer.Deserialize<Command>(new MemoryStream(a.data)) is Command c && c.name == command && c.parameter == parameter), 10f);
+	}
+
+	private void ClickPopupOk()
+	{
+		Click(gui.finishWithMedalsPopup.targetParent.transform.Find("Button - Ok"));
+	}
+
+	#region Achievements
+
+	[Fact]
+	public void ClaimingACompletedAchievementGivesItsMedalsAndXpAndTellsTheServer()
+	{
+		StartGame();
+		AchievementItem chickens = GVar.Instance.achievementAgent.GetAchievementItem(AchievementType.ChickenHIDDEN);
+		GVar.Instance.achievementAgent.AddXToAchievement(AchievementType.ChickenHIDDEN, chickens.GetLevelLimit(1));
+		int medals = user.medals + chickens.GetCurrentUncollectedMedalReward();
+		int xp = user.xp + chickens.GetCurrentUncollectedXpReward();
+
+		Click(gui.playerName.transform.parent.Find("Button - Achievements"));
+		AchievementsSubMenu menu = gui.achievementsSubMenu;
+		Transform list = menu.clonableAchievementListItem.transform.parent;
+		Assert.Equal(InGameGUIController.InGameGUIState.Achievements, gui.GetCurrentState());
+		Assert.Equal("10 / 10", Text(list, "Achievement 22/Label - ProgressValue"));
+
+		Click(list.Find("Achievement 00/Button - Claim"));
+		Assert.Equal(medals - chickens.GetCurrentUncollectedMedalReward(), user.medals);
+
+		Click(list.Find("Achievement 22/Button - Claim"));
+
+		Assert.Equal(medals, user.medals);
+		Assert.Equal(xp, user.xp);
+		Assert.Equal("1/3", Text(list, "Achievement 22/Label - Level"));
+		Assert.Equal("1/" + GVar.Instance.achievementAgent.CountAllLevels(), menu.overalProgressValue.text);
+		Assert.True(ServerGot("ClaimAchievement", (int)AchievementType.ChickenHIDDEN));
+
+		Click(menu.targetParent.transform.Find("Button - X"));
+		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
+		Assert.False(menu.targetParent.activeSelf);
+
+		// The second opening refreshes every row, the first one ("Achievement 00") too.
+		Click(gui.playerName.transform.parent.Find("Button - Achievements"));
+		Assert.Equal(InGameGUIController.InGameGUIState.Achievements, gui.GetCurrentState());
+		Assert.Equal(TextManager.GetText("ACHIEVEMENT_TITLE_HIGHCOMMAND") + " 1", Text(list, "Achievement 00/Label - Title"));
+		Assert.Equal(0, GVar.Instance.achievementAgent.CountUnclaimedAchievements());
+	}
+
+	[Fact]
+	public void TheGooglePlayButtonOffersTheSignInToAPlayerWhoIsNotSignedIn()
+	{
+		StartGame();
+		Click(gui.playerName.transform.parent.Find("Button - Achievements"));
+
+		Click(gui.achievementsSubMenu.targetParent.transform.Find("Button - GameCenter"));
+
+		Assert.True(gui.IsFinishWithMedalsVisible());
+		Assert.Equal(TextManager.GetText("GOOGLE_PLAY_SIGN_IN_TOPIC").ToUpper(), gui.finishWithMedalsPopup.topicTextLabel.text);
+		ClickPopupOk();
+		Assert.False(GoogleGamesAgent.IsPlayerLoggedIn());
+		Assert.False(gui.IsFinishWithMedalsVisible());
+	}
+
+	#endregion
+
+	#region Research center
+
+	private BlueprintProperties OpenResearchCenter(byte level)
+	{
+		GVar.Instance.playerBase.AddBuildingImmediately(Base.BuildingType.ResearchCenter);
+		BuildingBase center = GVar.Instance.playerBase.GetLatestAddedBuilding();
+		center.level = level;
+		ControllerHelper.resourceGUI.AddBuildingToScene(center);
+		Vector3 position = ControllerHelper.buildingController.GetBuildingGameObject(center.id).transform.position;
+		Camera camera = ControllerHelper.mainCamera;
+		camera.transform.position = new Vector3(position.x, 30f, position.z);
+		camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		camera.orthographic = true;
+		Vector3 screen = camera.WorldToScreenPoint(position);
+		StandInEngine.Mouse(new Vector2(screen.x, screen.y));
+		StandInEngine.MouseButton(0, true);
+		StandInEngine.RunFrame();
+		StandInEngine.MouseButton(0, false);
+		StandInEngine.RunFrame();
+		Assert.Equal(center, ControllerHelper.touchClicker.GetLastClickedBuilding());
+
+		Transform research = Enumerable.Range(1, 7).Select(i => gui.contextMenuParent.transform.Find("Button - Context " + i))
+			.First(b => b.gameObject.activeSelf && Text(b, "Label - Bot") == TextManager.GetText("CONTEXT_RESEARCH"));
+		Click(research);
+		Assert.Equal(InGameGUIController.InGameGUIState.Research, gui.GetCurrentState());
+		Click(gui.researchCenterSubMenu.targetParent.transform.Find("LeftButtons/Button - " + BlueprintBonusType.GoldMineBoost));
+		return GVar.Instance.blueprintBonusProperties[BlueprintBonusType.GoldMineBoost];
+	}
+
+	[Fact]
+	public void StartingAResearchBoostSpendsItsBlueprintsAndRunsIt()
+	{
+		StartGame();
+		BlueprintProperties bonus = OpenResearchCenter(1);
+		Transform menu = gui.researchCenterSubMenu.targetParent.transform;
+		Assert.Equal(LocalizationHelper.GetBlueprintBonusTypeTitle(BlueprintBonusType.GoldMineBoost).ToUpper(), Text(menu, "BoostSection/Label - BoostTitle"));
+
+		// Without the blueprints nothing starts.
+		Click(menu.Find("BoostSection/Button - StartBoost"));
+		Assert.False(user.IsBlueprintBoostActive(BlueprintBonusType.GoldMineBoost, GVar.Instance.timestamp));
+
+		user.AddBlueprint(bonus.GetCostType(), bonus.GetPrice() + 1, false);
+		Click(menu.Find("BoostSection/Button - StartBoost"));
+
+		Assert.True(user.IsBlueprintBoostActive(BlueprintBonusType.GoldMineBoost, GVar.Instance.timestamp));
+		Assert.Equal(1, user.GetAmountOfBlueprints(bonus.GetCostType()));
+		Assert.False(menu.Find("BoostSection/Button - StartBoost").gameObject.activeSelf);
+		Assert.NotEqual("", Text(menu, "BoostSection/Label - BoostTime"));
+		Assert.True(ServerGot("ActivateBlueprintBoost", (int)BlueprintBonusType.GoldMineBoost));
+
+		Click(menu.Find("Button - X"));
+		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
+	}
+
+	[Fact]
+	public void UpgradingAResearchBonusTakesItsPriceAndAShortfallIsPaidWithMedals()
+	{
+		StartGame();
+		BlueprintProperties bonus = OpenResearchCenter(4);
+		Transform upgrade = gui.researchCenterSubMenu.targetParent.transform.Find("UpgradeParent");
+		GameResource price = bonus.GetUpgradeCost(2);
+		user.GiveResource(new GameResource(price.amount + 10 - user.GetResourceAmount(price.type), price.type));
+
+		Click(upgrade.Find("Button - RealUpgrade"));
+
+		Assert.Equal(2, user.GetBlueprintBoostData(BlueprintBonusType.GoldMineBoost).currentLevel);
+		Assert.Equal(10, user.GetResourceAmount(price.type));
+		Assert.Equal(TextManager.GetText("LEVEL_CAPITAL") + " 2", Text(upgrade, "Level"));
+		Assert.True(ServerGot("UpgradeBlueprintBoost", (int)BlueprintBonusType.GoldMineBoost));
+
+		// Short of the next price: the popup offers the rest for medals, and its OK upgrades.
+		price = bonus.GetUpgradeCost(3);
+		user.medals = user.CalculateNeededMedalsForResourceBuy(new GameResource(price.amount - 10, price.type));
+		Click(upgrade.Find("Button - RealUpgrade"));
+		Assert.True(gui.IsFinishWithMedalsVisible());
+		Assert.Equal(2, user.GetBlueprintBoostData(BlueprintBonusType.GoldMineBoost).currentLevel);
+		ClickPopupOk();
+		Assert.Equal(3, user.GetBlueprintBoostData(BlueprintBonusType.GoldMineBoost).currentLevel);
+		Assert.Equal(0, user.medals);
+		Assert.Equal(0, user.GetResourceAmount(price.type));
+	}
+
+	[Fact]
+	public void TheConverterTurnsBlueprintsOfOneColourIntoAGoldOne()
+	{
+		StartGame();
+		OpenResearchCenter(1);
+		Transform menu = gui.researchCenterSubMenu.targetParent.transform;
+		user.AddBlueprint(BlueprintType.Blue, GVar.Instance.blueprintsNeededForConvertingToGold + 2, false);
+
+		Click(menu.Find("BlueprintsBottom/Button - Converter"));
+		Assert.True(menu.Find("GoldConversion").gameObject.activeSelf);
+		Click(menu.Find("GoldConversion/RedConversion/ConvertButton"));
+		Click(menu.Find("GoldConversion/BlueConversion/ConvertButton"));
+
+		Assert.Equal(2, user.GetAmountOfBlueprints(BlueprintType.Blue));
+		Assert.Equal(1, user.GetAmountOfBlueprints(BlueprintType.Gold));
+		Assert.Equal("1", Text(menu, "BlueprintsBottom/GoldAmount"));
+		Assert.True(ServerGot("ConvertBlueprintsToGold", (int)BlueprintType.Blue));
+	}
+
+	#endregion
+
+	#region Settings and credits
+
+	[Fact]
+	public void MutingMusicAndSoundIsStoredAndSilencesTheMusic()
+	{
+		StartGame();
+		SettingsSubMenu settings = gui.settingsSubMenu;
+		Click(gui.settingsButton.transform);
+		Assert.Equal(InGameGUIController.InGameGUIState.Settings, gui.GetCurrentState());
+
+		Click(settings.musicMuteButton.transform);
+		Click(settings.soundsMuteButton.transform);
+
+		Assert.Equal(0f, PlayerPrefs.GetFloat(PlayerPrefsKeys.musicVolume));
+		Assert.Equal(0f, PlayerPrefs.GetFloat(PlayerPrefsKeys.sfxVolume));
+		AudioSource[] playing = ControllerHelper.soundManager.GetComponents<AudioSource>().Where(a => a.isPlaying).ToArray();
+		Assert.NotEmpty(playing);
+		Assert.All(playing, a => Assert.Equal(0f, a.volume));
+		Assert.Equal(TextManager.GetText("SOUND_MUTED"), Text(settings.musicMuteButton.transform, "Label"));
+
+		Click(settings.musicMuteButton.transform);
+		Assert.Equal(1f, PlayerPrefs.GetFloat(PlayerPrefsKeys.musicVolume));
+		Assert.Equal(TextManager.GetText("SOUND_ON"), Text(settings.musicMuteButton.transform, "Label"));
+
+		Click(settings.targetParent.transform.Find("Button - X"));
+		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
+	}
+
+	[Fact]
+	public void LinksOpenOnlyAfterTheExternalLinkWarning()
+	{
+		StartGame();
+		SettingsSubMenu settings = gui.settingsSubMenu;
+		Click(gui.settingsButton.transform);
+
+		Click(settings.defaultView.transform.Find("Button - ToS"));
+		Assert.True(gui.IsFinishWithMedalsVisible());
+		Assert.Empty(StandInEngine.OpenedUrls);
+		ClickPopupOk();
+		Assert.Equal(new[] { LocalizationHelper.GetTosUrl() }, StandInEngine.OpenedUrls);
+
+		Click(settings.defaultView.transform.Find("Button - Help and Support"));
+		Assert.Equal(TextManager.GetText("USER_ID_COLON") + user.userID, settings.userIDLabel.text);
+		Click(settings.supportView.transform.Find("Button - FAQ"));
+		Click(gui.finishWithMedalsPopup.targetParent.transform.Find("Button - X"));
+		Assert.Single(StandInEngine.OpenedUrls);
+	}
+
+	[Fact]
+	public void ChoosingALanguageLoadsItsTextsStoresItAndRestarts()
+	{
+		StartGame(LocalizationLanguages.Spanish);
+		SettingsSubMenu settings = gui.settingsSubMenu;
+		Click(gui.settingsButton.transform);
+		Click(settings.defaultView.transform.Find("Button - Language"));
+
+		Click(Find(settings.clonableLanguageItem.transform.parent, "Flag " + (int)LocalizationLanguages.English));
+		ClickPopupOk();
+
+		Assert.Equal(LocalizationLanguages.English, TextManager.currentLanguage);
+		Assert.Equal((int)LocalizationLanguages.English, PlayerPrefs.GetInt(PlayerPrefsKeys.language));
+		Assert.Equal("OK", TextManager.GetText("BUTTON_OK"));
+		Assert.True(Run(() => ControllerHelper.inGameGUIController != gui && Program.IsInOwnBase(), 60f), "the game did not restart");
+		Assert.Equal(TextManager.GetText("SETTINGS"), Text(ControllerHelper.inGameGUIController.settingsSubMenu.tabButton1.transform, "TabText"));
+	}
+
+	[Fact]
+	public void CreditsScrollTheirTextAndCloseBackToSettings()
+	{
+		StartGame();
+		CreditsSubMenu credits = gui.creditsSubMenu;
+		Click(gui.settingsButton.transform);
+		Click(gui.settingsSubMenu.defaultView.transform.Find("Button - Credits"));
+
+		Assert.Equal(InGameGUIController.InGameGUIState.Credits, gui.GetCurrentState());
+		Transform copyright = Find(credits.clonableTexts[0].transform.parent, "COPYRIGHT(Clone)");
+		Assert.Equal("All rights reserved.", copyright.GetComponent<UILabel>().text);
+		float start = copyright.parent.localPosition.y;
+		Run(() => false, 0.5f);
+		Assert.True(copyright.parent.localPosition.y > start);
+
+		Click(credits.targetParent.transform.Find("Button - X"));
+		Assert.Equal(InGameGUIController.InGameGUIState.Settings, gui.GetCurrentState());
+	}
+
+	#endregion
+
+	#region Shop
+
+	private Transform OpenShopCategory(ShopSubMenu.ShopCategories category)
+	{
+		Click(gui.botLeftCorner.transform.Find("Button - Shop"));
+		Assert.Equal(InGameGUIController.InGameGUIState.Shop, gui.GetCurrentState());
+		Click(Find(gui.shopSubMenu.tabletCategoriesScroll.transform, "Select " + (int)category));
+		return gui.shopSubMenu.transform;
+	}
+
+	[Fact]
+	public void BuyingSteelWithMedalsFillsTheStorage()
+	{
+		StartGame();
+		user.medals = 100;
+		Transform shop = OpenShopCategory(ShopSubMenu.ShopCategories.Treasure);
+		int steel = GVar.Instance.playerBase.maxSupplyStorage - user.supplies;
+		int medals = user.CalculateNeededMedalsForResourceBuy(new GameResource(steel, GameResource.ResourceType.Supplies));
+
+		Click(Find(shop, "Buy " + (int)ShopSubMenu.TreasureItems.BuySteel03));
+		Assert.True(gui.IsFinishWithMedalsVisible());
+		Assert.Equal(100, user.medals);
+		ClickPopupOk();
+
+		Assert.Equal(GVar.Instance.playerBase.maxSupplyStorage, user.supplies);
+		Assert.Equal(100 - medals, user.medals);
+		Assert.Equal(StringHelper.GetSpaceToResourceAmount(user.supplies), gui.shopSubMenu.supplyLabelShop.text);
+		Assert.True(ServerGot("BuySteelWithMedals", steel));
+
+		// A full storage takes no more.
+		Click(Find(shop, "Buy " + (int)ShopSubMenu.TreasureItems.BuySteel01));
+		Assert.False(gui.IsFinishWithMedalsVisible());
+		Assert.Equal(100 - medals, user.medals);
+	}
+
+	[Fact]
+	public void BuyingAShieldShieldsTheBaseAndStartsItsCooldown()
+	{
+		StartGame();
+		user.medals = 1000;
+		Click(gui.shieldIcon.transform);
+		Assert.Equal(LocalizationHelper.GetShopCategoryText(ShopSubMenu.ShopCategories.Shield), gui.shopSubMenu.shopTopic.text);
+		Transform shop = gui.shopSubMenu.transform;
+		DateTime now = GVar.Instance.timestamp;
+
+		Click(Find(shop, "Buy 0"));
+		ClickPopupOk();
+
+		Assert.Equal(1000 - GVar.Instance.GetBuyableShieldPrice(0), user.medals);
+		Assert.True(user.shieldEndTime >= now.AddDays(GVar.Instance.GetBuyableShieldDuration(0)));
+		Assert.Equal(TextManager.GetText("AVAILABLE_AFTER_COLON"), Text(Find(shop, "Buy 0").parent, "ShieldCooldownLabel"));
+		Assert.True(ServerGot("BuyShield", 0));
+
+		// On its cooldown it can't be bought again.
+		Click(Find(shop, "Buy 0"));
+		Assert.False(gui.IsFinishWithMedalsVisible());
+		Assert.Equal(1000 - GVar.Instance.GetBuyableShieldPrice(0), user.medals);
+	}
+
+	[Fact]
+	public void BuyingMedalsThroughBillingCreditsNothing()
+	{
+		StartGame();
+		int medals = user.medals;
+		Click(gui.medalIcon.transform);
+		Assert.Equal(LocalizationHelper.GetShopCategoryText(ShopSubMenu.ShopCategories.Treasure), gui.shopSubMenu.shopTopic.text);
+
+		Click(Find(gui.shopSubMenu.transform, "Buy " + (int)ShopSubMenu.TreasureItems.BuyMedalsFromIAP01));
+		Run(() => false, 2f);
+
+		Assert.Equal(medals, user.medals);
+		Assert.False(IAPAgent.IsPurchaseHappening());
+		Assert.DoesNotContain(server.store.players.Single().actions.ToList(), a => a.name.StartsWith("InAppPurchase"));
+	}
+
+	[Fact]
+	public void BuyingABuildingPlacesItAndItsOkBuildsIt()
+	{
+		StartGame();
+		user.coins = user.supplies = 1000;
+		Transform shop = OpenShopCategory(ShopSubMenu.ShopCategories.Resources);
+		int built = GVar.Instance.playerBase.CountBuildingsOfType(Base.BuildingType.OilWell);
+		Transform card = Find(shop, "Buy " + (int)Base.BuildingType.OilWell).parent;
+
+		// The card's info button turns it round to the building's description, and back.
+		Click(card.Find("InfoButton 0"));
+		Assert.False(card.gameObject.activeSelf);
+		Assert.Equal(LocalizationHelper.GetLocalizedBuildingDescription(Base.BuildingType.OilWell), Text(card.parent, "back/InfoText"));
+		Click(card.parent.Find("back/BackButton 0"));
+		Assert.True(card.gameObject.activeSelf);
+
+		Click(card.Find("Buy " + (int)Base.BuildingType.OilWell));
+		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
+		Assert.Equal(TouchClicker.SelectMode.BuildingPlace, ControllerHelper.touchClicker.GetCurrentSelectMode());
+
+		Click(gui.okCancelParent.transform.Find("Button - Ok"));
+
+		Assert.Equal(built + 1, GVar.Instance.playerBase.CountBuildingsOfType(Base.BuildingType.OilWell));
+		Assert.True(GVar.Instance.playerBase.GetLatestAddedBuilding().IsBuildingUnderWork());
+		Assert.True(user.coins + user.supplies < 2000);
+		Assert.True(Run(() => server.store.players.Single().actions.ToList().Any(a => a.name == "NewBuildingBuilt"), 10f));
+	}
+
+	#endregion
+
+	[Fact]
+	public void TheFacebookLikePopupGivesItsMedalsOnce()
+	{
+		StartGame();
+		int medals = user.medals;
+		ServerGUIBridge.showFacebookLikePopup = true;
+		Assert.True(Run(() => gui.GetCurrentState() == InGameGUIController.InGameGUIState.FacebookLike, 5f));
+		Transform popup = gui.facebookLikeSubMenu.targetParent.transform;
+		Assert.Contains(GVar.Instance.likeUsInFacebookRewardMedals.ToString(), Text(popup, "DudeAndBubble/TextWrapper/FacebookLikeText"));
+
+		Click(popup.Find("Button - Like"));
+
+		Assert.Equal(medals + GVar.Instance.likeUsInFacebookRewardMedals, user.medals);
+		Assert.Equal(new[] { TextManager.GetText("FACEBOOK_PAGE_URL") }, StandInEngine.OpenedUrls);
+		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
+		Assert.True(ServerGot("ClaimFacebookLikeBonus", 0));
+
+		ServerGUIBridge.showFacebookLikePopup = true;
+		Assert.True(Run(() => gui.GetCurrentState() == InGameGUIController.InGameGUIState.FacebookLike, 5f));
+		Click(popup.Find("Button - Like"));
+		Assert.Equal(medals + GVar.Instance.likeUsInFacebookRewardMedals, user.medals);
+	}
+}
