@@ -4,6 +4,8 @@
  *   click <object path>      a tap on a UI object (or on an OnGUI button with that text)
  *   tap <object path>        a tap on the screen where an object of the world is (a building:
  *                            the middle of the map cell at its corner, where it stands)
+ *   drag <object path> onto <world object path>
+ *                            a UI object (a battle card) dragged and let go where the world object is
  *   type <object path> <text> text entered into an input field
  *   wait <seconds>           let the game run
  *   screen                   print the screen: the active labels' texts and the active buttons
@@ -43,6 +45,7 @@ public static class Program
 			{
 				case "click": Click(argument); break;
 				case "tap": Tap(argument); break;
+				case "drag": Drag(argument); break;
 				case "type": Type(argument); break;
 				case "wait": Run(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "screen": PrintScreen(); break;
@@ -71,12 +74,32 @@ public static class Program
 	{
 		GameObject target = StandInEngine.FindPath(path);
 		if (target == null) { Console.WriteLine("no object: " + path); return; }
-		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position + new Vector3(0.5f, 0f, 0.5f));
-		StandInEngine.Mouse(new Vector2(screen.x, screen.y));
+		PointAt(target);
 		StandInEngine.MouseButton(0, true);
 		Run(0.1f);
 		StandInEngine.MouseButton(0, false);
 		Run(0.5f);
+	}
+
+	static void Drag(string argument)
+	{
+		int onto = argument.IndexOf(" onto ");
+		GameObject dragged = onto > 0 ? StandInEngine.FindPath(argument.Substring(0, onto)) : null;
+		GameObject target = onto > 0 ? StandInEngine.FindPath(argument.Substring(onto + 6)) : null;
+		if (dragged == null || target == null) { Console.WriteLine("no object to drag or to drag onto: " + argument); return; }
+		dragged.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		PointAt(target);
+		dragged.SendMessage("OnDrag", new Vector2(1f, 1f), SendMessageOptions.DontRequireReceiver);
+		dragged.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Run(0.5f);
+	}
+
+	// The pointer on the screen where a world object stands (a building: the middle of the map cell
+	// at its corner).
+	static void PointAt(GameObject target)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position + new Vector3(0.5f, 0f, 0.5f));
+		StandInEngine.Mouse(new Vector2(screen.x, screen.y));
 	}
 
 	// The path is the longest run of words that names an input field (paths hold spaces too).
@@ -121,15 +144,30 @@ public static class Program
 
 	public static void PrintScreen()
 	{
+		if (ControllerHelper.inGameGUIController != null)
+			Console.WriteLine("state  " + ControllerHelper.inGameGUIController.GetCurrentState());
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
-			if (label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text))
+			if (IsShown(label.gameObject) && !string.IsNullOrEmpty(label.text))
 				Console.WriteLine("label  " + PathOf(label.transform) + ": " + label.text.Replace("\n", " | "));
 		HashSet<GameObject> buttons = new HashSet<GameObject>();
 		foreach (UIButton button in UnityEngine.Object.FindObjectsOfType<UIButton>()) buttons.Add(button.gameObject);
 		foreach (UIButtonMessage button in UnityEngine.Object.FindObjectsOfType<UIButtonMessage>()) buttons.Add(button.gameObject);
-		foreach (GameObject button in buttons.Where(b => b.activeInHierarchy).OrderBy(b => PathOf(b.transform)))
+		foreach (GameObject button in buttons.Where(IsShown).OrderBy(b => PathOf(b.transform)))
 			Console.WriteLine("button " + PathOf(button.transform));
 		foreach (string text in StandInEngine.GuiTexts) Console.WriteLine("gui    " + text);
+	}
+
+	// Active, and not a part of a sub-menu that is closed (the blank parts of a menu stand beside its
+	// content, not in it).
+	static bool IsShown(GameObject go)
+	{
+		if (!go.activeInHierarchy) return false;
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			SubMenuBase menu = t.GetComponent<SubMenuBase>();
+			if (menu != null && menu.targetParent != null && !menu.targetParent.activeInHierarchy) return false;
+		}
+		return true;
 	}
 
 	static string PathOf(Transform t)

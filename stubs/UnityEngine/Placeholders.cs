@@ -9,7 +9,8 @@
 // (b) Transform.Find on an object from a scene or a prefab placeholder returns a blank child for a
 //     path it lacks;
 // (c) GetComponent on such an object adds the component when it lacks it;
-// (d) Resources.Load returns a blank asset of the asked type (a prefab placeholder for GameObject).
+// (d) Resources.Load returns a blank asset of the asked type (a prefab placeholder for GameObject)
+//     for the missing art; a missing data file (a text asset outside Textures/) is not there.
 // A blank material shows a blank 1x1 texture; a blank mesh is a unit quad (the sprites' shape); a
 // blank NGUI sprite draws from a blank atlas.
 // Objects that the game's own code creates with new GameObject / AddComponent stay strict.
@@ -176,6 +177,14 @@ namespace UnityEngine
 			if (p.StartsWith("textures/")) return typeof(Texture2D);
 			if (p.StartsWith("materials/")) return typeof(Material);
 			return typeof(GameObject);
+		}
+
+		// (d) A missing asset: a blank of the asked type for the art; none for a text file of the game's
+		// data (a language it doesn't ship), as Unity gives it. Text assets under Textures/ are art.
+		internal static Object MissingAsset(Type type, string path)
+		{
+			if (type == typeof(TextAsset) && !path.StartsWith("Textures/", StringComparison.OrdinalIgnoreCase)) return null;
+			return BlankAsset(type, System.IO.Path.GetFileName(path));
 		}
 
 		internal static Object BlankAsset(Type type, string name)

@@ -1,6 +1,6 @@
 // Stands in for Unity's engine (UnityEngine): assets loaded by path. A file under the resources
-// folder (StandInEngine.ResourcesPath) with a text extension is loaded as a text asset; anything else is a blank
-// placeholder (see Placeholders).
+// folder (StandInEngine.ResourcesPath) with a text extension is loaded as a text asset; anything else is
+// missing (see Placeholders).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,7 +27,7 @@ namespace UnityEngine
 				if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
 					asset = new TextAsset { name = Path.GetFileName(path), data = File.ReadAllBytes(file) };
 				else
-					asset = Placeholders.BlankAsset(type, Path.GetFileName(path));
+					asset = Placeholders.MissingAsset(type, path);
 				loaded[key] = asset;
 			}
 			return asset;
