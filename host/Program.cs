@@ -157,17 +157,20 @@ public static class Program
 		foreach (string text in StandInEngine.GuiTexts) Console.WriteLine("gui    " + text);
 	}
 
-	// Active, and not a part of a sub-menu that is closed (the blank parts of a menu stand beside its
+	// Active, on the screen (the UI's positions count in pixels from its middle; a frame slid away is
+	// off it), and not a part of a sub-menu that is closed (the blank parts of a menu stand beside its
 	// content, not in it).
 	static bool IsShown(GameObject go)
 	{
 		if (!go.activeInHierarchy) return false;
+		Vector3 position = Vector3.zero;
 		for (Transform t = go.transform; t != null; t = t.parent)
 		{
-			SubMenuBase menu = t.GetComponent<SubMenuBase>();
+			SubMenuBase menu = t.GetComponents<SubMenuBase>().FirstOrDefault();
 			if (menu != null && menu.targetParent != null && !menu.targetParent.activeInHierarchy) return false;
+			if (t.GetComponents<UIRoot>().Length == 0) position += t.localPosition;
 		}
-		return true;
+		return Mathf.Abs(position.x) <= Screen.width && Mathf.Abs(position.y) <= Screen.height;
 	}
 
 	static string PathOf(Transform t)

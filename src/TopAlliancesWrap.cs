@@ -61,7 +61,7 @@ public class TopAlliancesWrap : UIWrapContent
         if (AspectRatioHelper.IsUIRootIphoneHeight())
             extraBuffer = 3;
 
-        this.endY = this.startY + (this.currentItems.names.Length - this.itemCount + extraBuffer) * Mathf.RoundToInt(this.itemSize);
+        this.endY = this.startY + (this.EntryCount() - this.itemCount + extraBuffer) * Mathf.RoundToInt(this.itemSize);
         if (AspectRatioHelper.IsUIRootIphoneHeight())
             this.endY = this.endY - 30;
 
@@ -123,7 +123,7 @@ public class TopAlliancesWrap : UIWrapContent
     /// </summary>
     protected override void UpdateItem(Transform item, int index)
     {
-        if (this.currentItems == null)
+        if (!this.HasEntries())
         {
             return;
         }
@@ -141,7 +141,20 @@ public class TopAlliancesWrap : UIWrapContent
         this.UpdateTopAllianceItem(item, realIndex);
     }
 
-    private void UpdateTopAllianceItem(Transform item, int realIndex)
+    /// <summary>
+    /// The list's entries; TopPlayersWrap keeps players in the same rows.
+    /// </summary>
+    protected virtual bool HasEntries()
+    {
+        return this.currentItems != null;
+    }
+
+    protected virtual int EntryCount()
+    {
+        return this.currentItems.names.Length;
+    }
+
+    protected virtual void UpdateTopAllianceItem(Transform item, int realIndex)
     {
         if (this.currentItems == null)
         {
@@ -254,7 +267,7 @@ public class TopAlliancesWrap : UIWrapContent
                 // past the last entry.
                 Vector3 pos = t.localPosition - new Vector3(0f, extents * 2f, 0f);
                 int realIndex = Mathf.RoundToInt(pos.y - this.startPositionForFirstItem) / -this.itemsTotalSize * this.itemCount + i;
-                if (realIndex < 0 || realIndex >= this.currentItems.names.Length)
+                if (realIndex < 0 || realIndex >= this.EntryCount())
                 {
                     this.restrict = true;
                     continue;

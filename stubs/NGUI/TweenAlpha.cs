@@ -1,14 +1,13 @@
-// Stands in for NGUI's TweenAlpha: fades the alpha of the object's widget (see UITweener).
+// Stands in for NGUI's TweenAlpha: fades the alpha of the object's widget (see ValueTweener).
 using UnityEngine;
 
-public class TweenAlpha : UITweener
+public class TweenAlpha : ValueTweener<float>
 {
-	public float from = 1f;
-	public float to = 1f;
-
 	float mAlpha = 1f;
 
-	public float value
+	public TweenAlpha() { from = to = 1f; }
+
+	public override float value
 	{
 		get { return Widget != null ? Widget.alpha : mAlpha; }
 		set
@@ -18,13 +17,7 @@ public class TweenAlpha : UITweener
 		}
 	}
 
-	protected override void OnUpdate(float factor) { value = Mathf.Lerp(from, to, factor); }
+	protected override float Lerp(float a, float b, float factor) { return Mathf.Lerp(a, b, factor); }
 
-	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-	{
-		TweenAlpha tween = Begin<TweenAlpha>(go, duration);
-		tween.from = tween.value;
-		tween.to = alpha;
-		return tween;
-	}
+	public static TweenAlpha Begin(GameObject go, float duration, float alpha) { return Begin<TweenAlpha>(go, duration, alpha); }
 }

@@ -1,14 +1,13 @@
-// Stands in for NGUI's TweenColor: blends the colour of the object's widget (see UITweener).
+// Stands in for NGUI's TweenColor: blends the colour of the object's widget (see ValueTweener).
 using UnityEngine;
 
-public class TweenColor : UITweener
+public class TweenColor : ValueTweener<Color>
 {
-	public Color from = Color.white;
-	public Color to = Color.white;
-
 	Color mColor = Color.white;
 
-	public Color value
+	public TweenColor() { from = to = Color.white; }
+
+	public override Color value
 	{
 		get { return Widget != null ? Widget.color : mColor; }
 		set
@@ -18,13 +17,7 @@ public class TweenColor : UITweener
 		}
 	}
 
-	protected override void OnUpdate(float factor) { value = Color.Lerp(from, to, factor); }
+	protected override Color Lerp(Color a, Color b, float factor) { return Color.Lerp(a, b, factor); }
 
-	public static TweenColor Begin(GameObject go, float duration, Color color)
-	{
-		TweenColor tween = Begin<TweenColor>(go, duration);
-		tween.from = tween.value;
-		tween.to = color;
-		return tween;
-	}
+	public static TweenColor Begin(GameObject go, float duration, Color color) { return Begin<TweenColor>(go, duration, color); }
 }

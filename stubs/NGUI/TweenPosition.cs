@@ -1,18 +1,11 @@
-// Stands in for NGUI's TweenPosition: moves the object's local position (see UITweener).
+// Stands in for NGUI's TweenPosition: moves the object's local position (see ValueTweener).
 using UnityEngine;
 
-public class TweenPosition : UITweener
+public class TweenPosition : ValueTweener<Vector3>
 {
-	public Vector3 from;
-	public Vector3 to;
+	public override Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
 
-	protected override void OnUpdate(float factor) { transform.localPosition = Vector3.Lerp(from, to, factor); }
+	protected override Vector3 Lerp(Vector3 a, Vector3 b, float factor) { return Vector3.Lerp(a, b, factor); }
 
-	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-	{
-		TweenPosition tween = Begin<TweenPosition>(go, duration);
-		tween.from = go.transform.localPosition;
-		tween.to = pos;
-		return tween;
-	}
+	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos) { return Begin<TweenPosition>(go, duration, pos); }
 }

@@ -1,18 +1,13 @@
-// Stands in for NGUI's TweenRotation: turns the object (its local rotation; see UITweener).
+// Stands in for NGUI's TweenRotation: turns the object (its local rotation; see ValueTweener).
 using UnityEngine;
 
-public class TweenRotation : UITweener
+public class TweenRotation : ValueTweener<Quaternion>
 {
-	public Quaternion from = Quaternion.identity;
-	public Quaternion to = Quaternion.identity;
+	public TweenRotation() { from = to = Quaternion.identity; }
 
-	protected override void OnUpdate(float factor) { transform.localRotation = Quaternion.Slerp(from, to, factor); }
+	public override Quaternion value { get { return transform.localRotation; } set { transform.localRotation = value; } }
 
-	public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
-	{
-		TweenRotation tween = Begin<TweenRotation>(go, duration);
-		tween.from = go.transform.localRotation;
-		tween.to = rot;
-		return tween;
-	}
+	protected override Quaternion Lerp(Quaternion a, Quaternion b, float factor) { return Quaternion.Slerp(a, b, factor); }
+
+	public static TweenRotation Begin(GameObject go, float duration, Quaternion rot) { return Begin<TweenRotation>(go, duration, rot); }
 }

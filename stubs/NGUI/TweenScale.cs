@@ -1,18 +1,13 @@
-// Stands in for NGUI's TweenScale: scales the object (its local scale; see UITweener).
+// Stands in for NGUI's TweenScale: scales the object (its local scale; see ValueTweener).
 using UnityEngine;
 
-public class TweenScale : UITweener
+public class TweenScale : ValueTweener<Vector3>
 {
-	public Vector3 from = Vector3.one;
-	public Vector3 to = Vector3.one;
+	public TweenScale() { from = to = Vector3.one; }
 
-	protected override void OnUpdate(float factor) { transform.localScale = Vector3.Lerp(from, to, factor); }
+	public override Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 
-	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-	{
-		TweenScale tween = Begin<TweenScale>(go, duration);
-		tween.from = go.transform.localScale;
-		tween.to = scale;
-		return tween;
-	}
+	protected override Vector3 Lerp(Vector3 a, Vector3 b, float factor) { return Vector3.Lerp(a, b, factor); }
+
+	public static TweenScale Begin(GameObject go, float duration, Vector3 scale) { return Begin<TweenScale>(go, duration, scale); }
 }

@@ -5,7 +5,6 @@ using Xunit;
 // The base model on the game's own tables: a new game (GVar.InitNewGame), then building, upgrading,
 // cancelling, finishing with medals, harvesting, training, obstacles and battle cards through
 // Base, BuildingBase and GVar as the game calls them.
-[Collection("NetClient")]
 public class BaseModelTests : IDisposable
 {
 	private readonly GVar gVar;

@@ -6,7 +6,6 @@ using Xunit;
 // The game's small scene components, each on objects laid out as its prefab or scene has them,
 // driven by the player loop: the splash, texture scrolling, rotation, muzzle flashes, vertex tints,
 // render orders, bullets, turret rise and the debug eye camera.
-[Collection("NetClient")]
 public class ComponentTests : IDisposable
 {
 	public ComponentTests()

@@ -8,7 +8,6 @@ using Xunit;
 // The game's built-in data: a fresh install loads every balance table from CSVDefaultValues
 // (GVar.LoadCsvAndForceInit through CSVInitHelper), a cached download replaces its default, the
 // parsers handle the bad rows they check for as they say, and the English texts answer their keys.
-[Collection("GVar")]
 public class GameDataTests : IDisposable
 {
 	private readonly List<string> movedCacheFiles = new List<string>();
@@ -20,6 +19,8 @@ public class GameDataTests : IDisposable
 			StandInEngine.ResourcesPath = Path.Combine(SourceFolder(), "..", "..", "src", "Resources");
 		}
 		// A fresh install: no cached table (earlier runs may have left some; they come back after).
+		// The cache folder is the device storage of the first test that ran; it may be gone since.
+		Directory.CreateDirectory(Path.GetDirectoryName(CSVNameHelper.cacheFileDictionary[CSVType.Reinforcement]));
 		foreach (string cacheFile in CSVNameHelper.cacheFileDictionary.Values)
 		{
 			if (File.Exists(cacheFile))

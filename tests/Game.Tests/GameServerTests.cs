@@ -8,7 +8,6 @@ using GameServerStandIn;
 using Xunit;
 
 // The game's own NetClient against the server stand-in, started here on a free port.
-[Collection("NetClient")]
 public class GameServerTests : IDisposable
 {
 	private readonly string folder = Path.Combine(Path.GetTempPath(), "gameserver-test-" + Guid.NewGuid());

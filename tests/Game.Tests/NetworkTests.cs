@@ -7,7 +7,6 @@ using System.Net.Sockets;
 using Xunit;
 
 // NetClient against a socket that the test answers itself (the GAME_SERVER setting points it there).
-[Collection("NetClient")]
 public class NetworkTests : IDisposable
 {
 	private readonly MyProtoBuffer protoBuffer = new MyProtoBuffer();

@@ -9,7 +9,6 @@ using Xunit;
 // The HUD's screens from the start: the game's scenes as the host registers them, against the server
 // stand-in started here, for a new player who has ended the tutorial. Every tap is a click on the
 // scene's button (its UIButtonMessage as the host's scene sets it).
-[Collection("NetClient")]
 public class ScreensTests : IDisposable
 {
 	private readonly string folder = Path.Combine(Path.GetTempPath(), "screens-test-" + Guid.NewGuid());

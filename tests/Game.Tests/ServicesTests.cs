@@ -5,7 +5,6 @@ using Xunit;
 
 // The player's save, the replay of a battle and the touches on the map, run through the game's own
 // code on the engine stand-in.
-[Collection("NetClient")]
 public class ServicesTests : IDisposable
 {
 	private readonly string saveFolder;

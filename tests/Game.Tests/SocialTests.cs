@@ -10,7 +10,6 @@ using Xunit;
 // button wiring), against the server stand-in started here. Each player is a device of its own
 // (a folder of PlayerPrefs); a new player skips the tutorial, and its name is the one the server
 // holds for it.
-[Collection("NetClient")]
 public class SocialTests : IDisposable
 {
 	private readonly string folder = Path.Combine(Path.GetTempPath(), "social-test-" + Guid.NewGuid());

@@ -5,7 +5,6 @@ using Xunit;
 
 // The in-game sub-menus on a new player's base: a scene of the camera, the touch handling and the
 // GUI controller, whose sub-menus and their children are the stand-in's blank placeholders.
-[Collection("NetClient")]
 public class SubMenuTests : IDisposable
 {
 	private readonly InGameGUIController gui;

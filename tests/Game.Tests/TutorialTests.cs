@@ -317,4 +317,16 @@ public class TutorialTests : IDisposable
 		tutorial.GoToNextPhase();
 		Assert.Equal(TutorialStep.Ended, tutorial.currentStep);
 	}
+
+	[Fact]
+	public void TheEndTutorialButtonEndsItAtOnceAndTellsTheServer()
+	{
+		Click(gui.tutorialSubMenu.targetParent.transform.Find("Button - EndTutorial").gameObject);
+
+		Assert.Equal(TutorialStatus.Finished, tutorial.tutorialStatus);
+		Assert.Equal(TutorialStep.Ended, tutorial.currentStep);
+		Assert.False(gui.tutorialSubMenu.targetParent.activeSelf);
+		Assert.True(gui.chatButton.activeSelf);
+		RunUntil(() => CommandsReceived("DebugEndTutorial") == 1);
+	}
 }
