@@ -321,13 +321,16 @@ public class ScreensTests : IDisposable
 		StartGame();
 		CreditsSubMenu credits = gui.creditsSubMenu;
 		Click(gui.settingsButton.transform);
-		Click(gui.settingsSubMenu.defaultView.transform.Find("Button - Credits"));
+		// A few frames only: the blank labels are low, so the text is soon scrolled to its end.
+		StandInEngine.ClickObject(gui.settingsSubMenu.defaultView.transform.Find("Button - Credits").gameObject);
+		StandInEngine.RunFrame(1f / 30f);
 
 		Assert.Equal(InGameGUIController.InGameGUIState.Credits, gui.GetCurrentState());
 		Transform copyright = Find(credits.clonableTexts[0].transform.parent, "COPYRIGHT(Clone)");
 		Assert.Equal("All rights reserved.", copyright.GetComponent<UILabel>().text);
 		float start = copyright.parent.localPosition.y;
-		Run(() => false, 0.5f);
+		StandInEngine.RunFrame(1f / 30f);
+		StandInEngine.RunFrame(1f / 30f);
 		Assert.True(copyright.parent.localPosition.y > start);
 
 		Click(credits.targetParent.transform.Find("Button - X"));
