@@ -39,9 +39,54 @@ public class GameSceneHud : MonoBehaviour
 		Wire(gui.buildingUpgradeSubmenu.targetParent, "Button - X", gui.buildingUpgradeSubmenu, "CloseBuildingUpgrade");
 		Wire(gui.finishWithMedalsPopup.targetParent, "Button - Ok", gui.finishWithMedalsPopup, "FinishWithMedalsOkClicked");
 		Wire(gui.finishWithMedalsPopup.targetParent, "Button - X", gui.finishWithMedalsPopup, "FinishWithMedalsCloseButtonClicked");
+		WireBuildingMenus(gui);
 		WireScreens(gui);
 		WireSocial(gui);
 		WireBattle(gui);
+		WireEditor(gui);
+	}
+
+	// The HUD's editor button, and the editor's panel: save, exit, a button for each theme (named after
+	// it), the obstacle's remove button and the popup that asks before each.
+	static void WireEditor(InGameGUIController gui)
+	{
+		Wire(gui.editorButton, null, gui, "EditorButtonClicked");
+		EditorController editor = gui.transform.parent.GetComponentsInChildren<EditorController>(true)[0];
+		Wire(new GameObject("Button - Save"), editor, "SaveMapButtonClicked");
+		Wire(new GameObject("Button - Exit"), editor, "ExitButtonClicked");
+		foreach (Base.TerrainType theme in Enum.GetValues(typeof(Base.TerrainType)))
+			Wire(new GameObject(theme.ToString()), editor, "ThemeButtonClicked");
+		Wire(editor.removeDestroyableButton, null, editor, "RemoveDestroyableButtonClicked");
+		Wire(editor.editorPopup.targetParent, "Button - Ok", editor.editorPopup, "FinishWithMedalsOkClicked");
+		Wire(editor.editorPopup.targetParent, "Button - X", editor.editorPopup, "FinishWithMedalsCloseButtonClicked");
+	}
+
+	static void Wire(GameObject button, EditorController editor, string function)
+	{
+		button.transform.parent = editor.transform;
+		Wire(button, null, editor, function);
+	}
+
+	// The menus a building's context buttons open (beside train and upgrade), and the popups of the
+	// level-up, the discount and the reward video.
+	static void WireBuildingMenus(InGameGUIController gui)
+	{
+		BuildingReinforcementSubMenu reinforce = gui.buildingReinforcementSubMenu;
+		Wire(reinforce.targetParent, "Button - Reinforce", reinforce, "ReinforceButtonClicked");
+		Wire(reinforce.targetParent, "Button - X", reinforce, "CloseBuildingReinforceButtonClicked");
+		Wire(gui.infoBuildingSubMenu.targetParent, "Button - X", gui.infoBuildingSubMenu, "CloseBuildingInfo");
+		SelectDefenceUnitSubMenu defence = gui.selectDefenceUnitSubMenu;
+		foreach (UnitBase.UnitType unitType in SelectDefenceUnitSubMenu.defenceUnitTypes)
+			Wire(defence.targetParent, "Units/Unit - " + unitType + "/Button - Select", defence, "SelectDefenceUnitClicked");
+		Wire(defence.targetParent, "Button - X", defence, "SelectDefenceUnitCloseButtonClicked");
+		TechCenterSubMenu techCenter = gui.techCenterSubMenu;
+		foreach (BattleCardBase.CardType cardType in Enum.GetValues(typeof(BattleCardBase.CardType)))
+			if (cardType != BattleCardBase.CardType.NONE) Wire(techCenter.targetParent, "Cards/Card - " + cardType + "/Button - Develop", techCenter, "DevelopCardButtonClicked");
+		Wire(techCenter.targetParent, "Button - X", techCenter, "TechCenterCloseButtonClicked");
+		Wire(gui.levelUpSubMenu.targetParent, "Button - Ok", gui.levelUpSubMenu, "CloseLevelUpButtonClicked");
+		Wire(gui.discountSubMenu.targetParent, "Button - Shop", gui.discountSubMenu, "DiscountShopButtonClicked");
+		Wire(gui.discountSubMenu.targetParent, "Button - X", gui.discountSubMenu, "CloseDiscountClicked");
+		Wire(gui.watchVideoSubMenu.targetParent, "Button - X", gui.watchVideoSubMenu, "CloseWatchVideoDialog");
 	}
 
 	// The attack button, the find-match and battle menus, the replay's buttons; and the building
@@ -143,6 +188,10 @@ public class GameSceneHud : MonoBehaviour
 		// The visited player's alliance name stands in the visited base's HUD.
 		gui.visitAllianceName.transform.parent.parent = gui.visitOtherHud.transform;
 		Wire(gui.visitAllianceName.gameObject, null, gui, "VisitAllianceInfoClicked");
+		Wire(gui.visitOtherHud, "BotLeft/Button - ReturnToBase", gui, "BackToBaseButtonClicked");
+		Wire(gui.battleRankParent, null, gui, "RankTimerButtonClicked");
+		Wire(gui.rankTimerSubMenu.targetParent, "Button - X", gui.rankTimerSubMenu, "CloseRankTimerButtonClicked");
+		Wire(gui.messageDialog.targetParent, "Button - Ok", gui, "CloseMessageDialogButtonClicked");
 		ChatSubMenu chat = gui.chatSubMenu;
 		chat.targetParent.transform.Find("Input - Message").GetComponent<UIInput>();
 		Wire(chat.targetParent, "Button - Global", chat, "ChatGlobalTabClicked");
@@ -204,6 +253,10 @@ public class GameSceneHud : MonoBehaviour
 		Wire(topList.clonableAllianceContextMenuButton, null, topList, "TopListViewAllianceAlliance");
 		topList.playerContextMenu = ContextMenu(topList.playerContextMenu, topList.clonablePlayerContextMenuButton);
 		topList.allianceContextMenu = ContextMenu(topList.allianceContextMenu, topList.clonableAllianceContextMenuButton);
+		Wire(topList.topAlliancesBulletTab, "Button - BulletsInfo", topList, "AllianceTopListWarBulletsInfoClicked");
+		Wire(topList.bulletInfoPanel, "Button - Next", topList, "NextBulletInfoText");
+		Wire(topList.bulletInfoPanel, "Button - Previous", topList, "PreviousBulletInfoText");
+		Wire(topList.bulletInfoPanel, "Button - X", topList, "CloseBulletInfoClicked");
 		Wire(topList.targetParent, "Button - X", topList, "CloseTopListClicked");
 	}
 

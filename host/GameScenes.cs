@@ -56,7 +56,10 @@ public static class GameScenes
 		GameObject guiCamera = Child(uiRoot, "Camera", "SecondCamera", typeof(Camera), typeof(UICamera));
 		// The GUI camera is on, as in the scene: ResourceGUI switches it off while the loading screen
 		// is up (the first load) and MainNew switches it on again when it hands over.
-		Child(guiCamera, "GUIController", "GUIController", typeof(InGameGUIController), typeof(EditorController));
+		// The base editor's panel, off until the HUD's editor button opens it (UiRootSwitcher); while
+		// it is open, its popup finds it as the first "GUIController".
+		Child(guiCamera, "EditorGUIController", "GUIController", typeof(EditorController)).SetActive(false);
+		Child(guiCamera, "GUIController", "GUIController", typeof(InGameGUIController));
 		Child(guiCamera, "SceneChangeCircle", "LooneyToonsCircle", typeof(SceneChangeCircleAnimation));
 		// The GUI's font loader: the loading screen's one is gone after the first base.
 		Root("AsianFontLoader", null, typeof(AsianFontLoader));

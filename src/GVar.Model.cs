@@ -150,6 +150,15 @@ public partial class GVar
 		eliteBarracksTrainingUnits = new Dictionary<int, UnitBase.UnitType[]>();
 		eliteBarracksTrainingUnits[1] = new UnitBase.UnitType[] { UnitBase.UnitType.Jetpack };
 		eliteBarracksTrainingUnits[2] = new UnitBase.UnitType[] { UnitBase.UnitType.Jetpack, UnitBase.UnitType.Hovercraft };
+		// The technology center's level n develops the first n cards of the battle card table.
+		BattleCardBase.CardType[] developableCards = { BattleCardBase.CardType.ArtilleryStrike, BattleCardBase.CardType.Assault, BattleCardBase.CardType.Medic,
+			BattleCardBase.CardType.EMP, BattleCardBase.CardType.Armour, BattleCardBase.CardType.Speed, BattleCardBase.CardType.Nuke };
+		techCenterBuildableItems = new Dictionary<byte, BattleCardBase.CardType[]>();
+		for (byte level = 1; level <= technologyCenterMaximumLevel; level++)
+		{
+			techCenterBuildableItems[level] = new BattleCardBase.CardType[level];
+			Array.Copy(developableCards, techCenterBuildableItems[level], level);
+		}
 		allPossibleBuildingTrainingUnits = new Dictionary<Base.BuildingType, UnitBase.UnitType[]>(BuildingTypeComparer.Instance);
 		allPossibleBuildingTrainingUnits[Base.BuildingType.Barracks] = barracksTrainingUnits[barracksMaximumLevel];
 		allPossibleBuildingTrainingUnits[Base.BuildingType.VehicleFactory] = vehicleFactoryTrainingUnits[vehicleFactoryMaximumLevel];

@@ -8,7 +8,7 @@ using UnityEngine;
  */
 public class SelectDefenceUnitSubMenu : SubMenuBase
 {
-	private static readonly UnitBase.UnitType[] defenceUnitTypes = new UnitBase.UnitType[]
+	public static readonly UnitBase.UnitType[] defenceUnitTypes = new UnitBase.UnitType[]
 	{
 		UnitBase.UnitType.Rifleman,
 		UnitBase.UnitType.Grenadier,

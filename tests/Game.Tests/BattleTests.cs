@@ -304,6 +304,9 @@ public class BattleTests : IDisposable
 		Assert.Equal("Rival", GVar.Instance.enemyUser.name);
 		Assert.NotNull(ControllerHelper.buildingController.GetBuildingGameObject(GVar.Instance.enemyBase.GetHQ().id));
 		Assert.Equal(TutorialStatus.Finished, GVar.Instance.user.tutorial.tutorialStatus);
+
+		StandInEngine.ClickObject(ControllerHelper.inGameGUIController.visitOtherHud.transform.Find("BotLeft/Button - ReturnToBase").gameObject);
+		Assert.True(StandInEngine.RunUntil(() => GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.OurHq && ControllerHelper.resourceGUI.isDelayedStartRun(), 60f));
 	}
 
 	[Fact]

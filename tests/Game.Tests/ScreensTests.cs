@@ -339,6 +339,88 @@ public class ScreensTests : IDisposable
 
 	#endregion
 
+	#region Rank timer and attack message
+
+	[Fact]
+	public void TheRankTimerShowsTheBattleTimeOfTheRankAndClearsTheRankBadge()
+	{
+		StartGame();
+		user.battleRank = 1500;
+		gui.CheckAndUpdateRankBadge();
+		Assert.Equal(Color.white, gui.rankBadge.color);
+
+		Click(gui.battleRankParent.transform);
+
+		Assert.Equal(InGameGUIController.InGameGUIState.RankTimer, gui.GetCurrentState());
+		Assert.EndsWith(TimerHandler.GetStringFromSecondsInt(GVar.Instance.GetBattleTimeOnRank(1500)), Text(gui.rankTimerSubMenu.targetParent.transform, "Label - BattleTime"));
+		Assert.Equal(Color.clear, gui.rankBadge.color);
+		Click(gui.rankTimerSubMenu.targetParent.transform.Find("Button - X"));
+		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
+	}
+
+	[Fact]
+	public void AnAttackWhileAwayIsToldOnComingBackAndItsOkMarksItSeen()
+	{
+		StartGame();
+		user.AddBattleLogEntry(new BattleLogEntry { attackerId = 7, attackerName = "Rival", defenderId = user.userID, attackTime = GVar.Instance.timestamp, rankDelta = -5 });
+		GVar.Instance.returningToOwnBase = true;
+		Application.LoadLevel(SceneHelper.GetNameOfNextSceneToLoad());
+		Assert.True(Run(() => ControllerHelper.inGameGUIController != gui && Program.IsInOwnBase(), 60f), "the base did not load again");
+		gui = ControllerHelper.inGameGUIController;
+
+		Assert.True(gui.messageDialog.targetParent.activeSelf);
+		Click(gui.messageDialog.targetParent.transform.Find("Button - Ok"));
+
+		Assert.False(gui.messageDialog.targetParent.activeSelf);
+		Assert.False(user.DoesBattleLogContainUnreadMessageLogMessages());
+		Assert.True(ServerGot("CloseAttackLog", 0));
+	}
+
+	#endregion
+
+	#region Base editor
+
+	[Fact]
+	public void TheEditorUnlocksAThemeForMedalsSavesTheLayoutToTheServerAndExitsToTheBase()
+	{
+		StartGame();
+		// The editor button shows from HQ level 3 on, when the own base is loaded again.
+		GVar.Instance.playerBase.GetHQ().level = 3;
+		GVar.Instance.returningToOwnBase = true;
+		Application.LoadLevel(SceneHelper.GetNameOfNextSceneToLoad());
+		Assert.True(Run(() => ControllerHelper.inGameGUIController != gui && Program.IsInOwnBase(), 60f), "the base did not load again");
+		gui = ControllerHelper.inGameGUIController;
+		Assert.Null(ControllerHelper.GetEditorController());
+		Assert.True(gui.editorButton.activeInHierarchy);
+
+		Click(gui.editorButton.transform);
+		EditorController editor = ControllerHelper.GetEditorController();
+		Transform popupOk = editor.editorPopup.targetParent.transform.Find("Button - Ok");
+		Assert.Equal(InGameGUIController.InGameGUIState.Editor, gui.GetCurrentState());
+		Assert.Equal(BaseEditorMode.Editor, ControllerHelper.touchClicker.GetBaseEditorMode());
+
+		// A locked theme is put on while the popup asks for its medals; OK pays them and keeps it.
+		int medals = user.medals;
+		Click(editor.transform.Find("Grass"));
+		Assert.Equal(Base.TerrainType.Grass, GVar.Instance.playerBase.terrainType);
+		Click(popupOk);
+		Assert.Equal(medals - GVar.Instance.terrainPricesInMedals[Base.TerrainType.Grass], user.medals);
+		Assert.Contains(Base.TerrainType.Grass, user.unlockedTerrains);
+
+		Click(editor.transform.Find("Button - Save"));
+		Click(popupOk);
+		Assert.Equal(TextManager.GetText("LAYOUT_SAVED"), editor.whiteNotificationText.text);
+		Assert.True(Run(() => server.store.players.Single().actions.ToList().Any(a => a.name == "NewLayoutAction"), 10f));
+
+		Click(editor.transform.Find("Button - Exit"));
+		Click(popupOk);
+		Assert.True(Run(() => ControllerHelper.inGameGUIController != gui && Program.IsInOwnBase(), 60f), "the editor did not exit");
+		Assert.Null(ControllerHelper.GetEditorController());
+		Assert.Equal(Base.TerrainType.Grass, GVar.Instance.playerBase.terrainType);
+	}
+
+	#endregion
+
 	#region Shop
 
 	private Transform OpenShopCategory(ShopSubMenu.ShopCategories category)

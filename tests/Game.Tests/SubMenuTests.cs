@@ -159,6 +159,67 @@ public class SubMenuTests : IDisposable
 	}
 
 	[Fact]
+	public void TechCenterMenuDevelopsAnUnlockedCardIntoAFreeSlotAndLeavesALockedOne()
+	{
+		BuildingBase techCenter = AddBuilding(Base.BuildingType.TechnologyCenter);
+		BattleCardBase.CardType[] unlocked = GVar.Instance.techCenterBuildableItems[techCenter.level];
+		BattleCardBase.CardType card = unlocked[0];
+		BattleCardBase.CardType locked = Array.Find((BattleCardBase.CardType[])Enum.GetValues(typeof(BattleCardBase.CardType)),
+			t => t != BattleCardBase.CardType.NONE && GVar.Instance.battleCardProperties.ContainsKey(t) && Array.IndexOf(unlocked, t) < 0);
+		GVar.Instance.user.coins = GVar.Instance.user.supplies = 1000000;
+		gui.ChangeStateTo(InGameGUIController.InGameGUIState.Develop);
+		GameResource price = GVar.Instance.GetBattleCardPrice(card, GVar.Instance.playerBase.GetBattleCardLevel(card));
+		Assert.Contains(StringHelper.GetSpaceToResourceAmount(price.amount), Label(gui.techCenterSubMenu, "Cards/Card - " + card + "/Label - Price").text);
+		Assert.False(Child(gui.techCenterSubMenu, "Cards/Card - " + locked + "/Button - Develop").GetComponent<UIButton>().isEnabled);
+		int before = GVar.Instance.user.GetResourceAmount(price.type);
+
+		gui.techCenterSubMenu.DevelopCardButtonClicked(Child(gui.techCenterSubMenu, "Cards/Card - " + card + "/Button - Develop"));
+
+		Assert.Equal(before - price.amount, GVar.Instance.user.GetResourceAmount(price.type));
+		Assert.Contains(GVar.Instance.playerBase.cardSlots, s => s.cardType == card);
+		Wait();
+		gui.techCenterSubMenu.TechCenterCloseButtonClicked();
+		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
+	}
+
+	[Fact]
+	public void ReinforceMenuShowsTheNextArmourPriceAndItsButtonAddsALevel()
+	{
+		BuildingBase hq = GVar.Instance.playerBase.GetHQ();
+		GVar.Instance.user.coins = GVar.Instance.user.supplies = 1000000;
+		GameResource cost = hq.GetNextArmourUpdateCost();
+		int before = GVar.Instance.user.GetResourceAmount(cost.type);
+		int armour = hq.armourLevel;
+		gui.ChangeStateTo(InGameGUIController.InGameGUIState.Reinforce);
+		gui.buildingReinforcementSubMenu.DoReinforceButtonAction(hq);
+		Assert.Contains(StringHelper.GetSpaceToResourceAmount(cost.amount), Label(gui.buildingReinforcementSubMenu, "Label - Price").text);
+
+		gui.buildingReinforcementSubMenu.ReinforceButtonClicked();
+
+		Assert.Equal(armour + 1, hq.armourLevel);
+		Assert.Equal(before - cost.amount, GVar.Instance.user.GetResourceAmount(cost.type));
+		Assert.EndsWith(hq.armourLevel.ToString(), Label(gui.buildingReinforcementSubMenu, "Label - ArmourLevel").text);
+	}
+
+	[Fact]
+	public void ReserveMenuOffersTheUnitsItsLevelHoldsAndASelectChangesTheDefenders()
+	{
+		Reserve reserve = (Reserve)AddBuilding(Base.BuildingType.Reserve);
+		UnitBase.UnitType other = Array.Find(SelectDefenceUnitSubMenu.defenceUnitTypes,
+			t => t != reserve.unitType && GVar.Instance.GetReserveUnitUnlockLevel(t) > 0 && GVar.Instance.GetReserveUnitUnlockLevel(t) <= reserve.level);
+		UnitBase.UnitType lockedType = Array.Find(SelectDefenceUnitSubMenu.defenceUnitTypes, t => GVar.Instance.GetReserveUnitUnlockLevel(t) > reserve.level);
+		gui.ChangeStateTo(InGameGUIController.InGameGUIState.SelectDefenceUnit);
+		gui.selectDefenceUnitSubMenu.DoSelectDefenceUnitAction(reserve);
+		Assert.False(Child(gui.selectDefenceUnitSubMenu, "Units/Unit - " + lockedType + "/Button - Select").GetComponent<UIButton>().isEnabled);
+
+		gui.selectDefenceUnitSubMenu.SelectDefenceUnitClicked(Child(gui.selectDefenceUnitSubMenu, "Units/Unit - " + other + "/Button - Select"));
+
+		Assert.Equal(other, reserve.unitType);
+		Assert.True(Child(gui.selectDefenceUnitSubMenu, "Units/Unit - " + other + "/Sprite - Selected").activeSelf);
+		Assert.False(Child(gui.selectDefenceUnitSubMenu, "Units/Unit - " + other + "/Button - Select").GetComponent<UIButton>().isEnabled);
+	}
+
+	[Fact]
 	public void PopupOkDoesTheChosenActionAndClosesButCloseDoesNot()
 	{
 		int calls = 0;
