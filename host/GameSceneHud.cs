@@ -275,7 +275,7 @@ public class GameSceneHud : MonoBehaviour
 		return menu;
 	}
 
-	static void Wire(GameObject parent, string path, Component target, string function)
+	internal static void Wire(GameObject parent, string path, Component target, string function)
 	{
 		GameObject button = path == null ? parent : parent.transform.Find(path).gameObject;
 		UIButtonMessage message = button.AddComponent<UIButtonMessage>();

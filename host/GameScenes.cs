@@ -33,13 +33,15 @@ public static class GameScenes
 		Root("SplashLogic", null, typeof(ZalrizoSplashLogic));
 	}
 
-	// The loading screen: MainNew on "MainLogic", the font loader, and the UI root of its camera.
+	// The loading screen: MainNew on "MainLogic", the font loader, the UI root of its camera, and the
+	// host's part of its notice (MainMenuHud).
 	static void BuildMainMenu()
 	{
 		GameObject uiRoot = Root("MainMenu UI Root", null, typeof(UIRoot));
 		Child(uiRoot, "Camera", "MainMenuCamera", typeof(Camera), typeof(UICamera));
 		Root("MainLogic", null, typeof(MainNew));
 		Root("AsianFontLoader", null, typeof(AsianFontLoader));
+		Root("MainMenuHud", null, typeof(MainMenuHud));
 	}
 
 	// The game scene, loaded additively by the loading screen and again for every base.

@@ -90,6 +90,34 @@ public class ScreensTests : IDisposable
 		Click(gui.finishWithMedalsPopup.targetParent.transform.Find("Button - Ok"));
 	}
 
+	#region Loading screen
+
+	[Fact]
+	public void WithoutTheServerTheLoadingScreenSaysSoAndItsButtonTriesAgain()
+	{
+		System.Net.Sockets.TcpListener closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		closed.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + ((System.Net.IPEndPoint)closed.LocalEndpoint).Port);
+		closed.Stop();
+		NetClient.Reset();
+		StandInEngine.Reset();
+		StandInEngine.PersistentDataPath = Path.Combine(folder, "device");
+		GameScenes.Register();
+		PlayerPrefs.SetInt("AgeGateValue", 1);
+		StandInEngine.LoadFirstScene();
+		MainMenuInfoPopup notice = null;
+		Assert.True(Run(() => (notice = UnityEngine.Object.FindObjectOfType<MainMenuInfoPopup>()) != null, 60f), "no notice");
+		Assert.Equal(TextManager.GetText("COULD_NOT_CONNECT_TOPIC").ToUpper(), notice.topicTextLabel.text);
+		Assert.False(Program.IsInOwnBase());
+
+		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Port);
+		Click(notice.buttonTextLabel.transform);
+
+		Assert.True(Run(Program.IsInOwnBase, 60f), "the base did not load");
+	}
+
+	#endregion
+
 	#region Achievements
 
 	[Fact]
