@@ -40,6 +40,9 @@ public class NetworkTests : IDisposable
 	public void Dispose()
 	{
 		NetClient.Reset();
+		// The closed connection's read callback can come late; it must find no client, not the next
+		// test's one (whose socket it would wait on while holding the client's lock).
+		System.Threading.Thread.Sleep(200);
 		serverSide.Close();
 		listener.Stop();
 		Environment.SetEnvironmentVariable("GAME_SERVER", null);
