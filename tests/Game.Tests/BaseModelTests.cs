@@ -13,22 +13,13 @@ public class BaseModelTests : IDisposable
 
 	public BaseModelTests()
 	{
-		// The default layout (Resources/Levels/default_level) ships in src/Resources.
-		if (!System.IO.File.Exists(System.IO.Path.Combine(UnityEngine.StandInEngine.ResourcesPath, "Levels", "default_level.xml")))
-		{
-			UnityEngine.StandInEngine.ResourcesPath = System.IO.Path.Combine(SourceFolder(), "..", "..", "src", "Resources");
-		}
+		SourceResources.Use();
 		GVar.Clean();
 		gVar = GVar.Instance;
 		gVar.LoadCsvAndForceInit();
 		gVar.InitNewGame();
 		user = gVar.user;
 		playerBase = gVar.playerBase;
-	}
-
-	private static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string path = "")
-	{
-		return System.IO.Path.GetDirectoryName(path);
 	}
 
 	public void Dispose()

@@ -10,10 +10,7 @@ public class ControllersTests : IDisposable
 	public ControllersTests()
 	{
 		StandInEngine.Reset();
-		if (!System.IO.File.Exists(System.IO.Path.Combine(StandInEngine.ResourcesPath, "Levels", "default_level.xml")))
-		{
-			StandInEngine.ResourcesPath = System.IO.Path.Combine(SourceFolder(), "..", "..", "src", "Resources");
-		}
+		SourceResources.Use();
 		GVar.Clean();
 		GVar.Instance.LoadCsvAndForceInit();
 		GVar.Instance.loadFromNet = false;
@@ -24,11 +21,6 @@ public class ControllersTests : IDisposable
 	public void Dispose()
 	{
 		StandInEngine.Reset();
-	}
-
-	private static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string path = "")
-	{
-		return System.IO.Path.GetDirectoryName(path);
 	}
 
 	private void LoadGameScene()

@@ -14,10 +14,7 @@ public class GameDataTests : IDisposable
 
 	public GameDataTests()
 	{
-		if (!File.Exists(Path.Combine(StandInEngine.ResourcesPath, "Languages", "English.txt")))
-		{
-			StandInEngine.ResourcesPath = Path.Combine(SourceFolder(), "..", "..", "src", "Resources");
-		}
+		SourceResources.Use();
 		// A fresh install: no cached table (earlier runs may have left some; they come back after).
 		// The cache folder is the device storage of the first test that ran; it may be gone since.
 		Directory.CreateDirectory(Path.GetDirectoryName(CSVNameHelper.cacheFileDictionary[CSVType.Reinforcement]));
@@ -30,11 +27,6 @@ public class GameDataTests : IDisposable
 			}
 		}
 		GVar.Clean();
-	}
-
-	private static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string path = "")
-	{
-		return Path.GetDirectoryName(path);
 	}
 
 	public void Dispose()

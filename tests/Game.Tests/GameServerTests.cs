@@ -62,15 +62,7 @@ public class GameServerTests : IDisposable
 	/// <summary>What MainNew and ResourceGUI.Start do: a fresh game state, connect, CSV check and login.</summary>
 	private void StartGame(long userId, long additionalId)
 	{
-		GVar.Clean();
-		GVar.Instance.Init();
-		NetClient.currentOrderNumber = 0;
-		NetClient.containerNames = new List<string>();
-		NetClient.containerDatas = new ArrayList();
-		NetClient.containerOrderNumbers = new List<int>();
-		NetClient.backupContainerNames = new List<string>();
-		NetClient.backupContainerDatas = new ArrayList();
-		NetClient.backupContainerOrderNumbers = new List<int>();
+		NetworkTests.FreshGameState();
 		GVar.Instance.loadFromNet = true;
 		GVar.Instance.useNewUserIdLoading = true;
 		GVar.Instance.userId = userId;

@@ -13,10 +13,7 @@ public class HudTests : IDisposable
 	public HudTests()
 	{
 		StandInEngine.Reset();
-		if (!System.IO.File.Exists(System.IO.Path.Combine(StandInEngine.ResourcesPath, "Levels", "default_level.xml")))
-		{
-			StandInEngine.ResourcesPath = System.IO.Path.Combine(SourceFolder(), "..", "..", "src", "Resources");
-		}
+		SourceResources.Use();
 		GVar.Clean();
 		GVar.Instance.LoadCsvAndForceInit();
 		GVar.Instance.loadFromNet = false;
@@ -25,16 +22,7 @@ public class HudTests : IDisposable
 
 		StandInEngine.RegisterScene("Hud", 0, delegate
 		{
-			GameObject rig = new GameObject("CameraRig");
-			rig.AddComponent<IsometricCameraJalvovik>();
-			GameObject cameraObject = new GameObject("Main Camera");
-			cameraObject.tag = "MainCamera";
-			cameraObject.transform.parent = rig.transform;
-			cameraObject.transform.position = new Vector3(0f, 30f, 0f);
-			cameraObject.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-			Camera camera = cameraObject.AddComponent<Camera>();
-			camera.orthographic = true;
-			camera.orthographicSize = 48f;
+			AddGameCamera();
 			AddGuiRoot();
 			new GameObject("GUIController").AddComponent<InGameGUIController>();
 			new GameObject("TouchClicker").AddComponent<TouchClicker>();
@@ -62,9 +50,19 @@ public class HudTests : IDisposable
 		StandInEngine.Reset();
 	}
 
-	private static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string path = "")
+	// The game camera as the game scene holds it: above the middle of the 96x96 map, looking down.
+	internal static void AddGameCamera()
 	{
-		return System.IO.Path.GetDirectoryName(path);
+		GameObject rig = new GameObject("CameraRig");
+		rig.AddComponent<IsometricCameraJalvovik>();
+		GameObject cameraObject = new GameObject("Main Camera");
+		cameraObject.tag = "MainCamera";
+		cameraObject.transform.parent = rig.transform;
+		cameraObject.transform.position = new Vector3(0f, 30f, 0f);
+		cameraObject.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		Camera camera = cameraObject.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 48f;
 	}
 
 	// The GUI camera under its root. ResourceGUI's MainNew belongs to the loading scene, not to this one.

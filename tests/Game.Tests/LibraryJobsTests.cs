@@ -13,21 +13,12 @@ public class LibraryJobsTests : IDisposable
 
 	public LibraryJobsTests()
 	{
-		// The game's data (tables, the default layout) ships in src/Resources.
-		if (!File.Exists(Path.Combine(StandInEngine.ResourcesPath, "Levels", "default_level.xml")))
-		{
-			StandInEngine.ResourcesPath = Path.Combine(SourceFolder(), "..", "..", "src", "Resources");
-		}
+		SourceResources.Use();
 		resources = StandInEngine.ResourcesPath;
 		StandInEngine.Reset();
 		GVar.Clean();
 		GVar.Instance.LoadCsvAndForceInit();
 		GVar.Instance.loadFromNet = false;
-	}
-
-	private static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string path = "")
-	{
-		return Path.GetDirectoryName(path);
 	}
 
 	public void Dispose()

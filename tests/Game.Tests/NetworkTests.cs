@@ -16,16 +16,8 @@ public class NetworkTests : IDisposable
 
 	public NetworkTests()
 	{
-		GVar.Clean();
-		GVar.Instance.Init();
+		FreshGameState();
 		NetClient.Reset();
-		NetClient.currentOrderNumber = 0;
-		NetClient.containerNames = new List<string>();
-		NetClient.containerDatas = new ArrayList();
-		NetClient.containerOrderNumbers = new List<int>();
-		NetClient.backupContainerNames = new List<string>();
-		NetClient.backupContainerDatas = new ArrayList();
-		NetClient.backupContainerOrderNumbers = new List<int>();
 		NetClient.newChatMessages.Clear();
 
 		listener = new TcpListener(IPAddress.Loopback, 0);
@@ -35,6 +27,20 @@ public class NetworkTests : IDisposable
 		serverSide = listener.AcceptTcpClient();
 		stream = serverSide.GetStream();
 		stream.ReadTimeout = 5000;
+	}
+
+	/// <summary>A fresh game state and empty send queues, as MainNew.Awake starts the game.</summary>
+	internal static void FreshGameState()
+	{
+		GVar.Clean();
+		GVar.Instance.Init();
+		NetClient.currentOrderNumber = 0;
+		NetClient.containerNames = new List<string>();
+		NetClient.containerDatas = new ArrayList();
+		NetClient.containerOrderNumbers = new List<int>();
+		NetClient.backupContainerNames = new List<string>();
+		NetClient.backupContainerDatas = new ArrayList();
+		NetClient.backupContainerOrderNumbers = new List<int>();
 	}
 
 	public void Dispose()

@@ -205,16 +205,7 @@ public class ServicesTests : IDisposable
 
 		StandInEngine.RegisterScene("TouchTest", 0, delegate
 		{
-			GameObject rig = new GameObject("CameraRig");
-			rig.AddComponent<IsometricCameraJalvovik>();
-			GameObject cameraObject = new GameObject("Main Camera");
-			cameraObject.tag = "MainCamera";
-			cameraObject.transform.parent = rig.transform;
-			cameraObject.transform.position = new Vector3(0f, 30f, 0f);
-			cameraObject.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-			Camera camera = cameraObject.AddComponent<Camera>();
-			camera.orthographic = true;
-			camera.orthographicSize = 48f;
+			HudTests.AddGameCamera();
 			new GameObject("GUIController").AddComponent<InGameGUIController>();
 			new GameObject("TouchClicker").AddComponent<TouchClicker>();
 		});

@@ -11,11 +11,7 @@ public class SubMenuTests : IDisposable
 
 	public SubMenuTests()
 	{
-		// The default layout (Resources/Levels/default_level) ships in src/Resources.
-		if (!System.IO.File.Exists(System.IO.Path.Combine(StandInEngine.ResourcesPath, "Levels", "default_level.xml")))
-		{
-			StandInEngine.ResourcesPath = System.IO.Path.Combine(SourceFolder(), "..", "..", "src", "Resources");
-		}
+		SourceResources.Use();
 		StandInEngine.Reset();
 		GVar.Clean();
 		GVar.Instance.LoadCsvAndForceInit();
@@ -53,11 +49,6 @@ public class SubMenuTests : IDisposable
 		HudTests.HudTimerTemplate(gui);
 		gui.StartCoroutine(gui.DelayedStart());
 		StandInEngine.RunSeconds(1f);
-	}
-
-	private static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string path = "")
-	{
-		return System.IO.Path.GetDirectoryName(path);
 	}
 
 	public void Dispose()
