@@ -80,6 +80,15 @@ public class TrainSubMenu : SubMenuBase
 		UpdateQueueInfo();
 	}
 
+	// The queue's time counts down while the menu is open.
+	private void Update()
+	{
+		if (isVisible && trainingBuilding != null)
+		{
+			UpdateQueueInfo();
+		}
+	}
+
 	/// <summary>
 	/// How many of the base's unit slots are free, and when this building's training queue is done.
 	/// </summary>
