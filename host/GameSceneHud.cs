@@ -261,7 +261,8 @@ public class GameSceneHud : MonoBehaviour
 	}
 
 	// A context menu holds its background and its button template, and looks up the buttons it has
-	// cloned by name: a plain object in the blank one's place (a blank would answer every name).
+	// cloned by name: a plain object in the blank one's place (a blank would answer every name), which
+	// goes, so that the menu's path names one object.
 	static GameObject ContextMenu(GameObject blank, GameObject buttonTemplate)
 	{
 		GameObject menu = new GameObject(blank.name);
@@ -271,7 +272,7 @@ public class GameSceneHud : MonoBehaviour
 		background.transform.parent = menu.transform;
 		buttonTemplate.transform.parent = menu.transform;
 		buttonTemplate.SetActive(false);
-		blank.SetActive(false);
+		Destroy(blank);
 		return menu;
 	}
 
