@@ -65,7 +65,8 @@ public static class Program
 	static void Click(string path)
 	{
 		GameObject target = StandInEngine.FindPath(path);
-		if (target != null) StandInEngine.ClickObject(target);
+		if (target != null && !IsShown(target)) Console.WriteLine("not on the screen: " + path);
+		else if (target != null) StandInEngine.ClickObject(target);
 		else if (!StandInEngine.ClickGuiButton(path)) Console.WriteLine("no object or button: " + path);
 		Run(0.5f);
 	}
@@ -74,7 +75,7 @@ public static class Program
 	{
 		GameObject target = StandInEngine.FindPath(path);
 		if (target == null) { Console.WriteLine("no object: " + path); return; }
-		PointAt(target);
+		if (!PointAt(target)) return;
 		StandInEngine.MouseButton(0, true);
 		Run(0.1f);
 		StandInEngine.MouseButton(0, false);
@@ -95,11 +96,13 @@ public static class Program
 	}
 
 	// The pointer on the screen where a world object stands (a building: the middle of the map cell
-	// at its corner).
-	static void PointAt(GameObject target)
+	// at its corner); false while a menu that covers the whole screen has switched the world's camera off.
+	static bool PointAt(GameObject target)
 	{
+		if (Camera.main == null) { Console.WriteLine("the map is not on the screen: " + target.name); return false; }
 		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position + new Vector3(0.5f, 0f, 0.5f));
 		StandInEngine.Mouse(new Vector2(screen.x, screen.y));
+		return true;
 	}
 
 	// The path is the longest run of words that names an input field (paths hold spaces too).
@@ -160,7 +163,7 @@ public static class Program
 	// Active, on the screen (the UI's positions count in pixels from its middle; a frame slid away is
 	// off it), and not a part of a sub-menu that is closed (the blank parts of a menu stand beside its
 	// content, not in it).
-	static bool IsShown(GameObject go)
+	public static bool IsShown(GameObject go)
 	{
 		if (!go.activeInHierarchy) return false;
 		Vector3 position = Vector3.zero;
