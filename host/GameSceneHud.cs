@@ -30,6 +30,11 @@ public class GameSceneHud : MonoBehaviour
 		Wire(gui.okCancelParent, "Button - Ok", gui, "OkButtonClicked");
 		Wire(gui.okCancelParent, "Button - Cancel", gui, "CancelButtonClicked");
 		for (int i = 1; i <= 7; i++) Wire(gui.contextMenuParent, "Button - Context " + i, gui, "ContextButton" + i + "Clicked");
+		// The hidden positions of the HUD's corners (put there on a visit) and of the context menu: off the
+		// screen, above it for the top ones and below it for the bottom ones, as far as the frames slide.
+		Vector3 above = gui.topMid.GetComponent<UIFrameAnimator>().hideOffset;
+		gui.topMidHidePosition = gui.topLeftCornerHidePosition = gui.topRightCornerHidePosition = above;
+		gui.botLeftCornerHidePosition = gui.botRightCornerHidePosition = gui.contextMenuHidePosition = -above;
 		Wire(gui.tutorialSubMenu.tutorialStepInfoObject, "Button - Next", gui.tutorialSubMenu, "TutorialNextStepClicked");
 		Wire(gui.tutorialSubMenu.targetParent, "Button - EndTutorial", gui, "EndTutorialButtonClicked");
 		foreach (UnitBase.UnitType unitType in Enum.GetValues(typeof(UnitBase.UnitType)))

@@ -107,8 +107,12 @@ public class TutorialTests : IDisposable
 	// A tap on the map where the building stands (the middle of its corner cell).
 	private static void Tap(BuildingBase building)
 	{
-		GameObject target = ControllerHelper.touchClicker.GetBuildingWithId(building.id);
-		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position + new Vector3(0.5f, 0f, 0.5f));
+		Tap(ControllerHelper.touchClicker.GetBuildingWithId(building.id).transform.position);
+	}
+
+	private static void Tap(Vector3 cellCorner)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(cellCorner + new Vector3(0.5f, 0f, 0.5f));
 		StandInEngine.Mouse(new Vector2(screen.x, screen.y));
 		StandInEngine.MouseButton(0, true);
 		Run(0.1f);
@@ -144,6 +148,19 @@ public class TutorialTests : IDisposable
 			return server.store.Find(GVar.Instance.userId).actions.Count(a => a.name == "Command"
 				&& ProtoBuf.Serializer.Deserialize<Command>(new MemoryStream(a.data)).name == name);
 		}
+	}
+
+	[Fact]
+	public void ATapOnEmptyGroundTakesTheContextButtonsOffTheScreen()
+	{
+		Tap(GVar.Instance.playerBase.GetHQ());
+		GameObject info = gui.contextMenuParent.transform.Find("Button - Context 1").gameObject;
+		Assert.True(Program.IsShown(info));
+
+		HqMap map = GVar.Instance.playerMap.GetCurrentMap();
+		Vector2i empty = Enumerable.Range(0, 96).Select(x => new Vector2i(x, 45)).First(cell => map.GetBlockTypeAt(cell) == HqMap.BlockType.Empty);
+		Tap(Positioner.GetWorldCoordinateFromMapPosition(empty));
+		Assert.False(Program.IsShown(info));
 	}
 
 	[Fact]
