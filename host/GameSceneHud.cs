@@ -30,6 +30,8 @@ public class GameSceneHud : MonoBehaviour
 		Wire(gui.okCancelParent, "Button - Ok", gui, "OkButtonClicked");
 		Wire(gui.okCancelParent, "Button - Cancel", gui, "CancelButtonClicked");
 		for (int i = 1; i <= 7; i++) Wire(gui.contextMenuParent, "Button - Context " + i, gui, "ContextButton" + i + "Clicked");
+		// The tapped building's name stands in the context menu, above its buttons.
+		gui.contextBuildingLabel.transform.parent.parent = gui.contextMenuParent.transform;
 		// The hidden positions of the HUD's corners (put there on a visit) and of the context menu: off the
 		// screen, above it for the top ones and below it for the bottom ones, as far as the frames slide.
 		Vector3 above = gui.topMid.GetComponent<UIFrameAnimator>().hideOffset;
