@@ -5,7 +5,9 @@
  * and names the game's code relies on (the shop clears its cards by the word "Shop", so its scroll
  * views are named without it). The widgets are the stand-in's blank placeholders, found by the
  * fields and paths the game's code uses; a button that the game clones (a shop card, a category)
- * gets its message on the template the code clones.
+ * gets its message on the template the code clones. And what the prefabs that the game instantiates
+ * hold and no code adds: the civilians' controller and the birds' flight, the engineer's tag, the
+ * trees' sway.
  */
 using System;
 using UnityEngine;
@@ -44,6 +46,32 @@ public class GameSceneHud : MonoBehaviour
 		WireSocial(gui);
 		WireBattle(gui);
 		WireEditor(gui);
+		WireCivilians(FindObjectOfType<ResourceGUI>());
+	}
+
+	// The civilians' prefab, which ResourceGUI instantiates on the own base, holds their controller;
+	// the prefabs of the civilians it spawns wait beside it out of the world (under an inactive
+	// object), the birds with the script they fly by. The engineer's prefab is tagged, as the timers
+	// look for a free engineer by the tag; the trees' sprites sway.
+	static void WireCivilians(ResourceGUI resourceGUI)
+	{
+		GameObject prefabs = new GameObject("Civilian prefabs");
+		prefabs.SetActive(false);
+		resourceGUI.civilianControllerPrefab.transform.parent = prefabs.transform;
+		CivilianController civilians = resourceGUI.civilianControllerPrefab.GetComponent<CivilianController>();
+		foreach (GameObject civilian in new[] { civilians.officerPrefab, civilians.chickenPrefab, civilians.penguinPrefab, civilians.vulturePrefab,
+			civilians.cranePrefab, civilians.albatrossPrefab, civilians.butterflyPrefab, civilians.fishPrefab })
+			civilian.transform.parent.parent = prefabs.transform;
+		foreach (GameObject bird in new[] { civilians.vulturePrefab, civilians.cranePrefab, civilians.albatrossPrefab }) bird.AddComponent<Vulture>();
+		// The assets stay loaded from one base to the next.
+		GameObject engineer = (GameObject)Resources.Load("Prefabs/Civilians/Engineer_Civilian");
+		if (engineer.tag == "Engineer") return;
+		engineer.tag = "Engineer";
+		engineer.AddComponent<Engineer>();
+		DestroyableBase.DestroyableType[] trees = { DestroyableBase.DestroyableType.Tree01, DestroyableBase.DestroyableType.Tree02,
+			DestroyableBase.DestroyableType.Tree03, DestroyableBase.DestroyableType.Tree04 };
+		foreach (DestroyableBase.DestroyableType tree in trees)
+			((GameObject)Resources.Load("Prefabs/Destroyables/" + tree)).transform.Find("MovingPlane/Wrapper/Part_01/SpriteChild").gameObject.AddComponent<TreeAnimation>();
 	}
 
 	// The HUD's editor button, and the editor's panel: save, exit, a button for each theme (named after

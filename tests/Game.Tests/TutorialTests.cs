@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -107,7 +108,11 @@ public class TutorialTests : IDisposable
 	// A tap on the map where the building stands (the middle of its corner cell).
 	private static void Tap(BuildingBase building)
 	{
-		GameObject target = ControllerHelper.touchClicker.GetBuildingWithId(building.id);
+		Tap(ControllerHelper.touchClicker.GetBuildingWithId(building.id));
+	}
+
+	private static void Tap(GameObject target)
+	{
 		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position + new Vector3(0.5f, 0f, 0.5f));
 		StandInEngine.Mouse(new Vector2(screen.x, screen.y));
 		StandInEngine.MouseButton(0, true);
@@ -316,6 +321,27 @@ public class TutorialTests : IDisposable
 		Assert.True(gui.leaderBoardButton.activeSelf);
 		tutorial.GoToNextPhase();
 		Assert.Equal(TutorialStep.Ended, tutorial.currentStep);
+	}
+
+	// The base's civilians walk in the numbers the HQ level gives; a tapped chicken is scared and
+	// counts for the running daily mission and the chicken achievement.
+	[Fact]
+	public void TheCiviliansWalkTheBaseAndATappedChickenCountsForTheMissionAndTheAchievement()
+	{
+		byte hqLevel = GVar.Instance.playerBase.GetHQ().level;
+		List<CivilianController.CivilianObject> civilians = ControllerHelper.civilianController.civilianList;
+		Assert.Equal(GVar.Instance.GetCivilianMaxCount(CivilianController.CivilianType.Officer, hqLevel), civilians.Count(c => c.GetCivilianType() == CivilianController.CivilianType.Officer));
+		Assert.Equal(GVar.Instance.GetCivilianMaxCount(CivilianController.CivilianType.Chicken, hqLevel), civilians.Count(c => c.GetCivilianType() == CivilianController.CivilianType.Chicken));
+		User user = GVar.Instance.user;
+		user.currentDailyMissionTasks = new List<DailyMissionTask> { new DailyMissionTask(DailyMissionType.TapChickens, hqLevel, 5) };
+		user.SetNewDailyMissionsStarted();
+		int scared = GVar.Instance.achievementAgent.GetAchievementItem(AchievementType.ChickenHIDDEN).GetCurrentCounter();
+
+		Tap(civilians.First(c => c.GetCivilianType() == CivilianController.CivilianType.Chicken).GetCivilianGameObject());
+
+		Assert.Equal(4, user.currentDailyMissionTasks[0].counter);
+		Assert.Equal(scared + 1, GVar.Instance.achievementAgent.GetAchievementItem(AchievementType.ChickenHIDDEN).GetCurrentCounter());
+		RunUntil(() => CommandsReceived("ChickenTap") == 1);
 	}
 
 	[Fact]
