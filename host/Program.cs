@@ -5,7 +5,9 @@
  *   tap <object path>        a tap on the screen where an object of the world is (a building:
  *                            the middle of the map cell at its corner, where it stands)
  *   drag <object path> onto <world object path>
- *                            a UI object (a battle card) dragged and let go where the world object is
+ *                            a UI object (a battle card) dragged and let go where the world object is;
+ *                            a world object (a building) pressed and dragged there, or onto "<x> <y>",
+ *                            a map cell
  *   type <object path> <text> text entered into an input field
  *   wait <seconds>           let the game run
  *   screen                   print the screen: the active labels' texts and the active buttons
@@ -85,6 +87,7 @@ public static class Program
 	{
 		int onto = argument.IndexOf(" onto ");
 		GameObject dragged = onto > 0 ? StandInEngine.FindPath(argument.Substring(0, onto)) : null;
+		if (dragged != null && dragged.transform.root.GetComponents<UIRoot>().Length == 0) { DragOnMap(dragged, argument.Substring(onto + 6)); return; }
 		GameObject target = onto > 0 ? StandInEngine.FindPath(argument.Substring(onto + 6)) : null;
 		if (dragged == null || target == null) { Console.WriteLine("no object to drag or to drag onto: " + argument); return; }
 		dragged.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -92,6 +95,38 @@ public static class Program
 		dragged.SendMessage("OnDrag", new Vector2(1f, 1f), SendMessageOptions.DontRequireReceiver);
 		dragged.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		Run(0.5f);
+	}
+
+	// A world object (a building) pressed where it stands, the pointer moved over a few frames to where
+	// the target stands (a world object, or the map cell "<x> <y>"), and let go there.
+	public static void DragOnMap(GameObject dragged, string onto)
+	{
+		GameObject target = StandInEngine.FindPath(onto);
+		string[] cell = onto.Split(' ');
+		int x = 0, y = 0;
+		if (target == null && !(cell.Length == 2 && int.TryParse(cell[0], out x) && int.TryParse(cell[1], out y)))
+		{
+			Console.WriteLine("no world object or map cell to drag onto: " + onto);
+			return;
+		}
+		Vector3 end = target != null ? target.transform.position : Positioner.GetWorldCoordinateFromMapPosition(new Vector2i(x, y));
+		Vector3 screenEnd = Camera.main.WorldToScreenPoint(end + new Vector3(0.5f, 0f, 0.5f));
+		PointAt(dragged);
+		Vector3 screenStart = Input.mousePosition;
+		StandInEngine.MouseButton(0, true);
+		Run(0.1f);
+		for (int step = 1; step <= 10; step++)
+		{
+			StandInEngine.Mouse(Vector3.Lerp(screenStart, screenEnd, step / 10f));
+			Frame();
+		}
+		StandInEngine.MouseButton(0, false);
+		Run(0.5f);
+		// Where the base keeps the building now (a new one, not placed yet: where it is shown).
+		BuildingBase building = GVar.Instance.GetCurrentBase().GetBuildingsArray().FirstOrDefault(b => ControllerHelper.touchClicker.GetBuildingWithId(b.id) == dragged);
+		Vector2i at = building != null ? new Vector2i(building.pos % HqMap.worldSideSize, building.pos / HqMap.worldSideSize)
+			: Positioner.GetMapPositionFromWorldCoordinate(dragged.transform.position);
+		Console.WriteLine(dragged.name + " stands on map cell " + at.x + " " + at.y);
 	}
 
 	// The pointer on the screen where a world object stands (a building: the middle of the map cell

@@ -344,6 +344,25 @@ public class TutorialTests : IDisposable
 		RunUntil(() => CommandsReceived("ChickenTap") == 1);
 	}
 
+	// A placed building (the workshop), selected and dragged onto the HQ, can't stand there: the base
+	// keeps it where it stood. Dragged on to free ground, it stands there, on the map and in the base.
+	[Fact]
+	public void APlacedBuildingIsMovedToFreeGroundButNotOntoTheHq()
+	{
+		BuildingBase workshop = Newest(Base.BuildingType.ConstructionYard);
+		int stood = workshop.pos;
+		GameObject workshopObject = ControllerHelper.touchClicker.GetBuildingWithId(workshop.id);
+		Tap(workshop);
+
+		Program.DragOnMap(workshopObject, GVar.Instance.GetGameObjectNameBuilding(GVar.Instance.playerBase.GetHQ().id));
+		Assert.Equal(stood, workshop.pos);
+
+		Program.DragOnMap(workshopObject, "88 48");
+		Assert.Equal(48 * HqMap.worldSideSize + 88, workshop.pos);
+		Assert.Equal(workshop.id, GVar.Instance.playerMap.GetCurrentMap().GetBuildingIdAt(new Vector2i(89, 49)));
+		Assert.Equal(HqMap.BlockType.Empty, GVar.Instance.playerMap.GetCurrentMap().GetBlockTypeAt(new Vector2i(stood % HqMap.worldSideSize, stood / HqMap.worldSideSize)));
+	}
+
 	[Fact]
 	public void TheEndTutorialButtonEndsItAtOnceAndTellsTheServer()
 	{
