@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -107,7 +108,12 @@ public class TutorialTests : IDisposable
 	// A tap on the map where the building stands (the middle of its corner cell).
 	private static void Tap(BuildingBase building)
 	{
-		Tap(ControllerHelper.touchClicker.GetBuildingWithId(building.id).transform.position);
+		Tap(ControllerHelper.touchClicker.GetBuildingWithId(building.id));
+	}
+
+	private static void Tap(GameObject target)
+	{
+		Tap(target.transform.position);
 	}
 
 	private static void Tap(Vector3 cellCorner)
@@ -333,6 +339,46 @@ public class TutorialTests : IDisposable
 		Assert.True(gui.leaderBoardButton.activeSelf);
 		tutorial.GoToNextPhase();
 		Assert.Equal(TutorialStep.Ended, tutorial.currentStep);
+	}
+
+	// The base's civilians walk in the numbers the HQ level gives; a tapped chicken is scared and
+	// counts for the running daily mission and the chicken achievement.
+	[Fact]
+	public void TheCiviliansWalkTheBaseAndATappedChickenCountsForTheMissionAndTheAchievement()
+	{
+		byte hqLevel = GVar.Instance.playerBase.GetHQ().level;
+		List<CivilianController.CivilianObject> civilians = ControllerHelper.civilianController.civilianList;
+		Assert.Equal(GVar.Instance.GetCivilianMaxCount(CivilianController.CivilianType.Officer, hqLevel), civilians.Count(c => c.GetCivilianType() == CivilianController.CivilianType.Officer));
+		Assert.Equal(GVar.Instance.GetCivilianMaxCount(CivilianController.CivilianType.Chicken, hqLevel), civilians.Count(c => c.GetCivilianType() == CivilianController.CivilianType.Chicken));
+		User user = GVar.Instance.user;
+		user.currentDailyMissionTasks = new List<DailyMissionTask> { new DailyMissionTask(DailyMissionType.TapChickens, hqLevel, 5) };
+		user.SetNewDailyMissionsStarted();
+		int scared = GVar.Instance.achievementAgent.GetAchievementItem(AchievementType.ChickenHIDDEN).GetCurrentCounter();
+
+		Tap(civilians.First(c => c.GetCivilianType() == CivilianController.CivilianType.Chicken).GetCivilianGameObject());
+
+		Assert.Equal(4, user.currentDailyMissionTasks[0].counter);
+		Assert.Equal(scared + 1, GVar.Instance.achievementAgent.GetAchievementItem(AchievementType.ChickenHIDDEN).GetCurrentCounter());
+		RunUntil(() => CommandsReceived("ChickenTap") == 1);
+	}
+
+	// A placed building (the workshop), selected and dragged onto the HQ, can't stand there: the base
+	// keeps it where it stood. Dragged on to free ground, it stands there, on the map and in the base.
+	[Fact]
+	public void APlacedBuildingIsMovedToFreeGroundButNotOntoTheHq()
+	{
+		BuildingBase workshop = Newest(Base.BuildingType.ConstructionYard);
+		int stood = workshop.pos;
+		GameObject workshopObject = ControllerHelper.touchClicker.GetBuildingWithId(workshop.id);
+		Tap(workshop);
+
+		Program.DragOnMap(workshopObject, GVar.Instance.GetGameObjectNameBuilding(GVar.Instance.playerBase.GetHQ().id));
+		Assert.Equal(stood, workshop.pos);
+
+		Program.DragOnMap(workshopObject, "88 48");
+		Assert.Equal(48 * HqMap.worldSideSize + 88, workshop.pos);
+		Assert.Equal(workshop.id, GVar.Instance.playerMap.GetCurrentMap().GetBuildingIdAt(new Vector2i(89, 49)));
+		Assert.Equal(HqMap.BlockType.Empty, GVar.Instance.playerMap.GetCurrentMap().GetBlockTypeAt(new Vector2i(stood % HqMap.worldSideSize, stood / HqMap.worldSideSize)));
 	}
 
 	[Fact]
