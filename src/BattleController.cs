@@ -19,6 +19,9 @@ public class BattleController
 
 	private int originalDefenderRank;
 
+	// The rank change EndBattle gave the attacker: none when nothing was used or the battle never started.
+	public int attackerRankChange;
+
 	public int maxCoinsInHQ;
 
 	public int maxSuppliesInHQ;
@@ -146,6 +149,7 @@ public class BattleController
 		this.supplyDepotStealMax = new Dictionary<int, int>();
 		this.buildingsDestroyedPercentage = 0f;
 		this.isHqDestroyed = false;
+		this.attackerRankChange = 0;
 		this.battleEndTime = DateTime.MinValue;
 		this.preBattleThinkingTime = DateTime.MaxValue;
 		this.playerUnitSlotAmount = 8;
@@ -784,6 +788,7 @@ public class BattleController
 				GVar.Instance.DebugText("No units or cards used, no rank change");
 				rankChange = 0;
 			}
+			this.attackerRankChange = rankChange;
 			if (!GVar.Instance.singlePlayerBattle)
 			{
 				if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.EnemyHq)

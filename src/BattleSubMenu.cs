@@ -38,10 +38,10 @@ public class BattleSubMenu : SubMenuBase
 	public void OnEnemyLoaded()
 	{
 		Base playerBase = GVar.Instance.playerBase;
-		int slotCount = playerBase.GetRequestSlotNumber();
-		unitAmountsAtBattleStart = new byte[slotCount];
+		// The menu's eight slot rows (the battle keeps eight): a row whose slot holds no ready units is hidden.
+		unitAmountsAtBattleStart = new byte[8];
 
-		for (int slot = 1; slot <= slotCount; slot++)
+		for (int slot = 1; slot <= unitAmountsAtBattleStart.Length; slot++)
 		{
 			bool isReady = playerBase.GetIsTrainingCompletedOfSlot(slot) && playerBase.UnitAmountInSlot(slot) > 0;
 			unitAmountsAtBattleStart[slot - 1] = (byte)(isReady ? playerBase.UnitAmountInSlot(slot) : 0);
@@ -138,10 +138,15 @@ public class BattleSubMenu : SubMenuBase
 	{
 		targetParent.transform.Find("Result").gameObject.SetActive(true);
 		SetLabelText("Result/Label - Bullets", StringHelper.GetSpaceToResourceAmount(battleController.GetBuildingsDestroyedAsBullets()));
-		SetLabelText("Result/Label - RankChange", battleController.GetRankChangeForAttacker().ToString("+#;-#;0"));
+		SetLabelText("Result/Label - RankChange", battleController.attackerRankChange.ToString("+#;-#;0"));
 		SetLabelText("Result/Label - Loot",
 			StringHelper.GetSpaceToResourceAmount(battleController.coinsGivenToPlayer) + StringHelper.coinsTag + " "
 			+ StringHelper.GetSpaceToResourceAmount(battleController.SuppliesGivenToPlayer) + StringHelper.steelTag);
+		if (ControllerHelper.soundManager != null)
+		{
+			if (battleController.GetRankChangeForAttacker() >= 0) ControllerHelper.soundManager.WinBattle();
+			else ControllerHelper.soundManager.LoseBattle();
+		}
 	}
 
 	/// <summary>
