@@ -27,10 +27,12 @@ public static class GameScenes
 		StandInEngine.RegisterScene(SceneHelper.GetNameOfNextSceneToLoad(), 2, BuildGameScene);
 	}
 
-	// The splash: its logo animation, then "MainMenuNew".
+	// The splash: its logo animation, then "MainMenuNew"; and the SoundManager, which keeps itself
+	// from here on (the splash loads once, "MainMenuNew" again at each return to the main menu).
 	static void BuildSplash()
 	{
 		Root("SplashLogic", null, typeof(ZalrizoSplashLogic));
+		Root("SoundManager", "SoundManager", typeof(SoundManager));
 	}
 
 	// The loading screen: MainNew on "MainLogic", the font loader, the UI root of its camera, and the
@@ -73,7 +75,6 @@ public static class GameScenes
 		Root("ProjectileController", null, typeof(ProjectileController));
 		Root("Replay", null, typeof(Replay));
 		Root("ParticleManager", null, typeof(ParticleManager));
-		Root("SoundManager", "SoundManager", typeof(SoundManager));
 		Root("WorldGround", "WorldGround", typeof(GenerateGround));
 		Root("WorldCreator", "WorldCreator", typeof(WorldCreator3));
 		Root("Grid", "Grid");
