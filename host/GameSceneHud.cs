@@ -153,6 +153,7 @@ public class GameSceneHud : MonoBehaviour
 		Wire(settings.tabButton2, null, settings, "SettingsTabButtonClicked");
 		Wire(settings.musicMuteButton, null, settings, "MusicMuteButtonClicked");
 		Wire(settings.soundsMuteButton, null, settings, "SoundMuteButtonClicked");
+		Wire(settings.targetParent, "Settings section/Button - GameCenter", achievements, "GameCenterButtonClicked");
 		Wire(settings.defaultView, "Button - Language", settings, "SelectLanguageButtonClicked");
 		foreach (string column in new[] { "Left", "Mid", "Right" })
 			Wire(settings.clonableLanguageItem, "Button - Flag " + column, settings, "LanguageButtonClicked");

@@ -1417,6 +1417,7 @@ public class ResourceGUI : MonoBehaviour
         {
             GoogleGamesAgent.LogIn();
         }
+        FacebookHandler.Init();
 
         NetClient.SendCommand("MyDeviceOSVersion", (byte)NetClient.GetCurrentDeviceOs());
     }
