@@ -187,6 +187,11 @@ public partial class BuildingController : MonoBehaviour
 					ControllerHelper.inGameGUIController.SetupBarToBuilding(this.guiTargetPoint, this.buildingBase,
 						this.buildingBase.battleStats.GetHealth() / this.buildingBase.battleStats.GetOriginalHealth(),
 						this.buildingBase.battleStats.GetArmor() / this.buildingBase.battleStats.GetOriginalArmor());
+				// The building blinks: a fresh indicator for each hit, as one blinks only once
+				AttackIndicator attackScript = this.buildingGameObject.GetComponent<AttackIndicator>();
+				if(attackScript != null)
+					attackScript.RemoveAttackIndicatorScript();
+				this.buildingGameObject.AddComponent<AttackIndicator>().MyStart();
 			}
 			
 			if(isDead)
