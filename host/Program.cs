@@ -8,7 +8,8 @@
  *                            a UI object (a battle card) dragged and let go where the world object is
  *   type <object path> <text> text entered into an input field
  *   wait <seconds>           let the game run
- *   screen                   print the screen: the active labels' texts and the active buttons
+ *   screen                   print the screen: the active labels' texts and the active buttons,
+ *                            and the audio playing
  *   quit
  * It first runs until the player's base is loaded (or two minutes pass) and prints the screen.
  */
@@ -155,6 +156,9 @@ public static class Program
 		foreach (GameObject button in buttons.Where(IsShown).OrderBy(b => PathOf(b.transform)))
 			Console.WriteLine("button " + PathOf(button.transform));
 		foreach (string text in StandInEngine.GuiTexts) Console.WriteLine("gui    " + text);
+		// What is heard: the sources playing, with their clips.
+		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+			if (source.isPlaying && source.volume > 0f) Console.WriteLine("audio  " + PathOf(source.transform) + ": " + (source.clip != null ? source.clip.name : ""));
 	}
 
 	// Active, on the screen (the UI's positions count in pixels from its middle; a frame slid away is
