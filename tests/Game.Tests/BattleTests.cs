@@ -179,6 +179,38 @@ public class BattleTests : IDisposable
 		int loot = GVar.Instance.battleController.GetTotalPossibleCoinsAmount();
 		Assert.True(loot > 0);
 		Assert.Contains(StringHelper.GetSpaceToResourceAmount(loot), gui.battleSubMenu.targetParent.transform.Find("Label - AvailableLoot").GetComponent<UILabel>().text);
+		Assert.True(gui.battleSubMenu.targetParent.transform.Find("Slots/Slot 1").gameObject.activeSelf);
+		Assert.False(gui.battleSubMenu.targetParent.transform.Find("Slots/Slot 8").gameObject.activeSelf);
+		// The SoundManager kept from the splash is the only one after the second base load.
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<SoundManager>());
+	}
+
+	[Fact]
+	public void ABattleEndedWhilePlanningShowsTheRankChangeItApplied()
+	{
+		AttackFromTheFindMatchMenu();
+		int defenderRank = GVar.Instance.enemyUser.battleRank;
+
+		gui.battleSubMenu.EndBattleButtonClicked();
+		StandInEngine.RunSeconds(1f);
+
+		Assert.Equal(BattleController.BattleState.EndedFromPlanning, GVar.Instance.battleController.currentBattleState);
+		Assert.Equal(defenderRank, GVar.Instance.enemyUser.battleRank);
+		Assert.Equal("0", gui.battleSubMenu.targetParent.transform.Find("Result/Label - RankChange").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void ABuildingHitInBattleBlinks()
+	{
+		AttackFromTheFindMatchMenu();
+		BuildingBase hq = DeployAndAttackTheHq();
+		GameObject hqObject = ControllerHelper.buildingController.GetBuildingGameObject(hq.id);
+
+		Assert.True(StandInEngine.RunUntil(() => hqObject.GetComponent<AttackIndicator>() != null, 60f));
+		Assert.NotEqual(BuildingBase.BuildingState.Destroyed, hq.GetBuildingState());
+		// Its sprites go from the resting grey towards white and back.
+		Sprite3dAnimated part = hqObject.transform.Find("Wrapper/Part_01").GetComponent<Sprite3dAnimated>();
+		Assert.True(StandInEngine.RunUntil(() => part.GetColor().r > 0.8f, 1f));
 	}
 
 	[Fact]
@@ -228,6 +260,10 @@ public class BattleTests : IDisposable
 		Assert.Equal(1f, GVar.Instance.battleController.buildingsDestroyedPercentage);
 		Assert.Equal(3, GVar.Instance.battleController.GetBuildingsDestroyedAsBullets());
 		Assert.True(GVar.Instance.user.battleLog.Last().rankDelta > 0);
+		// The won battle's music: the battle music fades out and the victory fanfare in.
+		StandInEngine.RunSeconds(3f);
+		AudioSource[] playing = ControllerHelper.soundManager.GetComponents<AudioSource>().Where(source => source.isPlaying && source.volume > 0f).ToArray();
+		Assert.Equal(new[] { "BattleWonFanfare" }, playing.Select(source => source.clip.name));
 	}
 
 	[Fact]
