@@ -233,11 +233,13 @@ public class GameSceneHud : MonoBehaviour
 	}
 
 	// The top list's tabs are told apart by the digit in their names; its rows, league stands and
-	// context menu buttons are cloned from the templates wired here.
+	// context menu buttons are cloned from the templates wired here. The alliance rows' wrap is on
+	// their grid from the start, as in the scene, so that it stacks the rows before they are filled.
 	static void WireTopList(TopListSubMenu topList)
 	{
 		topList.topPlayersButton.name = "Tab 1";
 		topList.topAlliancesButton.name = "Tab 2";
+		topList.topAlliancesTab.transform.Find("UIGrid").GetComponent<TopAlliancesWrap>();
 		Wire(topList.topPlayersButton, null, topList, "TopListTabButtonClicked");
 		Wire(topList.topAlliancesButton, null, topList, "TopListTabButtonClicked");
 		Wire(topList.globalButton, null, topList, "GlobalButtonClicked");

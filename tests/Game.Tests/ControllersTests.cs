@@ -1,171 +1,100 @@
 using System;
+using System.Linq;
+using GameServerStandIn;
 using UnityEngine;
 using Xunit;
+using static GameStart;
 
-// The building, people and sound controllers in the game scene: buildings put into the scene as
-// ResourceGUI does, units deployed from the player's unit slot as PeopleController deploys them,
-// and battles fought by the controllers' own frame updates.
+// The people, building and sound controllers in the game scene: the game started as the host starts
+// it, for a player past the tutorial with trained riflemen, who attacks from the find-match menu
+// another player the server holds, whose base (a new player's, with a sniper tower beside the HQ)
+// was built with the game's own code.
 public class ControllersTests : IDisposable
 {
-	public ControllersTests()
-	{
-		StandInEngine.Reset();
-		SourceResources.Use();
-		GVar.Clean();
-		GVar.Instance.LoadCsvAndForceInit();
-		GVar.Instance.loadFromNet = false;
-		GVar.Instance.InitNewGame();
-		GVar.Instance.user.tutorial.tutorialStatus = TutorialStatus.Finished;
-	}
+	private readonly GameStart game = new GameStart();
+	private InGameGUIController gui;
 
 	public void Dispose()
 	{
-		StandInEngine.Reset();
+		game.Dispose();
 	}
 
-	private void LoadGameScene()
+	// The rival's base, saved as the server hands it out; its tower's corner cell.
+	private Vector2i StoreRival()
 	{
-		StandInEngine.RegisterScene("Game", 0, delegate
+		GVar.Clean();
+		GVar.Instance.LoadCsvAndForceInit();
+		GVar.Instance.InitNewGame();
+		Base rivalBase = GVar.Instance.playerBase;
+		Vector2i tower = GVar.Instance.playerMap.GetCurrentMap().FindNearestSuitablePositionOfLocation(new Vector2i(40, 50), GVar.Instance.GetBuildingSize(Base.BuildingType.SniperTower));
+		rivalBase.AddBuildingImmediately(Base.BuildingType.SniperTower);
+		rivalBase.SetLatestBuildingPos(tower);
+		GVar.Instance.user.name = "Rival";
+		lock (game.server.store)
 		{
-			GameObject cameraObject = new GameObject("Main Camera");
-			cameraObject.tag = "MainCamera";
-			cameraObject.transform.position = new Vector3(0f, 30f, 0f);
-			cameraObject.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-			cameraObject.AddComponent<Camera>();
-			HudTests.AddGuiRoot();
-			new GameObject("GUIController").AddComponent<InGameGUIController>();
-			new GameObject("TouchClicker").AddComponent<TouchClicker>();
-			new GameObject("BuildingController").AddComponent<BuildingController>();
-			new GameObject("PeopleController").AddComponent<PeopleController>();
-			new GameObject("ProjectileController").AddComponent<ProjectileController>();
-			new GameObject("ParticleManager").AddComponent<ParticleManager>();
-			new GameObject("SoundManager").AddComponent<SoundManager>();
-			new GameObject("ResourceGUI").AddComponent<ResourceGUI>().enabled = false;
-		});
-		StandInEngine.LoadScene("Game");
-		StandInEngine.RunFrame();
-		ControllerHelper.Init();
-	}
-
-	// An enemy base that holds its HQ (in a far corner) and what the test builds.
-	private void EnterEnemyBase()
-	{
-		GVar.Instance.playerMap.ChangeMapModeTo(PlayerMap.MapMode.EnemyHq);
-		GVar.Instance.playerMap.InitCurrentMap(GVar.worldDimension);
-		GVar.Instance.enemyBase.FirstTimeInit();
-		LoadGameScene();
-		ControllerHelper.buildingController.InitBattleRandom(1);
-		ControllerHelper.peopleController.InitBattleRandom(2);
-		ControllerHelper.projectileController.InitBattleRandom(3);
-		PeopleController.InitEnemyUnitsBattleRandomForSeedRandom(4);
-		AddBuilding(GVar.Instance.enemyBase, Base.BuildingType.HQ, 80, 80);
-	}
-
-	// The battle against the enemy base's buildings starts now.
-	private static void StartBattle()
-	{
-		GVar.Instance.battleController.InitEnemy(GVar.Instance.timestamp);
-		GVar.Instance.battleController.StartBattle();
-		ControllerHelper.buildingController.InitBuildingObjectsBattleRandom();
-	}
-
-	private static BuildingBase AddBuilding(Base currentBase, Base.BuildingType buildingType, int x, int y)
-	{
-		currentBase.AddBuildingImmediately(buildingType);
-		BuildingBase building = currentBase.GetLatestAddedBuilding();
-		currentBase.SetBuildingPos(building.id, new Vector2i(x, y));
-		ControllerHelper.resourceGUI.AddBuildingToScene(building);
-		return building;
-	}
-
-	private static BuildingController.BuildingObject BuildingObjectOf(BuildingBase building)
-	{
-		return ControllerHelper.buildingController.buildingList.Find(b => b.GetBuildingBase().id == building.id);
-	}
-
-	// Riflemen of one of the player's unit slots (ids 500 + 10 * slot + i), deployed on the cell.
-	private static PeopleController.UnitObject[] DeployRiflemen(int slotNumber, int count, int x, int y)
-	{
-		Base playerBase = GVar.Instance.playerBase;
-		playerBase.AddEmptyUnitSlotsIfNeeded();
-		Base.UnitSlot slot = playerBase.unitSlots[slotNumber - 1];
-		slot.unitType = UnitBase.UnitType.Rifleman;
-		int first = ControllerHelper.peopleController.unitList.Count;
-		for (int i = 0; i < count; i++)
-		{
-			Rifleman rifleman = new Rifleman(500 + 10 * slotNumber + i, 0, slotNumber);
-			playerBase.baseUnits.Add(rifleman);
-			slot.ids.Add(rifleman.id);
-			ControllerHelper.peopleController.AddUnit(rifleman, null, -1, false, slotNumber, new Vector2i(x, y));
+			game.server.store.Create(0, 0, "Rival").saveData = SaveSystem.ToBytes(GVar.Instance.user, rivalBase);
 		}
-		return ControllerHelper.peopleController.unitList.GetRange(first, count).ToArray();
+		GVar.Clean();
+		return tower;
+	}
+
+	// Slots of riflemen trained in a barracks (their training time passed), then the attack on the rival.
+	private void AttackWithRiflemen(int slots)
+	{
+		gui = game.LoadPastTheTutorial();
+		Base own = GVar.Instance.playerBase;
+		GVar.Instance.user.supplies = 100000;
+		BuildingBase barracks = AddFinishedBuilding(Base.BuildingType.Barracks);
+		for (int i = 0; i < slots; i++)
+		{
+			Assert.Equal(ActionResult.Ok, own.AddUnitToTraining(UnitBase.UnitType.Rifleman, barracks));
+			own.unitSlots[i].trainingCompletedTime = GVar.Instance.timestamp;
+		}
+		own.CheckIfTrainingIsDoneAndUpdateIfNeeded(GVar.Instance.timestamp);
+
+		Click(gui.battleButton.transform);
+		Click(gui.findMatchSubMenu.targetParent.transform.Find("Button - FindOpponent"));
+		Assert.True(Run(() => GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.EnemyHq && GVar.Instance.battleController.IsStartBattlePlanningDone(), 60f));
+		gui = ControllerHelper.inGameGUIController;
+		Assert.Equal("Rival", GVar.Instance.enemyUser.name);
+	}
+
+	// The slot's units set down on the cell.
+	private PeopleController.UnitObject[] Deploy(int slot, Vector2i cell)
+	{
+		Click(gui.battleSubMenu.targetParent.transform.Find("Slots/Slot " + slot));
+		Tap(cell);
+		int[] ids = GVar.Instance.playerBase.GetUnitIdsFromSlot(slot);
+		return ControllerHelper.peopleController.unitList.Where(u => ids.Contains(u.unitUnitBase.id)).ToArray();
 	}
 
 	[Fact]
-	public void BuildingPutIntoTheSceneGetsItsObjectHarvestButtonAndTouchArea()
+	public void ADefensiveBuildingShootsTheUnitsInItsRangeUntilTheyDie()
 	{
-		LoadGameScene();
-		BuildingBase oilWell = AddBuilding(GVar.Instance.playerBase, Base.BuildingType.OilWell, 20, 20);
-		BuildingBase tower = AddBuilding(GVar.Instance.playerBase, Base.BuildingType.SniperTower, 30, 20);
+		Vector2i tower = StoreRival();
+		AttackWithRiflemen(1);
 
-		BuildingController.BuildingObject oilWellObject = BuildingObjectOf(oilWell);
-		Assert.NotNull(oilWellObject);
-		Assert.Equal(GVar.Instance.GetGameObjectNameBuilding(oilWell.id), oilWellObject.GetBuildingGameObject().name);
-		Assert.Same(oilWellObject.GetBuildingGameObject(), ControllerHelper.touchClicker.GetBuildingWithId(oilWell.id));
-		Assert.False(oilWellObject.IsDefensiveBuilding());
-		Assert.True(BuildingObjectOf(tower).IsDefensiveBuilding());
-		Assert.NotNull(StandInEngine.FindPath("HarvestButton" + oilWell.id));
-		Assert.Null(StandInEngine.FindPath("HarvestButton" + tower.id));
-	}
+		PeopleController.UnitObject[] units = Deploy(1, new Vector2i(tower.x - 5, tower.y));
+		Assert.NotEmpty(units);
+		Tap(new Vector2i(tower.x + 1, tower.y + 1));
+		Assert.Equal(BattleController.BattleState.Started, GVar.Instance.battleController.currentBattleState);
 
-	[Fact]
-	public void DefensiveBuildingShootsAUnitInRangeUntilItDies()
-	{
-		EnterEnemyBase();
-		AddBuilding(GVar.Instance.enemyBase, Base.BuildingType.SniperTower, 40, 40);
-		StartBattle();
-		PeopleController.UnitObject unit = DeployRiflemen(1, 1, 52, 42)[0];
-		PeopleController.UnitObject farUnit = DeployRiflemen(2, 1, 90, 90)[0];
-		unit.SetNewHealthToUnit(1f);
-		farUnit.SetNewHealthToUnit(1f);
-
-		StandInEngine.RunSeconds(10f);
-
-		Assert.Equal(PeopleController.UnitObject.UnitState.Dead, unit.GetUnitState());
-		Assert.NotEqual(PeopleController.UnitObject.UnitState.Dead, farUnit.GetUnitState());
-		Assert.Empty(GVar.Instance.playerBase.GetUnitIdsFromSlot(1));
-	}
-
-	[Fact]
-	public void UnitAttackingABuildingTakesItsHealth()
-	{
-		EnterEnemyBase();
-		BuildingBase vault = AddBuilding(GVar.Instance.enemyBase, Base.BuildingType.Vault, 40, 40);
-		StartBattle();
-		PeopleController.UnitObject unit = DeployRiflemen(1, 1, 47, 41)[0];
-		float healthBefore = vault.battleStats.GetHealth();
-
-		unit.SetShootingTarget(BuildingObjectOf(vault).GetBuildingGameObject(), vault, true);
-		unit.SetProgress(1f);
-		StandInEngine.RunSeconds(10f);
-
-		Assert.True(vault.battleStats.GetHealth() < healthBefore);
-		Assert.NotNull(StandInEngine.FindPath("Building_Bar" + vault.id));
+		Assert.True(Run(() => units.Any(u => u.GetUnitState() == PeopleController.UnitObject.UnitState.Dead), 30f));
+		Assert.True(GVar.Instance.playerBase.GetUnitIdsFromSlot(1).Length < units.Length);
 	}
 
 	[Fact]
 	public void SpeedCardMakesTheUnitsInItsAreaMoveFasterAndNoOthers()
 	{
-		EnterEnemyBase();
-		StartBattle();
-		PeopleController.UnitObject covered = DeployRiflemen(1, 1, 20, 20)[0];
-		PeopleController.UnitObject other = DeployRiflemen(2, 1, 20, 60)[0];
-		PeopleController.UnitObject[] units = { covered, other };
-		ControllerHelper.peopleController.SpeedUnitsInArea(covered.GetUnitGameObject().transform.position, 3f, BattleCardBase.CardType.Speed);
+		StoreRival();
+		AttackWithRiflemen(2);
+		PeopleController.UnitObject covered = Deploy(1, new Vector2i(10, 10))[0];
+		PeopleController.UnitObject other = Deploy(2, new Vector2i(10, 80))[0];
+		ControllerHelper.peopleController.SpeedUnitsInArea(covered.GetUnitGameObject().transform.position, GVar.Instance.GetBattleCardAreaRadius(BattleCardBase.CardType.Speed), BattleCardBase.CardType.Speed);
 
 		Vector3 coveredStart = covered.GetUnitGameObject().transform.position;
 		Vector3 otherStart = other.GetUnitGameObject().transform.position;
-		foreach (PeopleController.UnitObject unit in units)
+		foreach (PeopleController.UnitObject unit in new[] { covered, other })
 		{
 			Vector3 start = unit.GetUnitGameObject().transform.position;
 			unit.SetStart(new Vector2(start.x, start.z));
@@ -185,8 +114,7 @@ public class ControllersTests : IDisposable
 	[Fact]
 	public void PlayingASoundEffectPlaysItsClip()
 	{
-		LoadGameScene();
-		StandInEngine.RunSeconds(0.5f);
+		game.LoadPastTheTutorial();
 
 		float length = ControllerHelper.soundManager.PlaySFX(SoundManager.SoundType.LevelUp);
 

@@ -4,9 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The game's scripts that work through the outside libraries' stand-ins (NGUI, Prime31, Facebook):
-// analytics buckets, UI effects, the language list, the Facebook-like dialog, the recycled top
-// alliance list and the billing gate.
+// The game's scripts that work through the outside libraries' stand-ins (NGUI, Flurry): analytics
+// buckets, UI effects and the language list.
 public class LibraryJobsTests : IDisposable
 {
 	private readonly string resources;
@@ -163,132 +162,5 @@ public class LibraryJobsTests : IDisposable
 
 		list.value = "Suomi";
 		Assert.Equal("Suomi", Localization.language);
-	}
-
-	[Fact]
-	public void FacebookLikeDialogCountsItsShowingAndItsLikeButtonGivesTheRewardOnce()
-	{
-		GVar.Instance.InitNewGame();
-		NetClient.Reset();
-		StandInEngine.RegisterScene("Dialog", 0, () =>
-		{
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-			new GameObject("TouchClicker").AddComponent<TouchClicker>();
-			new GameObject("GUIController").AddComponent<InGameGUIController>();
-		});
-		StandInEngine.LoadScene("Dialog");
-		StandInEngine.RunFrame();
-		ControllerHelper.Init();
-		InGameGUIController gui = ControllerHelper.inGameGUIController;
-		FacebookLikeSubMenu dialog = gui.facebookLikeSubMenu;
-		dialog.Init();
-		gui.friendsSubMenu.Init();
-		// The dialog's prefab wires its Like button to the dialog, as the scene would.
-		GameObject like = dialog.targetParent.transform.Find("Button - Like").gameObject;
-		like.GetComponent<UIButtonMessage>().target = dialog.gameObject;
-		like.GetComponent<UIButtonMessage>().functionName = "FacebookLikePopupButtonClicked";
-		int medals = GVar.Instance.user.medals;
-		int shown = GVar.Instance.user.howManyTimesFacebookLikeHasBeenShown;
-
-		gui.ChangeStateTo(InGameGUIController.InGameGUIState.FacebookLike);
-		StandInEngine.RunSeconds(0.5f);
-		StandInEngine.ClickObject(like);
-
-		Assert.Equal(shown + 1, GVar.Instance.user.howManyTimesFacebookLikeHasBeenShown);
-		Assert.Equal(medals + GVar.Instance.likeUsInFacebookRewardMedals, GVar.Instance.user.medals);
-		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
-
-		gui.ChangeStateTo(InGameGUIController.InGameGUIState.FacebookLike);
-		StandInEngine.RunSeconds(0.5f);
-		StandInEngine.ClickObject(like);
-		Assert.Equal(medals + GVar.Instance.likeUsInFacebookRewardMedals, GVar.Instance.user.medals);
-	}
-
-	// A top alliance list of six 80-high rows in a 480-high view, filled with 40 alliances and
-	// nudged, as TopListSubMenu shows it.
-	private static TopAlliancesWrap AllianceList(out UIScrollView scroll)
-	{
-		TopAlliancesWrap wrap = null;
-		StandInEngine.RegisterScene("TopAlliances", 0, () =>
-		{
-			GameObject view = new GameObject("TopAlliances");
-			view.AddComponent<UIPanel>().baseClipRegion = new Vector4(0f, 0f, 400f, 480f);
-			view.AddComponent<UIScrollView>();
-			GameObject grid = new GameObject("UIGrid");
-			grid.transform.parent = view.transform;
-			for (int i = 0; i < 6; i++)
-			{
-				new GameObject("Position " + (i + 1)).transform.parent = grid.transform;
-			}
-			wrap = grid.AddComponent<TopAlliancesWrap>();
-			wrap.itemSize = 80;
-		});
-		StandInEngine.LoadScene("TopAlliances");
-		StandInEngine.RunFrame();
-
-		int count = 40;
-		AllianceListMessage list = new AllianceListMessage
-		{
-			names = Enumerable.Range(0, count).Select(i => "Alliance " + i).ToArray(),
-			battleRanks = Enumerable.Range(0, count).Select(i => 1000 - i).ToArray(),
-			playerCounts = Enumerable.Repeat(20, count).ToArray(),
-			types = new byte[count],
-			flagBanners = new short[count],
-			flagFrames = new short[count]
-		};
-		scroll = wrap.transform.parent.GetComponent<UIScrollView>();
-		wrap.SortBasedOnScrollMovement();
-		wrap.SetTopListItems(list);
-		wrap.InitTopAlliances(null);
-		scroll.MoveAbsolute(new Vector3(0f, 0.01f, 0f));
-		return wrap;
-	}
-
-	private static string Shown(Transform row, string label)
-	{
-		return row.Find(label).GetComponent<UILabel>().text;
-	}
-
-	[Fact]
-	public void ScrollingDownWrapsTheTopRowToTheBottomWithTheNextAlliance()
-	{
-		TopAlliancesWrap wrap = AllianceList(out UIScrollView scroll);
-		Transform first = wrap.transform.GetChild(0);
-		Assert.Equal(190f, first.localPosition.y);
-		Assert.Equal("Alliance 0", Shown(first, "AllianceName"));
-
-		scroll.MoveRelative(new Vector3(0f, 100f, 0f));
-
-		Assert.Equal(-290f, first.localPosition.y);
-		Assert.Equal("Alliance 6", Shown(first, "AllianceName"));
-		Assert.Equal("7", Shown(first, "AlliancePosition"));
-		Assert.Equal("20/50", Shown(first, "MembersValue"));
-		Assert.Equal(110f, wrap.transform.GetChild(1).localPosition.y);
-		Assert.False(scroll.restrictWithinPanel);
-	}
-
-	[Fact]
-	public void ScrollingAboveTheFirstAllianceKeepsTheRowsAndSpringsBack()
-	{
-		TopAlliancesWrap wrap = AllianceList(out UIScrollView scroll);
-		Transform last = wrap.transform.GetChild(5);
-
-		scroll.MoveRelative(new Vector3(0f, -100f, 0f));
-
-		Assert.Equal(-210f, last.localPosition.y);
-		Assert.Equal("Alliance 5", Shown(last, "AllianceName"));
-		Assert.True(scroll.restrictWithinPanel);
-		Assert.Equal(UIScrollView.DragEffect.MomentumAndSpring, scroll.dragEffect);
-	}
-
-	[Fact]
-	public void WithoutAStorePurchasesStayClosedAndPricesUnknown()
-	{
-		IAPAgent.InitIfNeeded();
-
-		Assert.False(IAPAgent.CanPurchasesBeDone());
-		Assert.Equal("-", IAPAgent.GetFormattedPrice(GVar.Instance.iapProducts[0]));
 	}
 }

@@ -1,77 +1,33 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using GameServerStandIn;
 using UnityEngine;
 using Xunit;
+using static GameStart;
 
 // The HUD's screens from the start: the game's scenes as the host registers them, against the server
 // stand-in started here, for a new player who has ended the tutorial. Every tap is a click on the
 // scene's button (its UIButtonMessage as the host's scene sets it).
 public class ScreensTests : IDisposable
 {
-	private readonly string folder = Path.Combine(Path.GetTempPath(), "screens-test-" + Guid.NewGuid());
-	private readonly GameServer server;
+	private readonly GameStart game = new GameStart();
 	private InGameGUIController gui;
 	private User user;
 
-	public ScreensTests()
-	{
-		server = new GameServer(0, Path.Combine(folder, "server"));
-		server.Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Port);
-	}
-
 	public void Dispose()
 	{
-		NetClient.Disconnect();
-		NetClient.Reset();
-		StandInEngine.Reset();
-		server.Stop();
-		Environment.SetEnvironmentVariable("GAME_SERVER", null);
-		Directory.Delete(folder, true);
+		game.Dispose();
 	}
 
 	private void StartGame(LocalizationLanguages language = LocalizationLanguages.English)
 	{
-		NetClient.Reset();
-		StandInEngine.Reset();
-		StandInEngine.PersistentDataPath = Path.Combine(folder, "device");
-		PlayerPrefs.SetInt(PlayerPrefsKeys.language, (int)language);
-		TextManager.isStarted = false;
-		GameScenes.Register();
-		PlayerPrefs.SetInt("AgeGateValue", 1);
-		StandInEngine.LoadFirstScene();
-		Assert.True(Run(Program.IsInOwnBase, 60f), "the base did not load");
-		gui = ControllerHelper.inGameGUIController;
+		gui = game.Load(() =>
+		{
+			PlayerPrefs.SetInt(PlayerPrefsKeys.language, (int)language);
+			TextManager.isStarted = false;
+		});
 		user = GVar.Instance.user;
 		Click(gui.tutorialSubMenu.targetParent.transform.Find("Button - EndTutorial"));
-	}
-
-	/// <summary>Frames at the device's pace (the server answers in real time) until the condition holds.</summary>
-	private static bool Run(Func<bool> condition, float maxSeconds)
-	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!condition())
-		{
-			if (clock.Elapsed.TotalSeconds > maxSeconds) return false;
-			StandInEngine.RunFrame(1f / 30f);
-			System.Threading.Thread.Sleep(10);
-		}
-		return true;
-	}
-
-	/// <summary>A tap on a button, then the time the menus' click guard and animations take.</summary>
-	private static void Click(Transform button)
-	{
-		StandInEngine.ClickObject(button.gameObject);
-		Run(() => false, 0.7f);
-	}
-
-	private static Transform Find(Transform root, string name)
-	{
-		return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name && t.gameObject.activeInHierarchy);
 	}
 
 	private static string Text(Transform root, string path)
@@ -81,7 +37,7 @@ public class ScreensTests : IDisposable
 
 	private bool ServerGot(string command, int parameter)
 	{
-		return Run(() => server.store.players.Single().actions.ToList().Any(a => a.name == "Command"
+		return Run(() => game.server.store.players.Single().actions.ToList().Any(a => a.name == "Command"
 			&& ProtoBuf.Serializer.Deserialize<Command>(new MemoryStream(a.data)) is Command c && c.name == command && c.parameter == parameter), 10f);
 	}
 
@@ -101,7 +57,7 @@ public class ScreensTests : IDisposable
 		closed.Stop();
 		NetClient.Reset();
 		StandInEngine.Reset();
-		StandInEngine.PersistentDataPath = Path.Combine(folder, "device");
+		StandInEngine.PersistentDataPath = Path.Combine(game.folder, "device");
 		GameScenes.Register();
 		PlayerPrefs.SetInt("AgeGateValue", 1);
 		StandInEngine.LoadFirstScene();
@@ -110,7 +66,7 @@ public class ScreensTests : IDisposable
 		Assert.Equal(TextManager.GetText("COULD_NOT_CONNECT_TOPIC").ToUpper(), notice.topicTextLabel.text);
 		Assert.False(Program.IsInOwnBase());
 
-		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Port);
+		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + game.server.Port);
 		Click(notice.buttonTextLabel.transform);
 
 		Assert.True(Run(Program.IsInOwnBase, 60f), "the base did not load");
@@ -178,26 +134,12 @@ public class ScreensTests : IDisposable
 
 	private BlueprintProperties OpenResearchCenter(byte level)
 	{
-		GVar.Instance.playerBase.AddBuildingImmediately(Base.BuildingType.ResearchCenter);
-		BuildingBase center = GVar.Instance.playerBase.GetLatestAddedBuilding();
+		BuildingBase center = AddFinishedBuilding(Base.BuildingType.ResearchCenter);
 		center.level = level;
-		ControllerHelper.resourceGUI.AddBuildingToScene(center);
-		Vector3 position = ControllerHelper.buildingController.GetBuildingGameObject(center.id).transform.position;
-		Camera camera = ControllerHelper.mainCamera;
-		camera.transform.position = new Vector3(position.x, 30f, position.z);
-		camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		camera.orthographic = true;
-		Vector3 screen = camera.WorldToScreenPoint(position);
-		StandInEngine.Mouse(new Vector2(screen.x, screen.y));
-		StandInEngine.MouseButton(0, true);
-		StandInEngine.RunFrame();
-		StandInEngine.MouseButton(0, false);
-		StandInEngine.RunFrame();
+		Tap(center);
 		Assert.Equal(center, ControllerHelper.touchClicker.GetLastClickedBuilding());
 
-		Transform research = Enumerable.Range(1, 7).Select(i => gui.contextMenuParent.transform.Find("Button - Context " + i))
-			.First(b => b.gameObject.activeSelf && Text(b, "Label - Bot") == TextManager.GetText("CONTEXT_RESEARCH"));
-		Click(research);
+		Click(ContextButton(gui, "CONTEXT_RESEARCH"));
 		Assert.Equal(InGameGUIController.InGameGUIState.Research, gui.GetCurrentState());
 		Click(gui.researchCenterSubMenu.targetParent.transform.Find("LeftButtons/Button - " + BlueprintBonusType.GoldMineBoost));
 		return GVar.Instance.blueprintBonusProperties[BlueprintBonusType.GoldMineBoost];
@@ -221,7 +163,11 @@ public class ScreensTests : IDisposable
 		Assert.True(user.IsBlueprintBoostActive(BlueprintBonusType.GoldMineBoost, GVar.Instance.timestamp));
 		Assert.Equal(1, user.GetAmountOfBlueprints(bonus.GetCostType()));
 		Assert.False(menu.Find("BoostSection/Button - StartBoost").gameObject.activeSelf);
-		Assert.NotEqual("", Text(menu, "BoostSection/Label - BoostTime"));
+		// Its time left counts down in game time.
+		BlueprintBoost boost = user.GetBlueprintBoostData(BlueprintBonusType.GoldMineBoost);
+		GVar.Instance.timestamp = GVar.Instance.timestamp.AddMinutes(3);
+		Wait(0.1f);
+		Assert.Equal(TimerHandler.GetStringFromTimeSpan(boost.startTime.AddHours(boost.lengthHours) - GVar.Instance.timestamp, 2), Text(menu, "BoostSection/Label - BoostTime"));
 		Assert.True(ServerGot("ActivateBlueprintBoost", (int)BlueprintBonusType.GoldMineBoost));
 
 		Click(menu.Find("Button - X"));
@@ -438,7 +384,7 @@ public class ScreensTests : IDisposable
 		Click(editor.transform.Find("Button - Save"));
 		Click(popupOk);
 		Assert.Equal(TextManager.GetText("LAYOUT_SAVED"), editor.whiteNotificationText.text);
-		Assert.True(Run(() => server.store.players.Single().actions.ToList().Any(a => a.name == "NewLayoutAction"), 10f));
+		Assert.True(Run(() => game.server.store.players.Single().actions.ToList().Any(a => a.name == "NewLayoutAction"), 10f));
 
 		Click(editor.transform.Find("Button - Exit"));
 		Click(popupOk);
@@ -516,12 +462,15 @@ public class ScreensTests : IDisposable
 		Click(gui.medalIcon.transform);
 		Assert.Equal(LocalizationHelper.GetShopCategoryText(ShopSubMenu.ShopCategories.Treasure), gui.shopSubMenu.shopTopic.text);
 
-		Click(Find(gui.shopSubMenu.transform, "Buy " + (int)ShopSubMenu.TreasureItems.BuyMedalsFromIAP01));
-		Run(() => false, 2f);
+		Transform buy = Find(gui.shopSubMenu.transform, "Buy " + (int)ShopSubMenu.TreasureItems.BuyMedalsFromIAP01);
+		Assert.Equal("-", Text(buy.parent, "PriceReal"));
+
+		Click(buy);
+		Wait(2f);
 
 		Assert.Equal(medals, user.medals);
 		Assert.False(IAPAgent.IsPurchaseHappening());
-		Assert.DoesNotContain(server.store.players.Single().actions.ToList(), a => a.name.StartsWith("InAppPurchase"));
+		Assert.DoesNotContain(game.server.store.players.Single().actions.ToList(), a => a.name.StartsWith("InAppPurchase"));
 	}
 
 	[Fact]
@@ -546,10 +495,41 @@ public class ScreensTests : IDisposable
 
 		Click(gui.okCancelParent.transform.Find("Button - Ok"));
 
+		Assert.False(gui.okCancelParent.activeSelf);
 		Assert.Equal(built + 1, GVar.Instance.playerBase.CountBuildingsOfType(Base.BuildingType.OilWell));
-		Assert.True(GVar.Instance.playerBase.GetLatestAddedBuilding().IsBuildingUnderWork());
-		Assert.True(user.coins + user.supplies < 2000);
-		Assert.True(Run(() => server.store.players.Single().actions.ToList().Any(a => a.name == "NewBuildingBuilt"), 10f));
+		BuildingBase well = GVar.Instance.playerBase.GetLatestAddedBuilding();
+		Assert.True(well.IsBuildingUnderWork());
+		GameResource price = GVar.Instance.GetBuildingBuildCost(Base.BuildingType.OilWell);
+		Assert.Equal(1000 - price.amount, user.GetResourceAmount(price.type));
+		Assert.Equal(2000 - price.amount, user.coins + user.supplies);
+		// In the scene: its object (where taps find it), its timer and its harvest button.
+		GameObject wellObject = ControllerHelper.buildingController.GetBuildingGameObject(well.id);
+		Assert.Equal(GVar.Instance.GetGameObjectNameBuilding(well.id), wellObject.name);
+		Assert.Same(wellObject, ControllerHelper.touchClicker.GetBuildingWithId(well.id));
+		Assert.NotNull(StandInEngine.FindPath("Timer" + well.id));
+		Assert.NotNull(StandInEngine.FindPath("HarvestButton" + well.id));
+		Assert.True(Run(() => game.server.store.players.Single().actions.ToList().Any(a => a.name == "NewBuildingBuilt"), 10f));
+	}
+
+	[Fact]
+	public void OkWithTooFewResourcesBuildsNothingAndOffersThemForMedalsOrWithoutMedalsTheShop()
+	{
+		StartGame();
+		user.coins = user.supplies = user.medals = 0;
+		Transform shop = OpenShopCategory(ShopSubMenu.ShopCategories.Defence);
+		int built = GVar.Instance.playerBase.CountBuildingsOfType(Base.BuildingType.SniperTower);
+		Click(Find(shop, "Buy " + (int)Base.BuildingType.SniperTower));
+
+		Click(gui.okCancelParent.transform.Find("Button - Ok"));
+		Assert.True(gui.IsFinishWithMedalsVisible());
+		Assert.Equal(built, GVar.Instance.playerBase.CountBuildingsOfType(Base.BuildingType.SniperTower));
+
+		// Without the medals its OK turns into the shop's offer.
+		ClickPopupOk();
+		Assert.Equal(FinishWithMedalsPopup.ActionType.GoToShop, gui.finishWithMedalsPopup.actionType);
+		Assert.True(gui.IsFinishWithMedalsVisible());
+		Assert.Equal(built, GVar.Instance.playerBase.CountBuildingsOfType(Base.BuildingType.SniperTower));
+		Assert.Equal(0, user.coins + user.supplies + user.medals);
 	}
 
 	#endregion
@@ -559,6 +539,7 @@ public class ScreensTests : IDisposable
 	{
 		StartGame();
 		int medals = user.medals;
+		int shown = user.howManyTimesFacebookLikeHasBeenShown;
 		ServerGUIBridge.showFacebookLikePopup = true;
 		Assert.True(Run(() => gui.GetCurrentState() == InGameGUIController.InGameGUIState.FacebookLike, 5f));
 		Transform popup = gui.facebookLikeSubMenu.targetParent.transform;
@@ -567,6 +548,7 @@ public class ScreensTests : IDisposable
 		Click(popup.Find("Button - Like"));
 
 		Assert.Equal(medals + GVar.Instance.likeUsInFacebookRewardMedals, user.medals);
+		Assert.Equal(shown + 1, user.howManyTimesFacebookLikeHasBeenShown);
 		Assert.Equal(new[] { TextManager.GetText("FACEBOOK_PAGE_URL") }, StandInEngine.OpenedUrls);
 		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
 		Assert.True(ServerGot("ClaimFacebookLikeBonus", 0));

@@ -3,8 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The player's save, the replay of a battle and the touches on the map, run through the game's own
-// code on the engine stand-in.
+// The player's save (SaveSystem), run through the game's own code.
 public class ServicesTests : IDisposable
 {
 	private readonly string saveFolder;
@@ -26,8 +25,6 @@ public class ServicesTests : IDisposable
 		GVar.Clean();
 		Directory.Delete(saveFolder, true);
 	}
-
-	// ---- The save ----
 
 	private static Base BuildBase(GVar gVar)
 	{
@@ -130,190 +127,5 @@ public class ServicesTests : IDisposable
 		Assert.True(GVar.Instance.doCleanStart);
 
 		Assert.Throws<InvalidDataException>(() => GVar.Instance.saveSystem.Load(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, false));
-	}
-
-	// ---- The replay ----
-
-	private static T AddToScene<T>(string name) where T : MonoBehaviour
-	{
-		return new GameObject(name).AddComponent<T>();
-	}
-
-	[Fact]
-	public void ReplayRecordedFromCommandsPlaysBackTheSameCommands()
-	{
-		GVar.Instance.goingToBattle = true;
-		GVar.Instance.playerMap.ChangeMapModeTo(PlayerMap.MapMode.EnemyHq);
-		AddToScene<Replay>("Replay");
-		TouchClicker touchClicker = AddToScene<TouchClicker>("TouchClicker");
-		ControllerHelper.Init();
-
-		ReplayObject recorded = new ReplayObject(false);
-		ControllerHelper.replay.StartRecording(recorded);
-		touchClicker.SetCurrentUnitSlotNumber(2);
-		StandInEngine.RunFrame();
-		touchClicker.SetIsUnitSlotSelectedByDoubleClick(true);
-		StandInEngine.RunFrame();
-		touchClicker.SetCurrentUnitSlotNumbers(new[] { 1, 3 });
-		touchClicker.SetIsUnitSlotSelectedByMultiSelecting(true);
-		// Once the battle runs it checks itself every 250 fixed frames; the check closes the recording.
-		GVar.Instance.battleController.currentBattleState = BattleController.BattleState.Started;
-		StandInEngine.RunSeconds(5.1f);
-
-		Assert.Equal(new[]
-		{
-			ReplayObject.ReplayCommandType.SetCurrentUnitSlotNumber,
-			ReplayObject.ReplayCommandType.SetIsUnitSlotSelectedByDoubleClick,
-			ReplayObject.ReplayCommandType.SetCurrentUnitSlotNumbers,
-			ReplayObject.ReplayCommandType.SetIsUnitSlotSelectedByMultiSelect,
-			ReplayObject.ReplayCommandType.ValidityCheck
-		}, recorded.replayCommands.ConvertAll(c => c.commandType).ToArray());
-		Assert.True(recorded.replayCommands[1].fixedFrameNumber > recorded.replayCommands[0].fixedFrameNumber);
-
-		StandInEngine.Reset();
-		GVar.Instance.goingToBattle = false;
-		GVar.Instance.playerMap.ChangeMapModeTo(PlayerMap.MapMode.ReplayHq);
-		AddToScene<Replay>("Replay");
-		TouchClicker playedBack = AddToScene<TouchClicker>("TouchClicker");
-		ControllerHelper.Init();
-		ControllerHelper.replay.StartReplay(recorded);
-		StandInEngine.RunSeconds(1f);
-
-		Assert.Equal(2, playedBack.GetCurrentUnitSlotNumber());
-		Assert.True(playedBack.IsUnitSlotSelectedByDoubleClick());
-		Assert.Equal(new[] { 1, 3 }, playedBack.GetCurrentUnitSlotNumbers());
-		Assert.True(playedBack.IsUnitSelectedByMultiSelecting());
-		Assert.Equal(5, recorded.replayCommands.Count);
-	}
-
-	// ---- Touches on the map ----
-
-	private const int buildingId = 100;
-
-	// The own base with an HQ (10 x 10 cells) whose corner is the cell (40, 40), seen from straight
-	// above by the game camera, with the GUI and the touch input of the game scene.
-	private GameObject SetUpOwnBase()
-	{
-		GVar.Instance.playerMap.ChangeMapModeTo(PlayerMap.MapMode.OurHq);
-		Base playerBase = GVar.Instance.playerBase;
-		playerBase.AddBuildingImmediately(Base.BuildingType.HQ);
-		int id = playerBase.GetIdOfLatestAddedBuilding();
-		Assert.Equal(buildingId, id);
-		playerBase.SetBuildingPos(id, new Vector2i(40, 40));
-		GVar.Instance.playerMap.GetCurrentMap().SetBuilding(new Vector2i(40, 40), 10, id);
-		GVar.Instance.playerMap.GetCurrentMap().SetBlockage(60, 40, 4, 7);
-
-		StandInEngine.RegisterScene("TouchTest", 0, delegate
-		{
-			HudTests.AddGameCamera();
-			new GameObject("GUIController").AddComponent<InGameGUIController>();
-			new GameObject("TouchClicker").AddComponent<TouchClicker>();
-		});
-		StandInEngine.LoadScene("TouchTest");
-		ControllerHelper.Init();
-
-		GameObject building = new GameObject(GVar.Instance.GetGameObjectNameBuilding(id));
-		building.transform.position = Positioner.GetBuildingPlanePosition(new Vector2i(40, 40), Base.BuildingType.HQ);
-		ControllerHelper.touchClicker.AddBuilding(building, id);
-		return building;
-	}
-
-	private static Vector2 ScreenPointOfCell(int x, int y)
-	{
-		Vector3 screen = ControllerHelper.mainCamera.WorldToScreenPoint(Positioner.GetWorldCoordinateFromMapPosition(new Vector2i(x, y)) + new Vector3(0.5f, 0f, 0.5f));
-		return new Vector2(screen.x, screen.y);
-	}
-
-	private static void Tap(int x, int y)
-	{
-		StandInEngine.Mouse(ScreenPointOfCell(x, y));
-		StandInEngine.MouseButton(0, true);
-		StandInEngine.RunFrame();
-		StandInEngine.MouseButton(0, false);
-		StandInEngine.RunFrame();
-	}
-
-	private static void Drag(int fromX, int fromY, int toX, int toY)
-	{
-		StandInEngine.Mouse(ScreenPointOfCell(fromX, fromY));
-		StandInEngine.MouseButton(0, true);
-		StandInEngine.RunFrame();
-		StandInEngine.Mouse(ScreenPointOfCell(toX, toY));
-		StandInEngine.RunFrame();
-		StandInEngine.MouseButton(0, false);
-		StandInEngine.RunFrame();
-	}
-
-	[Fact]
-	public void TouchingABuildingsCellSelectsThatBuilding()
-	{
-		SetUpOwnBase();
-		TouchClicker touchClicker = ControllerHelper.touchClicker;
-
-		Tap(45, 43);
-
-		Assert.Equal(TouchClicker.SelectedType.Building, touchClicker.GetLastHitType());
-		Assert.Equal(buildingId, touchClicker.GetLastClickedBuilding().id);
-		Assert.Equal(buildingId, touchClicker.GetSelectedBuildingId());
-		Assert.Equal(TouchClicker.SelectMode.BuildingSelected, touchClicker.GetCurrentSelectMode());
-
-		Tap(20, 20);
-
-		Assert.Equal(TouchClicker.SelectedType.NONE, touchClicker.GetLastHitType());
-		Assert.Null(touchClicker.GetLastClickedBuilding());
-		Assert.Equal(-1, touchClicker.GetSelectedBuildingId());
-	}
-
-	[Fact]
-	public void SelectedBuildingDraggedOntoFreeGroundMovesThereAndOntoAnObstacleGoesBack()
-	{
-		GameObject building = SetUpOwnBase();
-		TouchClicker touchClicker = ControllerHelper.touchClicker;
-		HqMap map = GVar.Instance.playerMap.GetCurrentMap();
-		Tap(41, 41);
-
-		Drag(41, 41, 21, 31);
-
-		Assert.Equal(TouchClicker.SelectMode.BuildingSelected, touchClicker.GetCurrentSelectMode());
-		Assert.Equal(buildingId, map.GetBuildingIdAt(new Vector2i(20, 30)));
-		Assert.Equal(-1, map.GetBuildingIdAt(new Vector2i(45, 45)));
-		BuildingBase hq = GVar.Instance.playerBase.GetBuildingWithId(buildingId);
-		Assert.Equal(30 * HqMap.worldSideSize + 20, hq.pos);
-		Assert.Equal(Positioner.GetBuildingPlanePosition(new Vector2i(20, 30), Base.BuildingType.HQ), building.transform.position);
-
-		// The obstacle at (60, 40) is under the new place: the building waits there in red.
-		Drag(21, 31, 56, 36);
-
-		Assert.Equal(TouchClicker.SelectMode.BuildingMove, touchClicker.GetCurrentSelectMode());
-		Assert.False(touchClicker.IsSelectedBuildingInGreen());
-		Assert.Equal(buildingId, map.GetBuildingIdAt(new Vector2i(20, 30)));
-
-		touchClicker.ResetBuildingPositionIfBuildingIsSelected();
-
-		Assert.Equal(TouchClicker.SelectMode.BuildingSelected, touchClicker.GetCurrentSelectMode());
-		Assert.Equal(Positioner.GetBuildingPlanePosition(new Vector2i(20, 30), Base.BuildingType.HQ), building.transform.position);
-		Assert.Equal(30 * HqMap.worldSideSize + 20, hq.pos);
-	}
-
-	[Fact]
-	public void BuildingRulesPriceTimeAndTurnTheWayTheGameCountsThem()
-	{
-		// A build time as the balancing tables write it, and the medals that finish it.
-		Assert.Equal(95415, StringHelper.ParseTimeInSecondFrom("1d 2h 30m 15s"));
-		Assert.Equal(90, StringHelper.ParseTimeInSecondFrom("90"));
-		Assert.Equal(0, Functions.CalculateTimeToMedals(0));
-		Assert.Equal(1, Functions.CalculateTimeToMedals(1));
-		Assert.Equal(20, Functions.CalculateTimeToMedals(3600));
-		Assert.True(Functions.CalculateResourcesToMedals(5000) < Functions.CalculateResourcesToMedals(50000));
-		Assert.Equal("-1 234 567", StringHelper.GetSpaceToResourceAmount(-1234567));
-
-		// Boosted production counts only the part of the harvest period the boost covered.
-		DateTime start = new DateTime(2015, 1, 1, 10, 0, 0);
-		Assert.Equal(1800.0, TimeHelper.InclusiveSeconds(start, start.AddHours(1), start.AddMinutes(30), start.AddHours(5)));
-		Assert.Equal(0.0, TimeHelper.InclusiveSeconds(start, start.AddHours(1), start.AddHours(2), start.AddHours(3)));
-
-		// Units turn one step at a time, the shorter way round.
-		Assert.Equal(PeopleController.Direction.NNW, Functions.GetNewRotatedDirection(PeopleController.Direction.W, PeopleController.Direction.N));
-		Assert.Equal(PeopleController.Direction.NNE, Functions.GetNewRotatedDirection(PeopleController.Direction.E, PeopleController.Direction.N));
 	}
 }

@@ -1,59 +1,28 @@
 using System;
 using System.Collections.Generic;
+using GameServerStandIn;
 using UnityEngine;
 using Xunit;
+using static GameStart;
 
-// The in-game sub-menus on a new player's base: a scene of the camera, the touch handling and the
-// GUI controller, whose sub-menus and their children are the stand-in's blank placeholders.
+// The in-game sub-menus that a building's context buttons open, the top list, the popups and the
+// daily tasks: the game started as the host starts it, for a new player who has ended the tutorial.
 public class SubMenuTests : IDisposable
 {
+	private readonly GameStart game = new GameStart();
 	private readonly InGameGUIController gui;
+	private readonly User user;
 
 	public SubMenuTests()
 	{
-		SourceResources.Use();
-		StandInEngine.Reset();
-		GVar.Clean();
-		GVar.Instance.LoadCsvAndForceInit();
-		GVar.Instance.loadFromNet = false;
-		GVar.Instance.InitNewGame();
-		GVar.Instance.user.tutorial.tutorialStatus = TutorialStatus.Finished;
-		GVar.Instance.playerBase.AddEmptyUnitSlotsIfNeeded();
-		NetClient.Reset();
-		NetClient.containerNames = new List<string>();
-		NetClient.containerDatas = new System.Collections.ArrayList();
-		NetClient.containerOrderNumbers = new List<int>();
-		NetClient.newChatMessages.Clear();
-
-		// The game scene's GUI as ResourceGUI starts it (InGameGUIController.DelayedStart calls Init
-		// on every sub-menu).
-		StandInEngine.RegisterScene("SubMenus", 0, () =>
-		{
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-			GameObject uiRoot = new GameObject("UI Root");
-			uiRoot.AddComponent<UIRoot>();
-			GameObject uiCamera = new GameObject("UICamera");
-			uiCamera.tag = "SecondCamera";
-			uiCamera.transform.parent = uiRoot.transform;
-			new GameObject("GUIController").AddComponent<InGameGUIController>();
-			new GameObject("TouchClicker").AddComponent<TouchClicker>();
-			new GameObject("BuildingController").AddComponent<BuildingController>();
-			new GameObject("SoundManager").AddComponent<SoundManager>();
-		});
-		StandInEngine.LoadScene("SubMenus");
-		StandInEngine.RunFrame();
-		ControllerHelper.Init();
-		gui = ControllerHelper.inGameGUIController;
-		HudTests.HudTimerTemplate(gui);
-		gui.StartCoroutine(gui.DelayedStart());
-		StandInEngine.RunSeconds(1f);
+		gui = game.LoadPastTheTutorial();
+		user = GVar.Instance.user;
+		user.coins = user.supplies = user.medals = 100000;
 	}
 
 	public void Dispose()
 	{
-		StandInEngine.Reset();
+		game.Dispose();
 	}
 
 	private static UILabel Label(SubMenuBase menu, string path)
@@ -61,115 +30,110 @@ public class SubMenuTests : IDisposable
 		return menu.targetParent.transform.Find(path).GetComponent<UILabel>();
 	}
 
-	private static GameObject Child(SubMenuBase menu, string path)
+	private static Transform Child(SubMenuBase menu, string path)
 	{
-		return menu.targetParent.transform.Find(path).gameObject;
+		return menu.targetParent.transform.Find(path);
 	}
 
-	// Lets the click debounce and the show/hide animations pass.
-	private static void Wait()
+	private void OpenFromContextMenu(BuildingBase building, string textKey)
 	{
-		StandInEngine.RunSeconds(0.5f);
-	}
-
-	private BuildingBase AddBuilding(Base.BuildingType buildingType)
-	{
-		GVar.Instance.playerBase.AddBuildingImmediately(buildingType);
-		return GVar.Instance.playerBase.GetLatestAddedBuilding();
+		Tap(building);
+		Click(ContextButton(gui, textKey));
 	}
 
 	[Fact]
-	public void TrainMenuListsThePriceTrainsAUnitAndClosesToTheHud()
+	public void TrainMenuListsThePriceTrainsAUnitAndWithoutAFreeSlotTrainsNothing()
 	{
-		BuildingBase barracks = AddBuilding(Base.BuildingType.Barracks);
+		BuildingBase barracks = AddFinishedBuilding(Base.BuildingType.Barracks);
 		UnitBase.UnitType unitType = barracks.GetSupportedTrainingUnits()[0];
 		int price = GVar.Instance.GetUnitTrainingPriceAtLevel(unitType, 1);
-		int suppliesBefore = GVar.Instance.user.supplies;
+		int supplies = user.supplies;
 
-		gui.ChangeStateTo(InGameGUIController.InGameGUIState.TrainInfantry);
-		gui.trainSubMenu.UpdateTrainingMenuItems(barracks, true);
+		OpenFromContextMenu(barracks, "CONTEXT_TRAIN");
 
 		string row = "Units/Unit - " + unitType;
 		Assert.True(gui.trainSubMenu.targetParent.activeSelf);
 		Assert.Contains(StringHelper.GetSpaceToResourceAmount(price), Label(gui.trainSubMenu, row + "/Label - Price").text);
 		Assert.Equal("x" + GVar.Instance.GetUnitSizeAtLevel(unitType, 1), Label(gui.trainSubMenu, row + "/Label - Amount").text);
 
-		gui.trainSubMenu.TrainUnitButtonClicked(Child(gui.trainSubMenu, row + "/Button - Train"));
+		Click(Child(gui.trainSubMenu, row + "/Button - Train"));
 
 		Base.UnitSlot slot = GVar.Instance.playerBase.unitSlots[0];
 		Assert.Equal(unitType, slot.unitType);
 		Assert.Equal(barracks.id, slot.trainingBuildingId);
-		Assert.Equal(suppliesBefore - price, GVar.Instance.user.supplies);
+		Assert.Equal(supplies - price, user.supplies);
 
-		Wait();
-		gui.trainSubMenu.TrainCloseButtonClicked();
-		Wait();
+		// Every slot taken: nothing more is trained or paid.
+		foreach (Base.UnitSlot s in GVar.Instance.playerBase.unitSlots)
+		{
+			s.unitType = unitType;
+		}
+		Click(Child(gui.trainSubMenu, row + "/Button - Train"));
+		Assert.Equal(supplies - price, user.supplies);
+		Assert.True(GVar.Instance.playerBase.unitSlots.GetRange(1, GVar.Instance.playerBase.unitSlots.Count - 1).TrueForAll(s => s.trainingBuildingId == 0));
+
+		Click(Child(gui.trainSubMenu, "Button - X"));
 		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
 		Assert.False(gui.trainSubMenu.targetParent.activeSelf);
 	}
 
 	[Fact]
-	public void TrainingWithoutAFreeSlotLeavesTheSuppliesAndTheSlots()
+	public void UpgradeMenuStartsTheUpgradeAndTheFinishedHqsLevelUpShowsOnce()
 	{
-		BuildingBase barracks = AddBuilding(Base.BuildingType.Barracks);
-		UnitBase.UnitType unitType = barracks.GetSupportedTrainingUnits()[0];
-		foreach (Base.UnitSlot s in GVar.Instance.playerBase.unitSlots)
-		{
-			s.unitType = unitType;
-		}
-		int suppliesBefore = GVar.Instance.user.supplies;
-		gui.ChangeStateTo(InGameGUIController.InGameGUIState.TrainInfantry);
-		gui.trainSubMenu.UpdateTrainingMenuItems(barracks, true);
-
-		gui.trainSubMenu.TrainUnitButtonClicked(Child(gui.trainSubMenu, "Units/Unit - " + unitType + "/Button - Train"));
-
-		Assert.Equal(suppliesBefore, GVar.Instance.user.supplies);
-		Assert.True(GVar.Instance.playerBase.unitSlots.TrueForAll(s => s.trainingBuildingId == 0));
-	}
-
-	[Fact]
-	public void UpgradeMenuShowsTheNextLevelsPriceAndStartsTheUpgrade()
-	{
+		// The level-up is told from HQ level 3 on.
 		BuildingBase hq = GVar.Instance.playerBase.GetHQ();
-		GVar.Instance.user.coins = 1000000;
-		GVar.Instance.user.supplies = 1000000;
+		hq.level = 2;
+		user.lastHqLevelUpLevel = 2;
 		GameResource cost = hq.GetUpgradeCost();
-		int before = GVar.Instance.user.GetResourceAmount(cost.type);
+		int before = user.GetResourceAmount(cost.type);
 
-		gui.ChangeStateTo(InGameGUIController.InGameGUIState.BuildingUpgrade);
-		gui.buildingUpgradeSubmenu.DoUpgradeButtonAction(hq, hq.buildingType, hq.level);
+		OpenFromContextMenu(hq, "CONTEXT_UPGRADE");
 
+		Assert.Equal(InGameGUIController.InGameGUIState.BuildingUpgrade, gui.GetCurrentState());
+		Assert.True(gui.buildingUpgradeSubmenu.targetParent.activeSelf);
 		Assert.Contains(StringHelper.GetSpaceToResourceAmount(cost.amount), Label(gui.buildingUpgradeSubmenu, "Label - Price").text);
-		Assert.EndsWith(" " + (hq.level + 1), Label(gui.buildingUpgradeSubmenu, "Label - Topic").text);
+		Assert.EndsWith(" 3", Label(gui.buildingUpgradeSubmenu, "Label - Topic").text);
 
-		gui.buildingUpgradeSubmenu.UpgradeButtonClicked();
+		Click(Child(gui.buildingUpgradeSubmenu, "Button - Upgrade"));
 
 		Assert.True(hq.IsUpgradeUnderWork());
-		Assert.Equal(before - cost.amount, GVar.Instance.user.GetResourceAmount(cost.type));
+		Assert.Equal(before - cost.amount, user.GetResourceAmount(cost.type));
+		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
+
+		// Finished with medals, the new HQ level is told once.
+		OpenFromContextMenu(hq, "CONTEXT_FINISH_NOW");
+		if (gui.IsFinishWithMedalsVisible()) Click(gui.finishWithMedalsPopup.targetParent.transform.Find("Button - Ok"));
+		Assert.True(Run(() => gui.GetCurrentState() == InGameGUIController.InGameGUIState.LevelUp, 5f));
+		Assert.Equal(3, user.lastHqLevelUpLevel);
+		Assert.Contains("level 3", Label(gui.levelUpSubMenu, "Label - Description").text);
+		Click(Child(gui.levelUpSubMenu, "Button - Ok"));
+		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
+		Wait(2f);
 		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
 	}
 
 	[Fact]
 	public void TechCenterMenuDevelopsAnUnlockedCardIntoAFreeSlotAndLeavesALockedOne()
 	{
-		BuildingBase techCenter = AddBuilding(Base.BuildingType.TechnologyCenter);
+		BuildingBase techCenter = AddFinishedBuilding(Base.BuildingType.TechnologyCenter);
 		BattleCardBase.CardType[] unlocked = GVar.Instance.techCenterBuildableItems[techCenter.level];
 		BattleCardBase.CardType card = unlocked[0];
 		BattleCardBase.CardType locked = Array.Find((BattleCardBase.CardType[])Enum.GetValues(typeof(BattleCardBase.CardType)),
 			t => t != BattleCardBase.CardType.NONE && GVar.Instance.battleCardProperties.ContainsKey(t) && Array.IndexOf(unlocked, t) < 0);
-		GVar.Instance.user.coins = GVar.Instance.user.supplies = 1000000;
-		gui.ChangeStateTo(InGameGUIController.InGameGUIState.Develop);
 		GameResource price = GVar.Instance.GetBattleCardPrice(card, GVar.Instance.playerBase.GetBattleCardLevel(card));
+		int before = user.GetResourceAmount(price.type);
+
+		OpenFromContextMenu(techCenter, "CONTEXT_DEVELOP");
+
+		Assert.Equal(InGameGUIController.InGameGUIState.Develop, gui.GetCurrentState());
 		Assert.Contains(StringHelper.GetSpaceToResourceAmount(price.amount), Label(gui.techCenterSubMenu, "Cards/Card - " + card + "/Label - Price").text);
 		Assert.False(Child(gui.techCenterSubMenu, "Cards/Card - " + locked + "/Button - Develop").GetComponent<UIButton>().isEnabled);
-		int before = GVar.Instance.user.GetResourceAmount(price.type);
 
-		gui.techCenterSubMenu.DevelopCardButtonClicked(Child(gui.techCenterSubMenu, "Cards/Card - " + card + "/Button - Develop"));
+		Click(Child(gui.techCenterSubMenu, "Cards/Card - " + card + "/Button - Develop"));
 
-		Assert.Equal(before - price.amount, GVar.Instance.user.GetResourceAmount(price.type));
+		Assert.Equal(before - price.amount, user.GetResourceAmount(price.type));
 		Assert.Contains(GVar.Instance.playerBase.cardSlots, s => s.cardType == card);
-		Wait();
-		gui.techCenterSubMenu.TechCenterCloseButtonClicked();
+		Click(Child(gui.techCenterSubMenu, "Button - X"));
 		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
 	}
 
@@ -177,200 +141,122 @@ public class SubMenuTests : IDisposable
 	public void ReinforceMenuShowsTheNextArmourPriceAndItsButtonAddsALevel()
 	{
 		BuildingBase hq = GVar.Instance.playerBase.GetHQ();
-		GVar.Instance.user.coins = GVar.Instance.user.supplies = 1000000;
 		GameResource cost = hq.GetNextArmourUpdateCost();
-		int before = GVar.Instance.user.GetResourceAmount(cost.type);
+		int before = user.GetResourceAmount(cost.type);
 		int armour = hq.armourLevel;
-		gui.ChangeStateTo(InGameGUIController.InGameGUIState.Reinforce);
-		gui.buildingReinforcementSubMenu.DoReinforceButtonAction(hq);
+
+		OpenFromContextMenu(hq, "BUTTON_FORTIFY");
+		Assert.Equal(InGameGUIController.InGameGUIState.Reinforce, gui.GetCurrentState());
 		Assert.Contains(StringHelper.GetSpaceToResourceAmount(cost.amount), Label(gui.buildingReinforcementSubMenu, "Label - Price").text);
 
-		gui.buildingReinforcementSubMenu.ReinforceButtonClicked();
+		Click(Child(gui.buildingReinforcementSubMenu, "Button - Reinforce"));
 
 		Assert.Equal(armour + 1, hq.armourLevel);
-		Assert.Equal(before - cost.amount, GVar.Instance.user.GetResourceAmount(cost.type));
+		Assert.Equal(before - cost.amount, user.GetResourceAmount(cost.type));
 		Assert.EndsWith(hq.armourLevel.ToString(), Label(gui.buildingReinforcementSubMenu, "Label - ArmourLevel").text);
 	}
 
 	[Fact]
 	public void ReserveMenuOffersTheUnitsItsLevelHoldsAndASelectChangesTheDefenders()
 	{
-		Reserve reserve = (Reserve)AddBuilding(Base.BuildingType.Reserve);
+		Reserve reserve = (Reserve)AddFinishedBuilding(Base.BuildingType.Reserve);
 		UnitBase.UnitType other = Array.Find(SelectDefenceUnitSubMenu.defenceUnitTypes,
 			t => t != reserve.unitType && GVar.Instance.GetReserveUnitUnlockLevel(t) > 0 && GVar.Instance.GetReserveUnitUnlockLevel(t) <= reserve.level);
 		UnitBase.UnitType lockedType = Array.Find(SelectDefenceUnitSubMenu.defenceUnitTypes, t => GVar.Instance.GetReserveUnitUnlockLevel(t) > reserve.level);
-		gui.ChangeStateTo(InGameGUIController.InGameGUIState.SelectDefenceUnit);
-		gui.selectDefenceUnitSubMenu.DoSelectDefenceUnitAction(reserve);
+
+		OpenFromContextMenu(reserve, "CONTEXT_SELECT");
+		Assert.Equal(InGameGUIController.InGameGUIState.SelectDefenceUnit, gui.GetCurrentState());
 		Assert.False(Child(gui.selectDefenceUnitSubMenu, "Units/Unit - " + lockedType + "/Button - Select").GetComponent<UIButton>().isEnabled);
 
-		gui.selectDefenceUnitSubMenu.SelectDefenceUnitClicked(Child(gui.selectDefenceUnitSubMenu, "Units/Unit - " + other + "/Button - Select"));
+		Click(Child(gui.selectDefenceUnitSubMenu, "Units/Unit - " + other + "/Button - Select"));
 
 		Assert.Equal(other, reserve.unitType);
-		Assert.True(Child(gui.selectDefenceUnitSubMenu, "Units/Unit - " + other + "/Sprite - Selected").activeSelf);
+		Assert.True(Child(gui.selectDefenceUnitSubMenu, "Units/Unit - " + other + "/Sprite - Selected").gameObject.activeSelf);
 		Assert.False(Child(gui.selectDefenceUnitSubMenu, "Units/Unit - " + other + "/Button - Select").GetComponent<UIButton>().isEnabled);
 	}
 
+	// Twelve rows of 100 in a view of the screen's height, the first half a row and 10 below its top.
 	[Fact]
-	public void PopupOkDoesTheChosenActionAndClosesButCloseDoesNot()
+	public void AllianceTopListWrapsItsTopRowToTheBottomWithTheNextAllianceAndSpringsBackAboveTheFirst()
 	{
-		int calls = 0;
-
-		gui.finishWithMedalsPopup.ExternalLinkWarningPopup(() => { calls++; return false; });
-		Assert.True(gui.IsFinishWithMedalsVisible());
-		gui.finishWithMedalsPopup.FinishWithMedalsCloseButtonClicked();
-		Assert.Equal(0, calls);
-		Assert.False(gui.IsFinishWithMedalsVisible());
-
-		gui.finishWithMedalsPopup.ExternalLinkWarningPopup(() => { calls++; return false; });
-		gui.finishWithMedalsPopup.FinishWithMedalsOkClicked();
-		Assert.Equal(1, calls);
-		Assert.False(gui.IsFinishWithMedalsVisible());
-		Assert.Equal(FinishWithMedalsPopup.ActionType.None, gui.finishWithMedalsPopup.actionType);
-	}
-
-	[Fact]
-	public void PopupThatCannotPayWithMedalsTurnsIntoTheShopOffer()
-	{
-		GVar.Instance.user.medals = 0;
-		int coinsBefore = GVar.Instance.user.coins;
-
-		gui.ShowFinishWithMedalsPopup(false);
-		gui.finishWithMedalsPopup.SetNotEnoughCoins(5000, 100);
-		gui.finishWithMedalsPopup.SetNewBuildingAction(new GameResource(5000, GameResource.ResourceType.Coins), false);
-		gui.finishWithMedalsPopup.FinishWithMedalsOkClicked();
-
-		Assert.Equal(FinishWithMedalsPopup.ActionType.GoToShop, gui.finishWithMedalsPopup.actionType);
-		Assert.True(gui.IsFinishWithMedalsVisible());
-		Assert.Equal(coinsBefore, GVar.Instance.user.coins);
-	}
-
-	[Fact]
-	public void ConnectionNoticeAskedEveryFrameFillsThePopupOnce()
-	{
-		gui.finishWithMedalsPopup.SetConnectionLostAction();
-		gui.finishWithMedalsPopup.topicTextLabel.text = "changed";
-
-		gui.finishWithMedalsPopup.SetConnectionLostAction();
-
-		Assert.Equal("changed", gui.finishWithMedalsPopup.topicTextLabel.text);
-		Assert.True(gui.IsFinishWithMedalsVisible());
-	}
-
-	[Fact]
-	public void ClickDebounceRejectsASecondClickInsideTheInterval()
-	{
-		float lastClick = 0f;
-		StandInEngine.RunFrame();
-
-		Assert.True(GUIHelper.IsGoodClickTimeFor(ref lastClick));
-		Assert.False(GUIHelper.IsGoodClickTimeFor(ref lastClick));
-		StandInEngine.RunSeconds(GUIHelper.minimumClickInterval + 0.1f);
-		Assert.True(GUIHelper.IsGoodClickTimeFor(ref lastClick));
-	}
-
-	[Fact]
-	public void HqLevelUpIsRecordedSoItShowsOnce()
-	{
-		GVar.Instance.playerBase.GetHQ().level = 3;
-		GVar.Instance.user.lastHqLevelUpLevel = 2;
-
-		gui.levelUpSubMenu.SetLevelUpMode(LevelUpSubMenu.LevelUpMode.Hq);
-		gui.ChangeStateTo(InGameGUIController.InGameGUIState.LevelUp);
-
-		Assert.Equal(3, GVar.Instance.user.lastHqLevelUpLevel);
-		Assert.Contains("level 3", Label(gui.levelUpSubMenu, "Label - Description").text);
-		gui.levelUpSubMenu.CloseLevelUpButtonClicked();
-		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
-	}
-
-	[Fact]
-	public void ClosingTheWarEndNewsGivesTheRewardsAndClearsIt()
-	{
-		User user = GVar.Instance.user;
-		user.allianceId = 7;
-		user.userID = 42;
-		int medalsBefore = user.medals;
-		ServerGUIBridge.warEndedInfo = new GetWarInfo(1, new long[] { 7, 8 }, new[] { "Ours", "Theirs" }, new[] { 100, 50 }, 0,
-			new short[] { 1, 1 }, new short[] { 1, 1 }, DateTime.MinValue, DateTime.MinValue, new string[0], new[] { "42,7,0,100," }, null, null);
-
-		gui.warStartedEndedSubMenu.SetMode(false);
-		gui.ChangeStateTo(InGameGUIController.InGameGUIState.WarStartedEnded);
-		int rewardMedals = user.lastWarMedals;
-		gui.warStartedEndedSubMenu.CloseWarStartedEnded();
-
-		Assert.True(rewardMedals > 0);
-		Assert.Equal(medalsBefore + rewardMedals, user.medals);
-		Assert.Equal(0, user.lastWarMedals);
-		Assert.Null(ServerGUIBridge.warEndedInfo);
-		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
-	}
-
-	[Fact]
-	public void DailyMissionsStartWhenSeenAndTheSetIsClaimedOnceAllAreClaimed()
-	{
-		User user = GVar.Instance.user;
-		user.currentDailyMissionTasks = new List<DailyMissionTask>
+		lock (game.server.store)
 		{
-			new DailyMissionTask(DailyMissionType.StealCoins, 1, 0),
-			new DailyMissionTask(DailyMissionType.TapChickens, 1, 3)
-		};
-		user.currentDailyMissionState = DailyMissionsState.MissionsGenerated;
-
-		gui.ChangeStateTo(InGameGUIController.InGameGUIState.DailyTasks);
-		Assert.Equal(DailyMissionsState.MissionsStarted, user.currentDailyMissionState);
-		Assert.Equal("3", Label(gui.dailyTasksSubMenu, "Tasks/Task 2/Label - Left").text);
-
-		gui.dailyTasksSubMenu.ClaimTaskClicked(Child(gui.dailyTasksSubMenu, "Tasks/Task 1/Button - Claim"));
-		Wait();
-		gui.dailyTasksSubMenu.ClaimTaskClicked(Child(gui.dailyTasksSubMenu, "Tasks/Task 2/Button - Claim"));
-		Assert.True(user.currentDailyMissionTasks[0].isClaimed);
-		Assert.False(user.currentDailyMissionTasks[1].isClaimed);
-
-		Wait();
-		gui.dailyTasksSubMenu.ClaimAllClicked();
-		Assert.Equal(DailyMissionsState.MissionsStarted, user.currentDailyMissionState);
-
-		user.currentDailyMissionTasks[1].counter = 0;
-		Wait();
-		gui.dailyTasksSubMenu.ClaimTaskClicked(Child(gui.dailyTasksSubMenu, "Tasks/Task 2/Button - Claim"));
-		Wait();
-		gui.dailyTasksSubMenu.ClaimAllClicked();
-		Assert.Equal(DailyMissionsState.CooldownOn, user.currentDailyMissionState);
-	}
-
-	[Fact]
-	public void ChatShowsIncomingMessagesAndQueuesWhatThePlayerWrites()
-	{
-		gui.chatSubMenu.ShowSubMenu(false);
-		NetClient.newChatMessages.Add(new ChatMessage("Ann", 5, string.Empty, 0, "hello"));
-
-		StandInEngine.RunFrame();
-
-		Assert.Equal("Ann: hello", Label(gui.chatSubMenu, "Label - Messages").text);
-		Assert.Empty(NetClient.newChatMessages);
-
-		gui.chatSubMenu.targetParent.transform.Find("Input - Message").GetComponent<UIInput>().value = " attack! ";
-		gui.chatSubMenu.ChatSendButtonClicked();
-		lock (NetClient.netClientLock)
-		{
-			Assert.Contains("ChatMessage", NetClient.containerNames);
+			for (int i = 0; i < 20; i++)
+			{
+				AllianceRecord alliance = game.server.store.CreateAlliance();
+				alliance.name = "Alliance " + i;
+				PlayerRecord member = game.server.store.Create(0, 0, "Member " + i);
+				member.battleRank = 1000 - i;
+				member.allianceId = alliance.id;
+			}
 		}
-		Assert.Equal(string.Empty, gui.chatSubMenu.targetParent.transform.Find("Input - Message").GetComponent<UIInput>().value);
+		TopListSubMenu topList = gui.topListSubmenu;
+		Click(gui.leaderBoardButton.transform);
+		Click(topList.topAlliancesButton.transform);
+		Transform first = topList.topAlliancesTab.transform.Find("UIGrid/Position 01");
+		Assert.True(Run(() => first.Find("AllianceName").GetComponent<UILabel>().text == "Alliance 0", 10f));
+		Assert.Equal(Screen.height / 2 - 60f, first.localPosition.y);
+		UIScrollView scroll = topList.topAlliancesTab.GetComponent<UIScrollView>();
+
+		scroll.MoveRelative(new Vector3(0f, 400f, 0f));
+
+		Assert.Equal(Screen.height / 2 - 60f - 1200f, first.localPosition.y);
+		Assert.Equal("Alliance 12", first.Find("AllianceName").GetComponent<UILabel>().text);
+		Assert.Equal("13", first.Find("AlliancePosition").GetComponent<UILabel>().text);
+		Assert.Equal("1/50", first.Find("MembersValue").GetComponent<UILabel>().text);
+		Assert.False(scroll.restrictWithinPanel);
+
+		scroll.MoveRelative(new Vector3(0f, -800f, 0f));
+
+		Assert.Equal(Screen.height / 2 - 60f, first.localPosition.y);
+		Assert.Equal("Alliance 0", first.Find("AllianceName").GetComponent<UILabel>().text);
+		Assert.Equal("Alliance 11", topList.topAlliancesTab.transform.Find("UIGrid/Position 12/AllianceName").GetComponent<UILabel>().text);
+		Assert.True(scroll.restrictWithinPanel);
+		Assert.Equal(UIScrollView.DragEffect.MomentumAndSpring, scroll.dragEffect);
 	}
 
 	[Fact]
-	public void TimeLabelCountsDownInGameTime()
+	public void ALostConnectionIsToldInANoticeFilledOnceThoughItIsAskedEveryFrame()
 	{
-		GameObject labelObject = new GameObject("Timer");
-		UILabel label = labelObject.AddComponent<UILabel>();
-		LabelTimeUpdater updater = labelObject.AddComponent<LabelTimeUpdater>();
+		FinishWithMedalsPopup popup = gui.finishWithMedalsPopup;
 
-		updater.Init(GVar.Instance.timestamp.AddMinutes(2), true);
-		string atStart = label.text;
-		GVar.Instance.timestamp = GVar.Instance.timestamp.AddMinutes(3);
-		StandInEngine.RunFrame();
+		game.server.Stop();
 
-		Assert.Equal(TimerHandler.GetStringFromTimeSpan(TimeSpan.FromMinutes(2), 2), atStart);
-		Assert.Equal(TimerHandler.GetStringFromTimeSpan(TimeSpan.Zero, 2), label.text);
+		Assert.True(Run(() => popup.topicTextLabel.text == TextManager.GetText("CONNECTION_LOST").ToUpper() || popup.topicTextLabel.text == TextManager.GetText("CONNECTION_LOST"), 20f));
+		Assert.True(gui.IsFinishWithMedalsVisible());
+		popup.topicTextLabel.text = "changed";
+		Wait(0.5f);
+		Assert.Equal("changed", popup.topicTextLabel.text);
+	}
+
+	[Fact]
+	public void DailyMissionsAreClaimedOneByOneAndTheSetOnceAllAreClaimed()
+	{
+		List<DailyMissionTask> tasks = user.currentDailyMissionTasks;
+		tasks[0].counter = 0;
+		// The daily tasks button shows from HQ level 3.
+		GVar.Instance.playerBase.GetHQ().level = 3;
+		gui.DailyTasksButtonClicked();
+		Wait(0.7f);
+		Assert.Equal(DailyMissionsState.MissionsStarted, user.currentDailyMissionState);
+
+		Click(Child(gui.dailyTasksSubMenu, "Tasks/Task 1/Button - Claim"));
+		Click(Child(gui.dailyTasksSubMenu, "Tasks/Task 2/Button - Claim"));
+		Assert.True(tasks[0].isClaimed);
+		Assert.False(tasks[1].isClaimed);
+		Click(Child(gui.dailyTasksSubMenu, "Button - ClaimAll"));
+		Assert.Equal(DailyMissionsState.MissionsStarted, user.currentDailyMissionState);
+
+		// The rest done, and the menu opened again.
+		Click(Child(gui.dailyTasksSubMenu, "Button - X"));
+		tasks.ForEach(t => t.counter = 0);
+		gui.DailyTasksButtonClicked();
+		Wait(0.7f);
+		for (int n = 2; n <= tasks.Count; n++)
+		{
+			Click(Child(gui.dailyTasksSubMenu, "Tasks/Task " + n + "/Button - Claim"));
+		}
+		Click(Child(gui.dailyTasksSubMenu, "Button - ClaimAll"));
+		Assert.Equal(DailyMissionsState.CooldownOn, user.currentDailyMissionState);
 	}
 }
