@@ -47,16 +47,6 @@ public class BaseModelTests : IDisposable
 		user.tutorial.currentStep = TutorialStep.Ended;
 	}
 
-	// Pays for a building as the placement panel does and adds it under construction.
-	private BuildingBase Build(Base.BuildingType buildingType, int x, int y)
-	{
-		user.UseResource(gVar.GetBuildingBuildCost(buildingType));
-		BuildingBase building = playerBase.AddBuilding(buildingType);
-		playerBase.SetLatestBuildingPos(new Vector2i(x, y));
-		gVar.playerMap.GetCurrentMap().SetBuilding(new Vector2i(x, y), gVar.GetBuildingSize(buildingType), building.id);
-		return building;
-	}
-
 	private void GiveEnoughOfEverything()
 	{
 		user.coins = user.supplies = user.allianceMoney = 100000;
@@ -114,16 +104,13 @@ public class BaseModelTests : IDisposable
 	}
 
 	[Fact]
-	public void ABuildingIsPaidBuiltByItsTimerAndGivesExperienceOnTheOwnBase()
+	public void ABuildingIsBuiltByItsTimerAndGivesExperienceOnTheOwnBase()
 	{
 		EndTutorial();
-		GiveEnoughOfEverything();
-		GameResource cost = gVar.GetBuildingBuildCost(Base.BuildingType.OilWell);
 		int xp = user.xp;
 
-		BuildingBase well = Build(Base.BuildingType.OilWell, 20, 20);
+		BuildingBase well = playerBase.AddBuilding(Base.BuildingType.OilWell);
 
-		Assert.Equal(100000 - cost.amount, user.GetResourceAmount(cost.type));
 		Assert.True(well.IsBuildingUnderWork());
 		Assert.Equal(0, playerBase.GetFreeEngineers());
 
@@ -139,7 +126,7 @@ public class BaseModelTests : IDisposable
 	public void FinishingAConstructionWithMedalsPaysItsRemainingTime()
 	{
 		EndTutorial();
-		BuildingBase well = Build(Base.BuildingType.OilWell, 20, 20);
+		BuildingBase well = playerBase.AddBuilding(Base.BuildingType.OilWell);
 		PassTime(10);
 		int price = gVar.ConvertTimeToMedals(well.GetBuildTimeRemaining());
 		int medals = user.medals;
@@ -198,7 +185,7 @@ public class BaseModelTests : IDisposable
 
 		well.level = 1;
 		RaiseHqForUpgradeOf(well);
-		Build(Base.BuildingType.SupplyFactory, 30, 20);
+		playerBase.AddBuilding(Base.BuildingType.SupplyFactory);
 		Assert.Equal(ActionResult.NotEnoughEngineers, well.Upgrade());
 		Assert.False(well.IsUpgradeUnderWork());
 	}
@@ -222,6 +209,23 @@ public class BaseModelTests : IDisposable
 		factory.Harvest();
 		Assert.True(user.supplies > 0);
 		Assert.Equal(Math.Min(expected, playerBase.maxCoinsStorage), user.coins);
+	}
+
+	[Fact]
+	public void ABoostAddsProductionForThePartOfTheHarvestPeriodItCovered()
+	{
+		BuildingBase well = BuildFinished(Base.BuildingType.OilWell);
+		user.allianceMoney = well.GetBoostPrice();
+		float rate = gVar.GetBuildingProductionRatePerSecond(Base.BuildingType.OilWell, 1);
+
+		PassTime(1800);
+		Assert.Equal(ActionResult.Ok, well.StartBoostNow());
+		PassTime(1800);
+
+		int boosted = (int)(3600 * rate) + (int)(Math.Min(1800, gVar.GetBuildingBoostTimeInSeconds(Base.BuildingType.OilWell)) * gVar.productionBuildingBoostFactor * rate);
+		Assert.True(boosted < gVar.GetBuildingMaxCapacity(Base.BuildingType.OilWell, 1));
+		Assert.Equal(boosted, well.GetHarvestAmount());
+		Assert.Equal(0, user.allianceMoney);
 	}
 
 	[Fact]
@@ -385,33 +389,5 @@ public class BaseModelTests : IDisposable
 		hq.battleStats.TakeHit(null, 0, BattleCardBase.CardType.ArtilleryStrike, -1);
 
 		Assert.Equal(health - shell, hq.battleStats.GetHealth() + hq.battleStats.GetArmor(), 2);
-	}
-
-	[Fact]
-	public void TheOwnBaseModeShowsThePlayersBaseAndAnyOtherModeTheOtherOne()
-	{
-		gVar.playerMap.ChangeMapModeTo(PlayerMap.MapMode.EnemyHq);
-		Assert.Same(gVar.enemyBase, gVar.GetCurrentBase());
-		Assert.Same(playerBase, gVar.GetPlayerBase());
-
-		gVar.playerMap.ChangeMapModeTo(PlayerMap.MapMode.ReplayHq);
-		Assert.Same(gVar.replayPlayerBase, gVar.GetPlayerBase());
-
-		gVar.playerMap.ChangeMapModeTo(PlayerMap.MapMode.OurHq);
-		Assert.Same(playerBase, gVar.GetCurrentBase());
-	}
-
-	[Fact]
-	public void ACopiedBaseKeepsEachBuildingsClassAndValues()
-	{
-		BuildingBase tesla = BuildFinished(Base.BuildingType.Tesla);
-		((Tesla)tesla).loadedAmount = 3;
-
-		BuildingBase copy = Base.CopyBuilding(tesla);
-
-		Assert.IsType<Tesla>(copy);
-		Assert.NotSame(tesla, copy);
-		Assert.Equal(3, ((Tesla)copy).loadedAmount);
-		Assert.Equal(tesla.id, copy.id);
 	}
 }

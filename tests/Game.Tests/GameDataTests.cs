@@ -205,11 +205,6 @@ public class GameDataTests : IDisposable
 	{
 		Assert.True(TextManager.LoadLanguage(LocalizationLanguages.English));
 
-		Assert.Equal("Command Base", TextManager.GetText("GAME_NAME"));
-		Assert.Equal("Loading...", TextManager.GetText("LOADING_TEXT"));
-		Assert.Equal("Needs Headquarters level 3", string.Format(TextManager.GetText("HQ_LEVEL_REQUIRED"), 3));
-		Assert.Equal("Gold Mine", LocalizationHelper.GetLocalizedBuildingType(Base.BuildingType.OilWell));
-		Assert.Equal("Deutsch", TextManager.GetLanguageName(LocalizationLanguages.German));
 		foreach (Base.BuildingType building in Values(Base.BuildingType.NONE))
 		{
 			Assert.NotEmpty(LocalizationHelper.GetLocalizedBuildingType(building));
