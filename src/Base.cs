@@ -747,20 +747,16 @@ public class Base
 	public void CheckBuildingsBuilt()
 	{
 		BuildingBase[] buildings = baseBuildings.ToArray();
-		bool anyCompleted = false;
 		for (int i = 0; i < buildings.Length; i++)
 		{
 			if (buildings[i].IsBuildingUnderWork())
 			{
 				buildings[i].CheckIfBuildIsCompleted(true, this);
-				anyCompleted |= !buildings[i].IsBuildingUnderWork();
 			}
 		}
-		if (anyCompleted)
-		{
-			AddEmptyUnitSlotsIfNeeded();
-			AddEmptyBattleCardSlotsIfNeeded();
-		}
+		// The slots of a building finished here or with medals.
+		AddEmptyUnitSlotsIfNeeded();
+		AddEmptyBattleCardSlotsIfNeeded();
 	}
 
 	public void CheckBuildingsUpgrade()

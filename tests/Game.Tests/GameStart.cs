@@ -114,12 +114,13 @@ internal sealed class GameStart : IDisposable
 		Tap(new Vector2i(building.pos % HqMap.worldSideSize + size / 2, building.pos / HqMap.worldSideSize + size / 2));
 	}
 
-	/// <summary>A finished building of the player's put into the scene where there is room, as the base's
-	/// loading puts its buildings there.</summary>
-	public static BuildingBase AddFinishedBuilding(Base.BuildingType buildingType)
+	/// <summary>A finished building of the player's (or one under construction) put into the scene where
+	/// there is room, as the base's loading puts its buildings there.</summary>
+	public static BuildingBase AddFinishedBuilding(Base.BuildingType buildingType, bool underConstruction = false)
 	{
 		Base own = GVar.Instance.playerBase;
-		own.AddBuildingImmediately(buildingType);
+		if (underConstruction) own.AddBuilding(buildingType);
+		else own.AddBuildingImmediately(buildingType);
 		BuildingBase building = own.GetLatestAddedBuilding();
 		own.SetBuildingPos(building.id, GVar.Instance.playerMap.GetCurrentMap().FindNearestSuitablePositionOfLocation(new Vector2i(30, 30), GVar.Instance.GetBuildingSize(buildingType)));
 		ControllerHelper.resourceGUI.AddBuildingToScene(building);

@@ -63,6 +63,12 @@ public class SubMenuTests : IDisposable
 		Assert.Equal(barracks.id, slot.trainingBuildingId);
 		Assert.Equal(supplies - price, user.supplies);
 
+		// The queue's time counts down while the menu stays open.
+		string queue = Label(gui.trainSubMenu, "Label - Queue").text;
+		GVar.Instance.timestamp = GVar.Instance.timestamp.AddSeconds(5);
+		Wait(0.1f);
+		Assert.NotEqual(queue, Label(gui.trainSubMenu, "Label - Queue").text);
+
 		// Every slot taken: nothing more is trained or paid.
 		foreach (Base.UnitSlot s in GVar.Instance.playerBase.unitSlots)
 		{
@@ -115,7 +121,10 @@ public class SubMenuTests : IDisposable
 	[Fact]
 	public void TechCenterMenuDevelopsAnUnlockedCardIntoAFreeSlotAndLeavesALockedOne()
 	{
-		BuildingBase techCenter = AddFinishedBuilding(Base.BuildingType.TechnologyCenter);
+		// Finished with medals: its card slots come at once.
+		BuildingBase techCenter = AddFinishedBuilding(Base.BuildingType.TechnologyCenter, true);
+		Assert.Equal(ActionResult.Ok, techCenter.FinishBuildingNow());
+		Wait(0.1f);
 		BattleCardBase.CardType[] unlocked = GVar.Instance.techCenterBuildableItems[techCenter.level];
 		BattleCardBase.CardType card = unlocked[0];
 		BattleCardBase.CardType locked = Array.Find((BattleCardBase.CardType[])Enum.GetValues(typeof(BattleCardBase.CardType)),
