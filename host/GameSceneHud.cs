@@ -203,6 +203,17 @@ public class GameSceneHud : MonoBehaviour
 			Wire(alliance.targetParent, "NoAlliance/Alliances/Alliance " + n + "/Button - Join", alliance, "JoinAllianceClicked");
 		alliance.targetParent.transform.Find("NoAlliance/Input - Name").GetComponent<UIInput>();
 		Wire(alliance.targetParent, "NoAlliance/Button - Create", alliance, "CreateAllianceClicked");
+		alliance.targetParent.transform.Find("NoAlliance/Input - Search").GetComponent<UIInput>();
+		Wire(alliance.targetParent, "NoAlliance/Button - Search", alliance, "SearchAllianceClicked");
+		foreach (string input in new[] { "Input - Topic", "Input - Text", "Input - BoardTopic" })
+			alliance.targetParent.transform.Find("Member/Board/" + input).GetComponent<UIInput>();
+		Wire(alliance.targetParent, "Member/Board/Button - Post", alliance, "PostBoardMessageClicked");
+		Wire(alliance.targetParent, "Member/Board/Button - EditTopic", alliance, "EditBoardTopicClicked");
+		for (int n = 1; n <= AllianceSubMenu.maxShownBoardMessages; n++)
+		{
+			Wire(alliance.targetParent, "Member/Board/Message " + n + "/Button - Edit", alliance, "EditBoardMessageClicked");
+			Wire(alliance.targetParent, "Member/Board/Message " + n + "/Button - Delete", alliance, "DeleteBoardMessageClicked");
+		}
 		Wire(alliance.targetParent, "Member/Button - Leave", alliance, "LeaveAllianceClicked");
 		Wire(alliance.targetParent, "Button - X", alliance, "CloseAlliance");
 		Wire(gui.allianceInfoSubMenu.targetParent, "Button - Join", gui.allianceInfoSubMenu, "JoinAllianceClicked");

@@ -226,6 +226,44 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
+	public void SearchListsTheAlliancesWhoseNamesHoldTheTextAndJoinsTheOneChosen()
+	{
+		StoredAlliance("Ants", 100);
+		long wolves = StoredAlliance("Wolves", 100);
+		StartGame("Eve");
+		OpenAllianceMenu();
+		AssertShows(gui.allianceSubMenu, "NoAlliance/Alliances/Alliance 1/Label - Name", "Ants");
+
+		Type(gui.allianceSubMenu, "NoAlliance/Input - Search", "olv");
+		Click(gui.allianceSubMenu, "NoAlliance/Button - Search");
+		AssertShows(gui.allianceSubMenu, "NoAlliance/Alliances/Alliance 1/Label - Name", "Wolves");
+		Assert.False(gui.allianceSubMenu.targetParent.transform.Find("NoAlliance/Alliances/Alliance 2").gameObject.activeSelf);
+		Click(gui.allianceSubMenu, "NoAlliance/Alliances/Alliance 1/Button - Join");
+		Assert.True(Run(() => GVar.Instance.user.allianceId == wolves));
+	}
+
+	[Fact]
+	public void BoardMessagePostedByOneMemberShowsForAnother()
+	{
+		StartGame("Ann");
+		CreateAlliance("Wolves");
+		Type(gui.allianceSubMenu, "Member/Board/Input - Topic", "Plan");
+		Type(gui.allianceSubMenu, "Member/Board/Input - Text", "attack at dawn");
+		Click(gui.allianceSubMenu, "Member/Board/Button - Post");
+		AssertShows(gui.allianceSubMenu, "Member/Board/Message 1/Label - Text", "attack at dawn");
+		Assert.True(gui.allianceSubMenu.targetParent.transform.Find("Member/Board/Message 1/Button - Delete").gameObject.activeSelf);
+
+		StartGame("Bob");
+		OpenAllianceMenu();
+		AssertShows(gui.allianceSubMenu, "NoAlliance/Alliances/Alliance 1/Label - Name", "Wolves");
+		Click(gui.allianceSubMenu, "NoAlliance/Alliances/Alliance 1/Button - Join");
+		AssertShows(gui.allianceSubMenu, "Member/Board/Message 1/Label - Poster", "Ann");
+		Assert.Equal("Plan", Label(gui.allianceSubMenu, "Member/Board/Message 1/Label - Topic"));
+		Assert.Equal("attack at dawn", Label(gui.allianceSubMenu, "Member/Board/Message 1/Label - Text"));
+		Assert.False(gui.allianceSubMenu.targetParent.transform.Find("Member/Board/Message 1/Button - Delete").gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void TopListShowsTheStoredPlayersInRankOrderWithTheOwnRank()
 	{
 		lock (server.store)
