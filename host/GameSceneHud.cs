@@ -31,6 +31,8 @@ public class GameSceneHud : MonoBehaviour
 		Wire(gui.okCancelParent, "Button - Cancel", gui, "CancelButtonClicked");
 		for (int i = 1; i <= 7; i++) Wire(gui.contextMenuParent, "Button - Context " + i, gui, "ContextButton" + i + "Clicked");
 		Wire(gui.tutorialSubMenu.tutorialStepInfoObject, "Button - Next", gui.tutorialSubMenu, "TutorialNextStepClicked");
+		gui.tutorialSubMenu.tutorialStepInfoObject.transform.Find("Input - Name").GetComponent<UIInput>();
+		Wire(gui.tutorialSubMenu.tutorialStepInfoObject, "Button - Ok", gui.tutorialSubMenu, "TutorialNameOkClicked");
 		Wire(gui.tutorialSubMenu.targetParent, "Button - EndTutorial", gui, "EndTutorialButtonClicked");
 		foreach (UnitBase.UnitType unitType in Enum.GetValues(typeof(UnitBase.UnitType)))
 			Wire(gui.trainSubMenu.targetParent, "Units/Unit - " + unitType + "/Button - Train", gui.trainSubMenu, "TrainUnitButtonClicked");

@@ -6,7 +6,8 @@ using UnityEngine;
  * shows the text of the current step (TUTORIAL_<STEP>). A step that asks the player to do
  * something on the own base ends when it is done (open the shop, choose the category, buy the
  * building, build it, tap it, finish it, collect, train, upgrade the HQ); the popup's button
- * ("Button - Next") ends the other steps. Leaving the shop or the placement before the building is
+ * ("Button - Next") ends the other steps, but the name step: there the player types a name into the
+ * popup's name field, and its OK makes it the player's name. Leaving the shop or the placement before the building is
  * built goes back to the step that opens the shop. After the tutorial, the same menu shows the
  * additional in-game tips, one popup at a time. The shop hands over its buy buttons so that the
  * steps that build can point at them; the hand points at the building to tap.
@@ -47,7 +48,8 @@ public class TutorialSubMenu : SubMenuBase
 		Train,
 		UpgradeMenu,
 		Upgrade,
-		FinishUpgrade
+		FinishUpgrade,
+		Name
 	}
 
 	// The player's coins when the step was shown: a Collect step ends when they grow.
@@ -134,6 +136,7 @@ public class TutorialSubMenu : SubMenuBase
 		case TutorialStep.D_GoBackToTheRightClickAndClickUpgradeHQ: return StepAction.UpgradeMenu;
 		case TutorialStep.HQ3: return StepAction.Upgrade;
 		case TutorialStep.HQ5: return StepAction.FinishUpgrade;
+		case TutorialStep.Name2: return StepAction.Name;
 		}
 		return StepAction.Button;
 	}
@@ -176,6 +179,8 @@ public class TutorialSubMenu : SubMenuBase
 			SetLabelText(tutorialStepInfoObject, "Label - Text", StringHelper.TutorialAndLoadingTipColorReplace(TextManager.GetText("TUTORIAL_" + tutorial.currentStep.ToString().ToUpper()),
 				ColorHelper.ColorToNguiHex(ColorHelper.tutorialTextBasic), ColorHelper.ColorToNguiHex(ColorHelper.tutorialTextHighlight)));
 			tutorialStepInfoObject.transform.Find("Button - Next").gameObject.SetActive(action == StepAction.Button);
+			tutorialStepInfoObject.transform.Find("Input - Name").gameObject.SetActive(action == StepAction.Name);
+			tutorialStepInfoObject.transform.Find("Button - Ok").gameObject.SetActive(action == StepAction.Name);
 			parentScript.DoTutorialHUDHidings(tutorial.currentStep);
 			stepStartCoins = GVar.Instance.user.coins;
 
@@ -204,6 +209,27 @@ public class TutorialSubMenu : SubMenuBase
 		{
 			return;
 		}
+		GVar.Instance.user.tutorial.GoToNextPhase();
+		ShowCurrentStep();
+	}
+
+	/// <summary>
+	/// The name step's OK: the name typed in becomes the player's name, here and on the server, and the
+	/// step goes on; with no name typed in, the step stays.
+	/// </summary>
+	public void TutorialNameOkClicked()
+	{
+		string playerName = tutorialStepInfoObject.transform.Find("Input - Name").GetComponent<UIInput>().value.Trim();
+		if (!GUIHelper.IsGoodClickTimeFor(ref tutorialSubMenuLastClickTime) || playerName.Length == 0)
+		{
+			return;
+		}
+		GVar.Instance.user.name = playerName;
+		if (GVar.Instance.loadFromNet)
+		{
+			NetClient.SendEnterNameCommand(playerName);
+		}
+		parentScript.UpdatePlayerName();
 		GVar.Instance.user.tutorial.GoToNextPhase();
 		ShowCurrentStep();
 	}

@@ -302,6 +302,32 @@ public class TutorialTests : IDisposable
 	}
 
 	[Fact]
+	public void TheNameEnteredAtTheNameStepShowsInTheChatLineAndTheTopList()
+	{
+		tutorial.currentStep = TutorialStep.Name1;
+		Click(NextButton);
+		GameObject ok = gui.tutorialSubMenu.tutorialStepInfoObject.transform.Find("Button - Ok").gameObject;
+		Click(ok);
+		Assert.Equal(TutorialStep.Name2, tutorial.currentStep);
+
+		gui.tutorialSubMenu.tutorialStepInfoObject.transform.Find("Input - Name").GetComponent<UIInput>().value = "Zed";
+		Click(ok);
+		Assert.Equal(TutorialStep.show_logs_and_settings, tutorial.currentStep);
+		Assert.Equal("Zed", gui.playerName.text);
+
+		Click(gui.tutorialSubMenu.targetParent.transform.Find("Button - EndTutorial").gameObject);
+		Click(gui.chatButton);
+		gui.chatSubMenu.targetParent.transform.Find("Input - Message").GetComponent<UIInput>().value = "hi";
+		Click(gui.chatSubMenu.targetParent.transform.Find("Button - Send").gameObject);
+		UILabel chat = gui.chatSubMenu.targetParent.transform.Find("Label - Messages").GetComponent<UILabel>();
+		RunUntil(() => chat.text == "Zed: hi");
+		Click(gui.chatSubMenu.targetParent.transform.Find("Button - X").gameObject);
+		Click(gui.leaderBoardButton);
+		UILabel firstRow = gui.topListSubmenu.topPlayersTab.transform.Find("UIGrid/Position 01/PlayerName").GetComponent<UILabel>();
+		RunUntil(() => firstRow.text == "Zed");
+	}
+
+	[Fact]
 	public void TheLastStepEndsTheTutorialAndShowsTheWholeHud()
 	{
 		Assert.False(gui.chatButton.activeSelf);
