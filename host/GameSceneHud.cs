@@ -40,6 +40,8 @@ public class GameSceneHud : MonoBehaviour
 		gui.topMidHidePosition = gui.topLeftCornerHidePosition = gui.topRightCornerHidePosition = above;
 		gui.botLeftCornerHidePosition = gui.botRightCornerHidePosition = gui.contextMenuHidePosition = -above;
 		Wire(gui.tutorialSubMenu.tutorialStepInfoObject, "Button - Next", gui.tutorialSubMenu, "TutorialNextStepClicked");
+		gui.tutorialSubMenu.tutorialStepInfoObject.transform.Find("Input - Name").GetComponent<UIInput>();
+		Wire(gui.tutorialSubMenu.tutorialStepInfoObject, "Button - Ok", gui.tutorialSubMenu, "TutorialNameOkClicked");
 		Wire(gui.tutorialSubMenu.targetParent, "Button - EndTutorial", gui, "EndTutorialButtonClicked");
 		foreach (UnitBase.UnitType unitType in Enum.GetValues(typeof(UnitBase.UnitType)))
 			Wire(gui.trainSubMenu.targetParent, "Units/Unit - " + unitType + "/Button - Train", gui.trainSubMenu, "TrainUnitButtonClicked");
@@ -239,6 +241,17 @@ public class GameSceneHud : MonoBehaviour
 			Wire(alliance.targetParent, "NoAlliance/Alliances/Alliance " + n + "/Button - Join", alliance, "JoinAllianceClicked");
 		alliance.targetParent.transform.Find("NoAlliance/Input - Name").GetComponent<UIInput>();
 		Wire(alliance.targetParent, "NoAlliance/Button - Create", alliance, "CreateAllianceClicked");
+		alliance.targetParent.transform.Find("NoAlliance/Input - Search").GetComponent<UIInput>();
+		Wire(alliance.targetParent, "NoAlliance/Button - Search", alliance, "SearchAllianceClicked");
+		foreach (string input in new[] { "Input - Topic", "Input - Text", "Input - BoardTopic" })
+			alliance.targetParent.transform.Find("Member/Board/" + input).GetComponent<UIInput>();
+		Wire(alliance.targetParent, "Member/Board/Button - Post", alliance, "PostBoardMessageClicked");
+		Wire(alliance.targetParent, "Member/Board/Button - EditTopic", alliance, "EditBoardTopicClicked");
+		for (int n = 1; n <= AllianceSubMenu.maxShownBoardMessages; n++)
+		{
+			Wire(alliance.targetParent, "Member/Board/Message " + n + "/Button - Edit", alliance, "EditBoardMessageClicked");
+			Wire(alliance.targetParent, "Member/Board/Message " + n + "/Button - Delete", alliance, "DeleteBoardMessageClicked");
+		}
 		Wire(alliance.targetParent, "Member/Button - Leave", alliance, "LeaveAllianceClicked");
 		Wire(alliance.targetParent, "Button - X", alliance, "CloseAlliance");
 		Wire(gui.allianceInfoSubMenu.targetParent, "Button - Join", gui.allianceInfoSubMenu, "JoinAllianceClicked");
