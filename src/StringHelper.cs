@@ -25,9 +25,12 @@ public static class StringHelper
 	private const string highlightStart = "[h]";
 	private const string highlightEnd = "[/h]";
 
+	// 0 where the text holds no number (an object's name whose letters are removed: "(Clone)").
 	public static int GetInt(string input)
 	{
-		return int.Parse(input.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture);
+		int result;
+		int.TryParse(input.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
+		return result;
 	}
 
 	public static float GetFloat(string input)

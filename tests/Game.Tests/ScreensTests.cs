@@ -511,6 +511,25 @@ public class ScreensTests : IDisposable
 		Assert.True(Run(() => game.server.store.players.Single().actions.ToList().Any(a => a.name == "NewBuildingBuilt"), 10f));
 	}
 
+	// A unit whose training ends while a bought building waits to be placed walks out of its barracks
+	// (the waiting building's object has no id in its name yet).
+	[Fact]
+	public void AUnitTrainedWhileABoughtBuildingWaitsToBePlacedComesOut()
+	{
+		StartGame();
+		Base own = GVar.Instance.playerBase;
+		BuildingBase barracks = AddFinishedBuilding(Base.BuildingType.Barracks);
+		Assert.Equal(ActionResult.Ok, own.AddUnitToTraining(UnitBase.UnitType.Rifleman, barracks));
+		Click(Find(OpenShopCategory(ShopSubMenu.ShopCategories.Resources), "Buy " + (int)Base.BuildingType.OilWell));
+		Assert.Equal(TouchClicker.SelectMode.BuildingPlace, ControllerHelper.touchClicker.GetCurrentSelectMode());
+
+		own.unitSlots[0].trainingCompletedTime = GVar.Instance.timestamp;
+		own.CheckIfTrainingIsDoneAndUpdateIfNeeded(GVar.Instance.timestamp);
+
+		Assert.Equal(own.unitSlots[0].ids.Count, ControllerHelper.peopleController.unitList.Count);
+		Assert.NotEmpty(ControllerHelper.peopleController.unitList);
+	}
+
 	[Fact]
 	public void OkWithTooFewResourcesBuildsNothingAndOffersThemForMedalsOrWithoutMedalsTheShop()
 	{
