@@ -32,13 +32,13 @@ internal sealed class GameStart : IDisposable
 	}
 
 	// The device's player (a new one the first time) in the own base; the settings are the device's
-	// PlayerPrefs set before the game starts.
-	public InGameGUIController Load(Action settings = null)
+	// PlayerPrefs set before the game starts. Each device is a folder of its own.
+	public InGameGUIController Load(Action settings = null, string device = "device")
 	{
 		NetClient.Disconnect();
 		NetClient.Reset();
 		StandInEngine.Reset();
-		StandInEngine.PersistentDataPath = Path.Combine(folder, "device");
+		StandInEngine.PersistentDataPath = Path.Combine(folder, device);
 		PlayerPrefs.SetInt("AgeGateValue", 1);
 		if (settings != null) settings();
 		GameScenes.Register();
@@ -56,7 +56,7 @@ internal sealed class GameStart : IDisposable
 	}
 
 	/// <summary>Frames at the device's pace (the server answers in real time) until the condition holds.</summary>
-	public static bool Run(Func<bool> condition, float maxSeconds)
+	public static bool Run(Func<bool> condition, float maxSeconds = 20f)
 	{
 		Stopwatch clock = Stopwatch.StartNew();
 		while (!condition())

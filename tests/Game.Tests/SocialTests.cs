@@ -1,10 +1,9 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
+using static GameStart;
 
 // The social jobs from the start: the game's scenes as the host registers them (with the host's
 // button wiring), against the server stand-in started here. Each player is a device of its own
@@ -12,38 +11,18 @@ using Xunit;
 // holds for it.
 public class SocialTests : IDisposable
 {
-	private readonly string folder = Path.Combine(Path.GetTempPath(), "social-test-" + Guid.NewGuid());
-	private readonly GameServer server;
+	private readonly GameStart game = new GameStart();
+	private GameServer server => game.server;
 	private InGameGUIController gui;
-
-	public SocialTests()
-	{
-		server = new GameServer(0, Path.Combine(folder, "server"));
-		server.Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Port);
-	}
 
 	public void Dispose()
 	{
-		NetClient.Disconnect();
-		NetClient.Reset();
-		StandInEngine.Reset();
-		server.Stop();
-		Environment.SetEnvironmentVariable("GAME_SERVER", null);
-		Directory.Delete(folder, true);
+		game.Dispose();
 	}
 
 	private void StartGame(string playerName)
 	{
-		NetClient.Disconnect();
-		NetClient.Reset();
-		StandInEngine.Reset();
-		StandInEngine.PersistentDataPath = Path.Combine(folder, playerName);
-		GameScenes.Register();
-		PlayerPrefs.SetInt("AgeGateValue", 1);
-		StandInEngine.LoadFirstScene();
-		Assert.True(Run(Program.IsInOwnBase), "the base did not load");
-		gui = ControllerHelper.inGameGUIController;
+		gui = game.Load(null, playerName);
 		Wait(1f);
 		Click(gui.tutorialSubMenu, "Button - EndTutorial");
 		GVar.Instance.user.name = playerName;
@@ -52,19 +31,6 @@ public class SocialTests : IDisposable
 			server.store.Find(GVar.Instance.user.userID).name = playerName;
 		}
 		Wait(1f);
-	}
-
-	// Frames at the device's pace (the server answers in real time) until the condition holds.
-	private static bool Run(Func<bool> condition, float maxSeconds = 20f)
-	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!condition())
-		{
-			if (clock.Elapsed.TotalSeconds > maxSeconds) return false;
-			StandInEngine.RunFrame(1f / 30f);
-			System.Threading.Thread.Sleep(5);
-		}
-		return true;
 	}
 
 	private static void Wait(float seconds)
@@ -107,6 +73,14 @@ public class SocialTests : IDisposable
 	{
 		Run(() => Label(parent, path) == text);
 		Assert.Equal(text, Label(parent, path));
+	}
+
+	// The alliance menu's join list shows the alliance first; its join button.
+	private void JoinTheListedAlliance(string allianceName)
+	{
+		OpenAllianceMenu();
+		AssertShows(gui.allianceSubMenu, "NoAlliance/Alliances/Alliance 1/Label - Name", allianceName);
+		Click(gui.allianceSubMenu, "NoAlliance/Alliances/Alliance 1/Button - Join");
 	}
 
 	private long StoredAlliance(string allianceName, params int[] memberRanks)
@@ -212,9 +186,7 @@ public class SocialTests : IDisposable
 		AssertShows(gui.allianceSubMenu, "Member/Label - Members", "Ann - Leader - 0");
 
 		StartGame("Bob");
-		OpenAllianceMenu();
-		AssertShows(gui.allianceSubMenu, "NoAlliance/Alliances/Alliance 1/Label - Name", "Wolves");
-		Click(gui.allianceSubMenu, "NoAlliance/Alliances/Alliance 1/Button - Join");
+		JoinTheListedAlliance("Wolves");
 		AssertShows(gui.allianceSubMenu, "Member/Label - Members", "Ann - Leader - 0\nBob - Member - 0");
 		Assert.Equal("WOLVES", Label(gui.allianceSubMenu, "Label - Topic"));
 
@@ -254,9 +226,7 @@ public class SocialTests : IDisposable
 		Assert.True(gui.allianceSubMenu.targetParent.transform.Find("Member/Board/Message 1/Button - Delete").gameObject.activeSelf);
 
 		StartGame("Bob");
-		OpenAllianceMenu();
-		AssertShows(gui.allianceSubMenu, "NoAlliance/Alliances/Alliance 1/Label - Name", "Wolves");
-		Click(gui.allianceSubMenu, "NoAlliance/Alliances/Alliance 1/Button - Join");
+		JoinTheListedAlliance("Wolves");
 		AssertShows(gui.allianceSubMenu, "Member/Board/Message 1/Label - Poster", "Ann");
 		Assert.Equal("Plan", Label(gui.allianceSubMenu, "Member/Board/Message 1/Label - Topic"));
 		Assert.Equal("attack at dawn", Label(gui.allianceSubMenu, "Member/Board/Message 1/Label - Text"));
