@@ -754,9 +754,6 @@ public class Base
 				buildings[i].CheckIfBuildIsCompleted(true, this);
 			}
 		}
-		// The slots of a building finished here or with medals.
-		AddEmptyUnitSlotsIfNeeded();
-		AddEmptyBattleCardSlotsIfNeeded();
 	}
 
 	public void CheckBuildingsUpgrade()

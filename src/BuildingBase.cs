@@ -167,6 +167,11 @@ public class BuildingBase
 			{
 				thisBase.RecalculateStorage();
 			}	
+
+			if(buildingType == Base.BuildingType.TechnologyCenter)
+			{
+				thisBase.AddEmptyBattleCardSlotsIfNeeded();
+			}
 			
 			if(shouldAddExperience)
 			{
