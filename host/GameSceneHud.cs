@@ -3,11 +3,11 @@
  * script method each button calls, as the scene's inspector sets it on the button's NGUI
  * UIButtonMessage; the parts of the timer template that TimerHandler looks for among its children;
  * and names the game's code relies on (the shop clears its cards by the word "Shop", so its scroll
- * views are named without it). The widgets are the stand-in's blank placeholders, found by the
- * fields and paths the game's code uses; a button that the game clones (a shop card, a category)
- * gets its message on the template the code clones. And what the prefabs that the game instantiates
- * hold and no code adds: the civilians' controller and the birds' flight, the engineer's tag, the
- * trees' sway.
+ * views are named without it); the scroll views and row wraps of the lists. The widgets are the
+ * stand-in's blank placeholders, found by the fields and paths the game's code uses; a button that
+ * the game clones (a shop card, a category) gets its message on the template the code clones. And
+ * what the prefabs that the game instantiates hold and no code adds: the civilians' controller and
+ * the birds' flight, the engineer's tag, the trees' sway.
  */
 using System;
 using UnityEngine;
@@ -173,6 +173,7 @@ public class GameSceneHud : MonoBehaviour
 		AchievementsSubMenu achievements = gui.achievementsSubMenu;
 		Wire(gui.playerName.transform.parent.gameObject, "Button - Achievements", achievements, "AchievementButtonClicked");
 		Wire(achievements.clonableAchievementListItem, "Button - Claim", achievements, "ClaimButtonClicked");
+		ListScrollView(achievements.clonableAchievementListItem);
 		Wire(achievements.targetParent, "Button - GameCenter", achievements, "GameCenterButtonClicked");
 		Wire(achievements.targetParent, "Button - X", achievements, "CloseAchievementsButtonClicked");
 		ResearchCenterSubMenu research = gui.researchCenterSubMenu;
@@ -194,6 +195,7 @@ public class GameSceneHud : MonoBehaviour
 		Wire(settings.defaultView, "Button - Language", settings, "SelectLanguageButtonClicked");
 		foreach (string column in new[] { "Left", "Mid", "Right" })
 			Wire(settings.clonableLanguageItem, "Button - Flag " + column, settings, "LanguageButtonClicked");
+		ListScrollView(settings.clonableLanguageItem);
 		Wire(settings.defaultView, "Button - Help and Support", settings, "HelpSupportButtonClicked");
 		Wire(settings.supportView, "Button - FAQ", settings, "FaqButtonClicked");
 		Wire(settings.supportView, "Button - Forums", settings, "ForumsButtonClicked");
@@ -282,13 +284,15 @@ public class GameSceneHud : MonoBehaviour
 	}
 
 	// The top list's tabs are told apart by the digit in their names; its rows, league stands and
-	// context menu buttons are cloned from the templates wired here. The alliance rows' wrap is on
-	// their grid from the start, as in the scene, so that it stacks the rows before they are filled.
+	// context menu buttons are cloned from the templates wired here. The rows' wraps are on their
+	// grids from the start, as in the scene, so that they stack the rows before they are filled.
 	static void WireTopList(TopListSubMenu topList)
 	{
 		topList.topPlayersButton.name = "Tab 1";
 		topList.topAlliancesButton.name = "Tab 2";
+		topList.topPlayersTab.transform.Find("UIGrid").GetComponent<TopPlayersWrap>();
 		topList.topAlliancesTab.transform.Find("UIGrid").GetComponent<TopAlliancesWrap>();
+		topList.topAlliancesBulletTab.transform.Find("UIGrid").GetComponent<TopAlliancesBulletWrap>();
 		Wire(topList.topPlayersButton, null, topList, "TopListTabButtonClicked");
 		Wire(topList.topAlliancesButton, null, topList, "TopListTabButtonClicked");
 		Wire(topList.globalButton, null, topList, "GlobalButtonClicked");
@@ -309,6 +313,18 @@ public class GameSceneHud : MonoBehaviour
 		Wire(topList.bulletInfoPanel, "Button - Previous", topList, "PreviousBulletInfoText");
 		Wire(topList.bulletInfoPanel, "Button - X", topList, "CloseBulletInfoClicked");
 		Wire(topList.targetParent, "Button - X", topList, "CloseTopListClicked");
+	}
+
+	// A list's rows stand in a grid (their template's parent) in a scroll view of its own (the grid's
+	// parent), as in the scene, so that a drag on the list moves its rows and not the whole menu.
+	static void ListScrollView(GameObject rowTemplate)
+	{
+		Transform grid = rowTemplate.transform.parent;
+		GameObject view = new GameObject("Scroll View");
+		view.AddComponent<UIPanel>();
+		view.AddComponent<UIScrollView>();
+		view.transform.SetParent(grid.parent, false);
+		grid.SetParent(view.transform, false);
 	}
 
 	// A context menu holds its background and its button template, and looks up the buttons it has

@@ -8,6 +8,8 @@
  *                            a UI object (a battle card) dragged and let go where the world object is;
  *                            a world object (a building) pressed and dragged there, or onto "<x> <y>",
  *                            a map cell
+ *   drag <object path> by <dx> <dy>
+ *                            a finger's drag on a list (or on a row of it): the list scrolls that far
  *   type <object path> <text> text entered into an input field
  *   wait <seconds>           let the game run
  *   screen                   print the screen: the active labels' texts and the active buttons,
@@ -87,6 +89,8 @@ public static class Program
 
 	static void Drag(string argument)
 	{
+		int by = argument.LastIndexOf(" by ");
+		if (argument.IndexOf(" onto ") < 0 && by > 0) { DragList(argument.Substring(0, by), argument.Substring(by + 4)); return; }
 		int onto = argument.IndexOf(" onto ");
 		GameObject dragged = onto > 0 ? StandInEngine.FindPath(argument.Substring(0, onto)) : null;
 		if (dragged != null && dragged.transform.root.GetComponents<UIRoot>().Length == 0) { DragOnMap(dragged, argument.Substring(onto + 6)); return; }
@@ -96,6 +100,26 @@ public static class Program
 		PointAt(target);
 		dragged.SendMessage("OnDrag", new Vector2(1f, 1f), SendMessageOptions.DontRequireReceiver);
 		dragged.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Run(0.5f);
+	}
+
+	// A drag on a list, or on a row of it, moves the list's scroll view (the one the row's UIDragScrollView
+	// names, or the nearest one above it) by the finger's offset in the UI's pixels.
+	static void DragList(string path, string by)
+	{
+		GameObject dragged = StandInEngine.FindPath(path);
+		string[] offset = by.Split(' ');
+		int dx = 0, dy = 0;
+		UIScrollView scrollView = null;
+		for (Transform t = dragged != null ? dragged.transform : null; t != null && scrollView == null; t = t.parent)
+		{
+			UIDragScrollView drag = t.GetComponents<UIDragScrollView>().FirstOrDefault();
+			scrollView = drag != null && drag.scrollView != null ? drag.scrollView : t.GetComponents<UIScrollView>().FirstOrDefault();
+		}
+		if (scrollView == null || offset.Length != 2 || !int.TryParse(offset[0], out dx) || !int.TryParse(offset[1], out dy))
+			Console.WriteLine("no list to drag by <dx> <dy>: " + path + " by " + by);
+		else if (!IsShown(dragged)) Console.WriteLine("not on the screen: " + path);
+		else scrollView.MoveRelative(new Vector3(dx, dy, 0f));
 		Run(0.5f);
 	}
 

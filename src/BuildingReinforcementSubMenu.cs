@@ -27,7 +27,7 @@ public class BuildingReinforcementSubMenu : SubMenuBase
 		reinforceBuilding = building;
 
 		SetLabelText("Label - Topic", LocalizationHelper.GetLocalizedBuildingType(building.buildingType).ToUpper());
-		SetLabelText("Label - ArmourLevel", TextManager.GetText("REINFORCEMENT_LEVEL_WHITESPACE") + building.armourLevel);
+		SetLabelText("Label - ArmourLevel", string.Format(TextManager.GetText("REINFORCEMENT_LEVEL_WHITESPACE"), building.armourLevel));
 
 		bool isMax = building.HasBuildingReachedMaxArmourLevel();
 		if (isMax)

@@ -27,9 +27,9 @@ public class GetWarInfo {
 	[ProtoMember(9)]
 	public DateTime nextWarStartTime;
 	[ProtoMember(10)]
-	public string[] lastAttacks;
+	public string[] lastAttacks = new string[0];
 	[ProtoMember(11)]
-	public string[] playerScores;
+	public string[] playerScores = new string[0];
 	[ProtoMember(12)]
 	public int[] allianceMemberCounts;
 	[ProtoMember(13)]

@@ -37,12 +37,19 @@ public class TechCenterSubMenu : SubMenuBase
 
 		foreach (BattleCardBase.CardType cardType in Enum.GetValues(typeof(BattleCardBase.CardType)))
 		{
-			if (cardType == BattleCardBase.CardType.NONE || !GVar.Instance.battleCardProperties.ContainsKey(cardType))
+			if (cardType == BattleCardBase.CardType.NONE)
 			{
 				continue;
 			}
 
+			// A card that the battle card table holds no row for can't be developed: its row is left out.
 			string row = GetRowPath(cardType);
+			bool hasTableRow = GVar.Instance.battleCardProperties.ContainsKey(cardType);
+			targetParent.transform.Find(row).gameObject.SetActive(hasTableRow);
+			if (!hasTableRow)
+			{
+				continue;
+			}
 			bool isUnlocked = Array.IndexOf(buildableCards, cardType) >= 0;
 			GameResource price = GVar.Instance.GetBattleCardPrice(cardType, playerBase.GetBattleCardLevel(cardType));
 
@@ -53,6 +60,15 @@ public class TechCenterSubMenu : SubMenuBase
 		}
 
 		UpdateSlotInfo();
+	}
+
+	// The development queue's time counts down while the menu is open.
+	private void Update()
+	{
+		if (isVisible)
+		{
+			UpdateSlotInfo();
+		}
 	}
 
 	private void UpdateSlotInfo()

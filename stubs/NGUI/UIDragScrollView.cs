@@ -1,5 +1,5 @@
-// Stands in for NGUI's UIDragScrollView: names the scroll view that drags on this object would move
-// (the host sends no drags).
+// Stands in for NGUI's UIDragScrollView: names the scroll view that a drag on this object moves (the
+// host's drag on a list).
 using UnityEngine;
 
 public class UIDragScrollView : MonoBehaviour

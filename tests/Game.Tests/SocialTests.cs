@@ -279,6 +279,20 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
+	public void AllianceTopListOfAServerWithNoAllianceOpensEmpty()
+	{
+		StartGame("Eve");
+		Click(gui.leaderBoardButton);
+		TopListSubMenu topList = gui.topListSubmenu;
+		int errors = StandInEngine.Errors.Count;
+		Click(topList.topAlliancesButton);
+		Wait(1f);
+
+		Assert.Equal(errors, StandInEngine.Errors.Count);
+		Assert.Empty(ServerGUIBridge.allianceListMessage.names);
+	}
+
+	[Fact]
 	public void WarBulletsListTheAlliancesOfTheChosenLeague()
 	{
 		StoredAlliance("Rookies", 100);

@@ -129,10 +129,13 @@ public class SubMenuTests : IDisposable
 		BattleCardBase.CardType card = unlocked[0];
 		BattleCardBase.CardType locked = Array.Find((BattleCardBase.CardType[])Enum.GetValues(typeof(BattleCardBase.CardType)),
 			t => t != BattleCardBase.CardType.NONE && GVar.Instance.battleCardProperties.ContainsKey(t) && Array.IndexOf(unlocked, t) < 0);
+		BattleCardBase.CardType noTableRow = Array.Find((BattleCardBase.CardType[])Enum.GetValues(typeof(BattleCardBase.CardType)),
+			t => t != BattleCardBase.CardType.NONE && !GVar.Instance.battleCardProperties.ContainsKey(t));
 		GameResource price = GVar.Instance.GetBattleCardPrice(card, GVar.Instance.playerBase.GetBattleCardLevel(card));
 		int before = user.GetResourceAmount(price.type);
 
 		OpenFromContextMenu(techCenter, "CONTEXT_DEVELOP");
+		Assert.False(Child(gui.techCenterSubMenu, "Cards/Card - " + noTableRow).gameObject.activeSelf);
 
 		Assert.Equal(InGameGUIController.InGameGUIState.Develop, gui.GetCurrentState());
 		Assert.Contains(StringHelper.GetSpaceToResourceAmount(price.amount), Label(gui.techCenterSubMenu, "Cards/Card - " + card + "/Label - Price").text);
@@ -142,6 +145,8 @@ public class SubMenuTests : IDisposable
 
 		Assert.Equal(before - price.amount, user.GetResourceAmount(price.type));
 		Assert.Contains(GVar.Instance.playerBase.cardSlots, s => s.cardType == card);
+		string readyIn = Label(gui.techCenterSubMenu, "Label - Queue").text;
+		Assert.True(Run(() => Label(gui.techCenterSubMenu, "Label - Queue").text != readyIn, 5f), "the development time stood still");
 		Click(Child(gui.techCenterSubMenu, "Button - X"));
 		Assert.Equal(InGameGUIController.InGameGUIState.Basic, gui.GetCurrentState());
 	}
@@ -162,7 +167,7 @@ public class SubMenuTests : IDisposable
 
 		Assert.Equal(armour + 1, hq.armourLevel);
 		Assert.Equal(before - cost.amount, user.GetResourceAmount(cost.type));
-		Assert.EndsWith(hq.armourLevel.ToString(), Label(gui.buildingReinforcementSubMenu, "Label - ArmourLevel").text);
+		Assert.Equal(string.Format(TextManager.GetText("REINFORCEMENT_LEVEL_WHITESPACE"), hq.armourLevel), Label(gui.buildingReinforcementSubMenu, "Label - ArmourLevel").text);
 	}
 
 	[Fact]
