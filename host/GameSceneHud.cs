@@ -237,6 +237,9 @@ public class GameSceneHud : MonoBehaviour
 		Wire(chat.targetParent, "Button - Global", chat, "ChatGlobalTabClicked");
 		Wire(chat.targetParent, "Button - Alliance", chat, "ChatAllianceTabClicked");
 		Wire(chat.targetParent, "Button - Send", chat, "ChatSendButtonClicked");
+		Wire(chat.targetParent, "Button - Request", chat, "RequestTroopsClicked");
+		for (int n = 1; n <= ChatSubMenu.shownMessageCount; n++)
+			Wire(chat.targetParent, "Requests/Request " + n + "/Button - Donate", chat, "DonateTroopsClicked");
 		Wire(chat.targetParent, "Button - X", chat, "CloseChatButtonClicked");
 		AllianceSubMenu alliance = gui.allianceSubMenu;
 		for (int n = 1; n <= AllianceSubMenu.maxShownAlliances; n++)

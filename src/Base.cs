@@ -1124,6 +1124,7 @@ public class Base
 		requestUnitSlot.isDeployed = true;
 	}
 
+	// The request slot counts once it holds donated units, as GetIsTrainingCompletedOfSlot has it.
 	public bool IsThereAtLeastOneTrainedUnitSlot()
 	{
 		for (int i = 0; i < unitSlots.Count; i++)
@@ -1133,7 +1134,7 @@ public class Base
 				return true;
 			}
 		}
-		return false;
+		return requestUnitSlot.ids.Count > 0;
 	}
 
 	// The HQ level decides how many unit slots the base has (GVar.unitSlotsAmount).

@@ -26,6 +26,8 @@ namespace GameServerStandIn {
 		private PlayerRecord player;
 		private HashSet<int> seenOrderNumbers = new HashSet<int>();
 		private int chatCursor;
+		/// <summary>The player's base is in: the client syncs only while it plays, after its base has loaded.</summary>
+		private bool baseLoaded;
 		private int replyOrderNumber;
 		private bool closeRequested;
 
@@ -344,6 +346,7 @@ namespace GameServerStandIn {
 			player = own;
 			player.seenOrderNumbers = seenOrderNumbers;
 			chatCursor = store.chat.Count;
+			baseLoaded = false;
 		}
 
 		/// <summary>A player who starts the game gets the recent global chat (as many lines as the chat shows) and the news not yet announced.</summary>
@@ -376,6 +379,7 @@ namespace GameServerStandIn {
 			player.medals = sync.medals;
 			player.unitCount = sync.unitCount;
 			player.lastActivityTime = sync.lastActivityTime;
+			baseLoaded = true;
 		}
 
 		private void Command(Command command) {
@@ -625,6 +629,13 @@ namespace GameServerStandIn {
 		private void DonateTroops(DonateTroopsAction donation) {
 			PlayerRecord receiver = store.Find(donation.receiverUserId);
 			donation.donatorName = player.name;
+			// The client sends no unit levels; the stand-in keeps no base, so the donor's are those of a new
+			// player's base (the game's own Base, as its FirstTimeInit makes it for a new game).
+			Base donorBase = new Base();
+			UnitBase.UnitType unitType = (UnitBase.UnitType)donation.unitType;
+			donation.sizeLevel = donorBase.GetUnitSizeLevelOfUnit(unitType, 0);
+			donation.damageLevel = donorBase.GetDamageLevelOfUnit(unitType, 0);
+			donation.healthLevel = donorBase.GetHealthLevelOfUnit(unitType, 0);
 			if(receiver == null) {
 				donation.receiverUserId = -1;
 			} else {
@@ -675,6 +686,11 @@ namespace GameServerStandIn {
 			}
 			for(; chatCursor < store.chat.Count; chatCursor++) {
 				Reply("ChatMessage", store.chat[chatCursor]);
+			}
+			// What waits for the player goes into its base: once the base has loaded (a donation handed over
+			// before that would be wiped with the base that the login makes).
+			if(!baseLoaded) {
+				return;
 			}
 			foreach(StoredMessage message in player.pending) {
 				Reply(message.name, message.data);

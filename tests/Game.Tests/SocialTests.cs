@@ -178,6 +178,70 @@ public class SocialTests : IDisposable
 		Assert.Equal(string.Empty, gui.chatBadgeNumber.text);
 	}
 
+	private void OpenAllianceChat()
+	{
+		Click(gui.chatButton);
+		Click(gui.chatSubMenu, "Button - Alliance");
+	}
+
+	[Fact]
+	public void TroopsRequestedInTheAllianceChatAreDonatedByAnotherMemberIntoTheRequestSlot()
+	{
+		StartGame("Ann");
+		CreateAlliance("Wolves");
+		OpenAllianceChat();
+		Click(gui.chatSubMenu, "Button - Request");
+		Assert.Equal(Base.RequestUnitSlot.RequestState.Requested, GVar.Instance.playerBase.requestUnitSlot.currentState);
+		AssertShows(gui.chatSubMenu, "Label - Messages", "Ann: " + TextManager.GetText("CHAT_TROOP_REQUEST"));
+
+		StartGame("Bob");
+		JoinTheListedAlliance("Wolves");
+		Base bobBase = GVar.Instance.playerBase;
+		Assert.Equal(ActionResult.Ok, bobBase.AddUnitToTraining(UnitBase.UnitType.Rifleman, AddFinishedBuilding(Base.BuildingType.Barracks)));
+		bobBase.unitSlots[0].trainingCompletedTime = GVar.Instance.timestamp;
+		bobBase.CheckIfTrainingIsDoneAndUpdateIfNeeded(GVar.Instance.timestamp);
+		int units = bobBase.unitSlots[0].ids.Count, tokens = GVar.Instance.user.allianceMoney, xp = GVar.Instance.user.xp;
+		Click(gui.allianceSubMenu, "Button - X");
+		OpenAllianceChat();
+		AssertShows(gui.chatSubMenu, "Requests/Request 1/Label - Name", "Ann");
+		Click(gui.chatSubMenu, "Requests/Request 1/Button - Donate");
+
+		Assert.True(Run(() => bobBase.unitSlots[0].ids.Count == 0));
+		Assert.Equal(UnitBase.UnitType.NONE, bobBase.unitSlots[0].unitType);
+		Assert.Equal(tokens + GVar.Instance.GetDonateAllianceMoneyAmount(UnitBase.UnitType.Rifleman), GVar.Instance.user.allianceMoney);
+		Assert.Equal(xp + GVar.Instance.GetDonateExperienceAmount(UnitBase.UnitType.Rifleman), GVar.Instance.user.xp);
+		Assert.False(gui.chatSubMenu.targetParent.transform.Find("Requests/Request 1/Button - Donate").GetComponent<UIButton>().isEnabled);
+
+		// Ann was away: the donation reaches her once her base is in.
+		StartGame("Ann");
+		Base.RequestUnitSlot requestSlot = GVar.Instance.playerBase.requestUnitSlot;
+		Assert.True(Run(() => requestSlot.ids.Count == units));
+		Assert.Equal(UnitBase.UnitType.Rifleman, requestSlot.unitType);
+		Assert.Equal(Base.RequestUnitSlot.RequestState.RequestReceived, requestSlot.currentState);
+		Assert.Equal(units, GVar.Instance.playerBase.GetUnitsArray().Count(u => requestSlot.ids.Contains(u.id)));
+		Assert.True(GVar.Instance.playerBase.IsThereAtLeastOneTrainedUnitSlot());
+	}
+
+	[Fact]
+	public void ASecondTroopRequestWithinTheCooldownIsRefused()
+	{
+		StartGame("Ann");
+		CreateAlliance("Wolves");
+		OpenAllianceChat();
+		Click(gui.chatSubMenu, "Button - Request");
+		Click(gui.chatSubMenu, "Button - Request");
+
+		Func<UILabel> notice = () => gui.notificationParent.transform.Cast<Transform>()
+			.Where(t => t.name == gui.redNotificationText.name + typeof(ChatSubMenu).Name).Select(t => t.GetComponent<UILabel>()).FirstOrDefault();
+		Assert.NotNull(notice());
+		Assert.StartsWith(TextManager.GetText("TROOP_REQUEST_COOLDOWN").Split('{')[0], notice().text);
+		Wait(1.5f);
+		lock (server.store)
+		{
+			Assert.Single(server.store.alliances.Single().chat);
+		}
+	}
+
 	[Fact]
 	public void CreatedAllianceShowsTheJoinedPlayerInItsMemberListUntilHeLeaves()
 	{
