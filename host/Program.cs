@@ -89,9 +89,8 @@ public static class Program
 
 	static void Drag(string argument)
 	{
-		int by = argument.LastIndexOf(" by ");
-		if (argument.IndexOf(" onto ") < 0 && by > 0) { DragList(argument.Substring(0, by), argument.Substring(by + 4)); return; }
-		int onto = argument.IndexOf(" onto ");
+		int onto = argument.IndexOf(" onto "), by = argument.LastIndexOf(" by ");
+		if (onto < 0 && by > 0) { DragList(argument.Substring(0, by), argument.Substring(by + 4)); return; }
 		GameObject dragged = onto > 0 ? StandInEngine.FindPath(argument.Substring(0, onto)) : null;
 		if (dragged != null && dragged.transform.root.GetComponents<UIRoot>().Length == 0) { DragOnMap(dragged, argument.Substring(onto + 6)); return; }
 		GameObject target = onto > 0 ? StandInEngine.FindPath(argument.Substring(onto + 6)) : null;
