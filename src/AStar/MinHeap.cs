@@ -22,7 +22,7 @@ namespace AStar
         {
             if (listHead == null)
                 listHead = item;
-            else if (listHead.next == null && item.cost <= listHead.cost)
+            else if (item.cost <= listHead.cost)
             {
                 item.nextListElem = listHead;
                 listHead = item;
