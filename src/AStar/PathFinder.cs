@@ -141,7 +141,7 @@ namespace AStar
                         position = p.X + p.Y * x;
 
                         //Boundaries are Walls
-                        if (position > closed.Length - 1 || position < 0)
+                        if (position > closed.Length - 1 || position < 0 || p.X < 0 || p.X >= x)
                             continue;
 
                         // The canyon lookups use map coordinates, so the path cell is converted
