@@ -57,7 +57,7 @@ public class AtlasAnimationPlayer : MonoBehaviour {
 		ParseXmlFile();
 		
 		Vector2 textureTileScale			= new Vector2(this.tileWidth, this.tileHeight);
-		this.GetComponent<Renderer>().sharedMaterial.SetTextureScale ("_MainTex", textureTileScale);
+		this.GetComponent<Renderer>().material.SetTextureScale ("_MainTex", textureTileScale);
 		 
 		StartCoroutine(updateTiling());
 		this.transform.LookAt(this.transform.position + Camera.main.transform.rotation * Vector3.back, Camera.main.transform.rotation * Vector3.up); 
@@ -73,7 +73,7 @@ public class AtlasAnimationPlayer : MonoBehaviour {
 			if (index >= this.offsets.Length)
 				index = 0;
 			
-			this.GetComponent<Renderer>().sharedMaterial.SetTextureOffset ("_MainTex", this.offsets[index]);
+			this.GetComponent<Renderer>().material.SetTextureOffset ("_MainTex", this.offsets[index]);
 			yield return new WaitForSeconds(1/this.framesPerSecond);
 		}
 	}

@@ -94,20 +94,22 @@ public class LibraryJobsTests : IDisposable
 			"<SubTexture name=\"f2\" x=\"0\" y=\"64\" width=\"128\" height=\"64\"/>\n" +
 			"</TextureAtlas>\n");
 		StandInEngine.ResourcesPath = folder;
-		Material material = new Material(Shader.Find("Unlit/Transparent"));
+		Material shared = new Material(Shader.Find("Unlit/Transparent"));
+		GameObject go = null;
 		StandInEngine.RegisterScene("Atlas", 0, () =>
 		{
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
-			GameObject go = new GameObject("Explosion");
-			go.AddComponent<MeshRenderer>().sharedMaterial = material;
+			go = new GameObject("Explosion");
+			go.AddComponent<MeshRenderer>().sharedMaterial = shared;
 			AtlasAnimationPlayer player = go.AddComponent<AtlasAnimationPlayer>();
 			player.xmlFile = (TextAsset)Resources.Load("explosion", typeof(TextAsset));
 			player.framesPerSecond = 10f;
 		});
 		StandInEngine.LoadScene("Atlas");
 		StandInEngine.RunFrame(0.01f);
+		Material material = go.GetComponent<Renderer>().material;
 
 		// 128x64 of a 512x512 sheet; offsets count from the bottom left, rows from the top.
 		Assert.Equal(new Vector2(0.25f, 0.125f), material.GetTextureScale("_MainTex"));
