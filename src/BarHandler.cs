@@ -316,17 +316,23 @@ public class BarHandler : MonoBehaviour
 	 * Heal card 
 	 */
 	
+	private int healEffectId;
+	
 	public void StartHealingEffect(float duration)
 	{
 		StartHealthBarAlphaTween();
 		isHealCardEffectVisible=true;
+		healEffectId++;
 		
 		StartCoroutine(WaitAndEndHealEffect(duration));
 	}
 	
 	private IEnumerator WaitAndEndHealEffect(float waitTime)
 	{
+		int myHealEffectId = healEffectId;
 		yield return new WaitForSeconds(waitTime);
+		
+		if(myHealEffectId != healEffectId) { yield break; }
 		
 		isHealCardEffectVisible=false;
 		StopHealthBarAlphaTween();
