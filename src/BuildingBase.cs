@@ -509,7 +509,7 @@ public class BuildingBase
 	
 	public void CheckIfUpgradeIsCompleted(DateTime timeStamp, Base thisBase)
 	{
-		if(upgradeCompletedTime > DateTime.MinValue && GVar.Instance.timestamp > upgradeCompletedTime)
+		if(upgradeCompletedTime > DateTime.MinValue && timeStamp > upgradeCompletedTime)
 		{
 			lastTimeHarvested = upgradeCompletedTime;
 			upgradeCompletedTime = DateTime.MinValue;
@@ -721,7 +721,7 @@ public class BuildingBase
 	{
 		int medalsUsed = GVar.Instance.ConvertTimeToMedals(GetUpgradeTimeRemaining(actionTime));
 		
-		if(EnoughCurrencyForFinishUpgradeNow() && upgradeCompletedTime > DateTime.MinValue)
+		if(medalsUsed <= GVar.Instance.user.medals && upgradeCompletedTime > DateTime.MinValue)
 		{
 			GVar.Instance.user.UseResource(new GameResource(GVar.Instance.ConvertTimeToMedals(GetUpgradeTimeRemaining(actionTime)), GameResource.ResourceType.Medals));
 			upgradeCompletedTime = actionTime.AddSeconds(-1);
