@@ -455,6 +455,7 @@ public partial class BuildingController : MonoBehaviour {
 														}
 														
 														ControllerHelper.soundManager.PlaySFX(buildingBase.buildingType, SoundManager.SoundType.BuildingActivateInBattle);
+														break;
 													}
 												}
 											}									
