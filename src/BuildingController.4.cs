@@ -240,8 +240,11 @@ public partial class BuildingController : MonoBehaviour
             {
                 part_Dynamic01.gameObject.SetActive(true);
 
-                ControllerHelper.peopleController.HideReserveLight(5.851f,
-                                                                    part_Dynamic01.gameObject);
+                if (ControllerHelper.peopleController != null)
+                {
+                    ControllerHelper.peopleController.HideReserveLight(5.851f,
+                                                                        part_Dynamic01.gameObject);
+                }
             }
 
             buildingBase.SetBuildingState(BuildingBase.BuildingState.Inactive, false);
