@@ -5,6 +5,7 @@ public class ButtonClickParticles : MonoBehaviour {
 
 	GameObject[] clickParticles;
 	int arrIndex;
+	Coroutine[] disableRoutines = new Coroutine[5];
 
 	// Use this for initialization
 	void Start () {
@@ -29,7 +30,8 @@ public class ButtonClickParticles : MonoBehaviour {
 
 		clickParticles[arrIndex].GetComponent<ParticleSystem>().Play();
 
-		StartCoroutine(WaitToDisable(clickParticles[arrIndex].GetComponent<ParticleSystem>().duration
+		if (disableRoutines[arrIndex] != null) StopCoroutine(disableRoutines[arrIndex]);
+		disableRoutines[arrIndex] = StartCoroutine(WaitToDisable(clickParticles[arrIndex].GetComponent<ParticleSystem>().duration
 		                             + clickParticles[arrIndex].GetComponent<ParticleSystem>().startLifetime + 1, clickParticles[arrIndex]));
 
 		arrIndex++;
