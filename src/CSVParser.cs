@@ -249,6 +249,7 @@ public static class CSVParser
 					// table needs such a row after the last unit.
 					GVar.Instance.InitUnitProperty(currentBuildingType, currentBuildingCsvValues);
 					currentUnitParseState = ParseMode.FindingEntry;
+					currentBuildingCsvValues = new CSVArrayElement[5];
 				}
 			}
 
