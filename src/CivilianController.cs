@@ -32,6 +32,7 @@ public class CivilianController : MonoBehaviour {
 	{
 		if(GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.EnemyHq){
 			Destroy(gameObject);
+			return;
 		}else{
 			InstantiateCivilians();
 		}
