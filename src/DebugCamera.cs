@@ -30,7 +30,7 @@ public class DebugCamera : MonoBehaviour
             GameObject[] unknownRootLevelGameObjects = FindObjectsOfType<GameObject>();
             for(int i = 0; i < unknownRootLevelGameObjects.Length; i++)
             {
-                if (unknownRootLevelGameObjects[i].gameObject != this && unknownRootLevelGameObjects[i].transform.parent == null)
+                if (unknownRootLevelGameObjects[i].gameObject != gameObject && unknownRootLevelGameObjects[i].transform.parent == null)
                 {
                     debugGameObject = unknownRootLevelGameObjects[i].gameObject;
                     break;
