@@ -110,7 +110,7 @@ public class EditorPopup : SubMenuBase
 
     public bool HandleAction(ActionType action)
     {
-        if (actionType == ActionType.RemoveObstacle)
+        if (action == ActionType.RemoveObstacle)
         {
             Debug.Log("Remove obstacle");
 
@@ -127,9 +127,10 @@ public class EditorPopup : SubMenuBase
                 {
                     editorController.ShowWhiteNotificationText(String.Format(TextManager.GetText("YOU_FOUND_MEDALS"), removeDestroyable.medalsGotFromDestroyable));
                 }
+                return true;
             }
         }
-        else if (actionType == ActionType.UnlockTheme)
+        else if (action == ActionType.UnlockTheme)
         {
             ActionResult actionResult = GVar.Instance.playerBase.UnlockTerrain(terrainTypeToUnlock);
 
@@ -144,15 +145,15 @@ public class EditorPopup : SubMenuBase
                 GVar.Instance.playerBase.ChangeTerrain(terrainTypeToUnlock, false);
             }
         }
-        else if (actionType == ActionType.ReallyExit)
+        else if (action == ActionType.ReallyExit)
         {
             editorController.RealExitButtonClicked();
         }
-        else if (actionType == ActionType.ReallySave)
+        else if (action == ActionType.ReallySave)
         {
             editorController.RealSaveMapButtonClicked();
         }
-        else if (actionType == ActionType.TooLongInactive)
+        else if (action == ActionType.TooLongInactive)
         {
             if (!IsInvoking("LoadMainMenuDelayed"))
             {
@@ -160,6 +161,7 @@ public class EditorPopup : SubMenuBase
                 Invoke("LoadMainMenuDelayed", 1f);
                 GVar.lockedUserRetryCount = 0;
             }
+            return true;
         }
 
         return false;
