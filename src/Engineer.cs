@@ -203,7 +203,7 @@ public class Engineer : MonoBehaviour
                     // This control system need for Idle state where below calcualtion about destination not triggered
                     if (progress > 0.95f)
                     {
-                        if (pathNode.next != null)
+                        if (pathNode != null && pathNode.next != null)
                         {
                             Move();
                             SetNewDestination();
@@ -335,7 +335,7 @@ public class Engineer : MonoBehaviour
                                 }
                                 #endregion
 
-                                idleMoveCooldownCounter -= Time.fixedDeltaTime;
+                                idleMoveCooldownCounter -= Time.deltaTime;
                                 if (idleMoveCooldownCounter <= 0f)
                                 {
                                     idleMoveCooldownCounter = Random.Range(idleMoveCooldown * 0.75f, idleMoveCooldown * 1.75f);
