@@ -71,7 +71,7 @@ public static class EnumHelper {
 		return (T) values.GetValue(random);
 	}
 	
-	private static int randomStartSeed = 0;
+	private static int randomStartSeed = Environment.TickCount;
 	
 
 	/// <summary>
