@@ -189,7 +189,7 @@ public partial class GVar
 		freeSpace.x -= mapToBaseEdgeSize;
 		freeSpace.y -= mapToBaseEdgeSize;
 		
-		if (freeSpace.x != -1 && freeSpace.y != -1)
+		if (freeSpace.x != -1 - mapToBaseEdgeSize && freeSpace.y != -1 - mapToBaseEdgeSize)
 		{
 			user.currentGeneratedTreeId++;
 			map.SetBlockage(freeSpace.x + 48, freeSpace.y + 48, size, user.currentGeneratedTreeId);
@@ -197,7 +197,7 @@ public partial class GVar
 			return playerBase.GetDestroyableWithId(user.currentGeneratedTreeId);
 		}
 		
-		// Returns null when the shifted position has -1 on either axis; in that case nothing is
+		// Returns null when the map returned -1 on either axis; in that case nothing is
 		// blocked or added.
 		return null;
 	}
