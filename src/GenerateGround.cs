@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 public class GenerateGround : MonoBehaviour {
 	public TextAsset	tilesXML;
@@ -45,8 +46,8 @@ public class GenerateGround : MonoBehaviour {
 		    XmlNodeList tilesList = xmlDocument.SelectNodes("/level/layer/sprite");
 			for(int i = 0; i < tilesList.Count; i++){
 				string t = tilesList[i].Attributes.GetNamedItem("name").Value;
-				int x = (int) float.Parse(tilesList[i].Attributes.GetNamedItem("x").Value)/100;
-	          	int y = (int) float.Parse(tilesList[i].Attributes.GetNamedItem("y").Value)/100;
+				int x = (int) float.Parse(tilesList[i].Attributes.GetNamedItem("x").Value, CultureInfo.InvariantCulture)/100;
+	          	int y = (int) float.Parse(tilesList[i].Attributes.GetNamedItem("y").Value, CultureInfo.InvariantCulture)/100;
 				
 				int n = ((int)y) * 8 + ((int)x);
 				tileType[n] = t;
