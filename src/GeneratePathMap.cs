@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -59,8 +60,8 @@ public static class GeneratePathMap {
 		XmlNodeList tilesList = xmlDocument.SelectNodes("/level/layer/sprite");
 		for(int i = 0; i < tilesList.Count; i++){
 			string t = tilesList[i].Attributes.GetNamedItem("name").Value;
-			int x = (int) float.Parse(tilesList[i].Attributes.GetNamedItem("x").Value)/100;
-          	int y = (int) float.Parse(tilesList[i].Attributes.GetNamedItem("y").Value)/100;
+			int x = (int) float.Parse(tilesList[i].Attributes.GetNamedItem("x").Value, CultureInfo.InvariantCulture)/100;
+          	int y = (int) float.Parse(tilesList[i].Attributes.GetNamedItem("y").Value, CultureInfo.InvariantCulture)/100;
 			
 			WriteBlock(x, y, tileName[t], pathMap);
 		}
