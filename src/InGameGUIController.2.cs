@@ -555,7 +555,10 @@ public partial class InGameGUIController : MonoBehaviour
 			this.ShowBlackVeil(withAnimation);
 			break;
 		case InGameGUIController.InGameGUIState.VisitOtherBase:
-			this.visitOtherHud.SetActive(true);
+			if (this.visitOtherHud != null)
+			{
+				this.visitOtherHud.SetActive(true);
+			}
 			this.topMid.transform.localPosition = this.topMidHidePosition;
 			this.topRightCorner.transform.localPosition = this.topRightCornerHidePosition;
 			this.topLeftCorner.transform.localPosition = this.topLeftCornerHidePosition;
