@@ -476,6 +476,7 @@ public partial class InGameGUIController : MonoBehaviour
                                 resourceTagFromType2 = StringHelper.GetResourceTagFromType(gameResource2.type);
                                 array[num] = true;
                                 this.SetupContextMenuButton(num, str7 + gameResource2.amount.ToString() + resourceTagFromType2, TextManager.GetText("BUBBLE_RELOAD"), InGameGUIController.ContextMenuButtonAction.Reload, SpriteNameHelper.contextMenuReloadSpriteName, default(TimeSpan), 0, (float)((Tesla)lastClickedBuilding).loadedAmount / (float)GVar.Instance.teslaLoadedAmountMax);
+                                GUIHelper.UpdateBasicButtonState(this.contextButtons[num], true);
                                 num++;
                             }
                             if (allTeslasReloadPrice.amount > gameResource2.amount)
@@ -490,6 +491,7 @@ public partial class InGameGUIController : MonoBehaviour
                                 resourceTagFromType2 = StringHelper.GetResourceTagFromType(allTeslasReloadPrice.type);
                                 array[num] = true;
                                 this.SetupContextMenuButton(num, str7 + allTeslasReloadPrice.amount.ToString() + resourceTagFromType2, TextManager.GetText("RELOAD_ALL"), InGameGUIController.ContextMenuButtonAction.ReloadAll, SpriteNameHelper.contextMenuReloadAllSpriteName, default(TimeSpan), 0, 0f);
+                                GUIHelper.UpdateBasicButtonState(this.contextButtons[num], true);
                                 num++;
                             }
                         }
