@@ -391,6 +391,22 @@ public partial class InGameGUIController : MonoBehaviour
 					
 						finishWithMedalsPopup.SetNewBuildingAction(new GameResource(amountMoreNeeded, GameResource.ResourceType.Supplies), true);
 					}
+					else if(price.type == GameResource.ResourceType.AllianceMoney)
+					{
+						int amountMoreNeeded = price.amount - GVar.Instance.user.allianceMoney;
+						
+						if(amountMoreNeeded < 0) amountMoreNeeded = 0;
+						
+						if(amountMoreNeeded > 0) 
+						{
+							medalsPrice += Functions.CalculateAllianceMoneyToMedals(amountMoreNeeded);
+							
+							finishWithMedalsPopup.SetNewBodyText(string.Format(TextManager.GetText("NOT_ENOUGH_ALLIANCE_TOKENS_DESCRIPTION_3"), StringHelper.GetSpaceToResourceAmount(amountMoreNeeded)));
+							finishWithMedalsPopup.SetNewButtonText(StringHelper.GetSpaceToResourceAmount(medalsPrice) + StringHelper.medalsTag);
+						}
+					
+						finishWithMedalsPopup.SetNewBuildingAction(new GameResource(amountMoreNeeded, GameResource.ResourceType.AllianceMoney), true);
+					}
 				}
 			}
 			
