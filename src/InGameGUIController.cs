@@ -607,8 +607,12 @@ public partial class InGameGUIController : MonoBehaviour
             {
                 if (ServerGUIBridge.playerAndAllianceInfo.id == GVar.Instance.user.userID)
                 {
-                    shieldDuration.gameObject.AddComponent<LabelTimeUpdater>();
-                    shieldDuration.gameObject.GetComponent<LabelTimeUpdater>().Init(new System.DateTime(ServerGUIBridge.playerAndAllianceInfo.shieldEndTimeTicks), true);
+                    LabelTimeUpdater shieldTimeUpdater = shieldDuration.gameObject.GetComponent<LabelTimeUpdater>();
+                    if (shieldTimeUpdater == null)
+                    {
+                        shieldTimeUpdater = shieldDuration.gameObject.AddComponent<LabelTimeUpdater>();
+                    }
+                    shieldTimeUpdater.Init(new System.DateTime(ServerGUIBridge.playerAndAllianceInfo.shieldEndTimeTicks), true);
                     GVar.Instance.user.shieldEndTime = new System.DateTime(ServerGUIBridge.playerAndAllianceInfo.shieldEndTimeTicks);
                     
                     if (shieldIcon != null)
