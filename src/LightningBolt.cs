@@ -330,10 +330,10 @@ public class LightningBolt : MonoBehaviour
 			branchDirection = midPoint - tempStartPoint;
 			// Only main-bolt segments can branch, only from generation makBranchFromGeneration on,
 			// and with chance branchPossibility. The branch takes the first half's vector, tilts
-			// it about x by -60 to 60 degrees, and runs 0.7 times that length from the midpoint,
+			// it about z by -60 to 60 degrees, and runs 0.7 times that length from the midpoint,
 			// e.g. a first half of length 2 gives a branch of 1.4. Branch segments keep splitting
 			// but never branch again.
-			branchCalculationEulerAngles.x = Random.Range(branchAngleMin, branchAngleMax);
+			branchCalculationEulerAngles.z = Random.Range(branchAngleMin, branchAngleMax);
 			branchCalculationQuaternion.eulerAngles = branchCalculationEulerAngles;
 			branchDirection = branchCalculationQuaternion * branchDirection;
 			branchEnd = midPoint + (branchDirection * branchLengthScale);
