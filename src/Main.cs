@@ -64,11 +64,13 @@ public class Main : MonoBehaviour
 		if(File.Exists(GVar.Instance.saveSystem.platformSavePath + "userinfo"))
 		{
 			
-			var reader = File.OpenRead(GVar.Instance.saveSystem.platformSavePath + "userinfo");
+			using(var reader = File.OpenRead(GVar.Instance.saveSystem.platformSavePath + "userinfo"))
+			{
 			var breader = new BinaryReader(reader);
 			GVar.Instance.user.name = breader.ReadString();
 			GVar.Instance.userToLoadFromServer=GVar.Instance.user.name;
 			reader.Close();
+			}
 		}
 		
 		if(GVar.Instance.user.name == null || GVar.Instance.user.name.Length < 1)
