@@ -98,7 +98,9 @@ public static class NetClient {
 
 	public static void OnBeginWrite(IAsyncResult ar) {
 		lock(netClientLock) {
-			NetworkStream net = (NetworkStream)ar.AsyncState;
+			object[] state = (object[])ar.AsyncState;
+			NetworkStream net = (NetworkStream)state[0];
+			sendStream = (MemoryStream)state[1];
 
 			try {
 				WriteDataToServer(net, BUFFER_SIZE);
@@ -127,7 +129,7 @@ public static class NetClient {
 				if (blocking) {
 					WriteDataToServer(networkStream2, 0);
 				} else {
-					networkStream2.BeginWrite (memoryStream.GetBuffer (), 0, writeAmount, new AsyncCallback (OnBeginWrite), networkStream2);
+					networkStream2.BeginWrite (memoryStream.GetBuffer (), 0, writeAmount, new AsyncCallback (OnBeginWrite), new object[] { networkStream2, memoryStream });
 				}
 			} catch (ArgumentNullException e) {
 				Debug.Log ("ArgumentNullException: {0}" + e);
@@ -155,17 +157,18 @@ public static class NetClient {
 				MemoryStream memoryStream = new MemoryStream(data);
 				BinaryWriter binaryWriter = new BinaryWriter(memoryStream);
 				
-				binaryWriter.Write(received);
+				int firstRead = net.EndRead(ar);
+				binaryWriter.Write(received, 0, firstRead);
 				
 				int messageLeft = BitConverter.ToInt32(received, 0);
 				if(messageLeft < 0 || messageLeft > data.Length - 4) {
 					Debug.Log("Invalid message length received from server: " + messageLeft);
 					return;
 				}
-				messageLeft -= BUFFER_SIZE;
+				messageLeft -= firstRead;
 				
 				while(messageLeft + 4 > 0) {
-					int readAmount = net.Read(received, 0, (int)Math.Min((long)received.Length, memoryStream.Length - memoryStream.Position));
+					int readAmount = net.Read(received, 0, Math.Min(received.Length, messageLeft + 4));
 					messageLeft -= readAmount;
 					binaryWriter.Write(received, 0, readAmount);
 					
@@ -175,7 +178,6 @@ public static class NetClient {
 				}
 				binaryWriter.Close();
 				memoryStream.Close();
-				net.EndRead(ar);
 
 				ProcessIncomingData();
 				
@@ -422,8 +424,7 @@ public static class NetClient {
 										Debug.Log("Got kicked out of server!");
 				  	  					GVar.Instance.tooLongInactive = true;
 									}
-								}
-								if(message.message.CompareTo("PERSONALBREAK") == 0) {
+								} else if(message.message.CompareTo("PERSONALBREAK") == 0) {
 									if(!GVar.Instance.personalBreakJustActivated) {
 										Debug.Log("Got kicked out of server (Personal Break)!");
 										GVar.Instance.personalBreakJustActivated = true;
@@ -453,7 +454,7 @@ public static class NetClient {
 
 								// Log send error to Flurry, because sometimes for some reason the error screen is not showing up!
 								Dictionary<string, string> errorDict = new Dictionary<string, string>();
-								errorDict.Add("message", outOfSyncMessageText);
+								errorDict.Add("message", message.message);
 								FlurryAgent.LogEventWithParameters("BuildingDestroyedSyncFix", errorDict);
 							}
 						}
@@ -467,7 +468,7 @@ public static class NetClient {
 
 								// Log send error to Flurry, because sometimes for some reason the error screen is not showing up!
 								Dictionary<string, string> errorDict = new Dictionary<string, string>();
-								errorDict.Add("message", outOfSyncMessageText);
+								errorDict.Add("message", message.message);
 								FlurryAgent.LogEventWithParameters("CheatCheckFailed", errorDict);
 
 								if(BuildHelper.usingFuseBoxx) {

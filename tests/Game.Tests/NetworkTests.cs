@@ -114,6 +114,36 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
+	public void KickoutEndsTheSessionAsTooLongInactiveNotAsASyncError()
+	{
+		OutOfSyncMessage kickout = new OutOfSyncMessage();
+		kickout.message = "KICKOUT";
+		WriteServerFrame("OutOfSyncMessage", kickout);
+		ReadClientFrame();
+
+		Assert.True(GVar.Instance.tooLongInactive);
+		Assert.False(NetClient.outOfSyncMessageReceived);
+	}
+
+	[Fact]
+	public void LongFrameComingInPartsAndTheFrameRightBehindItBothArrive()
+	{
+		byte[] first = ServerFrame("ChatMessage", new ChatMessage("Ann", 7, string.Empty, 0, new string('a', 2000)));
+		byte[] second = ServerFrame("ChatMessage", new ChatMessage("Bob", 8, string.Empty, 0, "hello"));
+		stream.Write(first, 0, 100);
+		System.Threading.Thread.Sleep(300);
+		stream.Write(first, 100, first.Length - 100);
+		stream.Write(second, 0, second.Length);
+		ReadClientFrame();
+		ReadClientFrame();
+
+		lock (NetClient.netClientLock)
+		{
+			Assert.Equal(new[] { new string('a', 2000), "hello" }, NetClient.newChatMessages.ConvertAll(m => m.message));
+		}
+	}
+
+	[Fact]
 	public void FrameWithInvalidLengthIsDroppedAndEndsTheReadLoop()
 	{
 		stream.Write(BitConverter.GetBytes(-1), 0, 4);
@@ -142,12 +172,18 @@ public class NetworkTests : IDisposable
 
 	private void WriteServerFrame(string name, object message)
 	{
+		byte[] frame = ServerFrame(name, message);
+		stream.Write(frame, 0, frame.Length);
+	}
+
+	private byte[] ServerFrame(string name, object message)
+	{
 		MemoryStream body = new MemoryStream();
 		protoBuffer.Serialize(body, new Container(new[] { name }, new[] { Serialize(message) }, new[] { 0 }));
 		byte[] frame = new byte[4 + body.Length];
 		BitConverter.GetBytes((int)body.Length).CopyTo(frame, 0);
 		body.ToArray().CopyTo(frame, 4);
-		stream.Write(frame, 0, frame.Length);
+		return frame;
 	}
 
 	private byte[] ReadExactly(int count)
