@@ -346,9 +346,9 @@ public partial class PeopleController : MonoBehaviour {
                 if (isUnitInAreaHit) {
                     Direction direction = PeopleController.CalculateNewDirectionZ(Functions.GetUnitCenterPoint(this.enemyUnitList[i].GetUnitGameObject().transform.position, this.enemyUnitList[i].GetUnitBase().unitType), shooterGameObject.transform.position);
                     if ((unitBase != null) && (unitBase.unitType == UnitBase.UnitType.BombRobot)) {
-                        this.enemyUnitList[i].TakeHit(null, unitBase, direction, ControllerHelper.inGameGUIController, 0.0f, BattleCardBase.CardType.NONE, Functions.GetDamageReductionFromUnitDistance(centerPoint, this.enemyUnitList[i].GetUnitGameObject(), areaDamageHitPositionLevel, radius), 0f);
+                        this.enemyUnitList[i].TakeHit(null, unitBase, direction, ControllerHelper.inGameGUIController, damageBonus, BattleCardBase.CardType.NONE, Functions.GetDamageReductionFromUnitDistance(centerPoint, this.enemyUnitList[i].GetUnitGameObject(), areaDamageHitPositionLevel, radius), 0f);
                     } else {
-                        this.enemyUnitList[i].TakeHit(null, unitBase, direction, ControllerHelper.inGameGUIController, 0.0f, BattleCardBase.CardType.NONE, -1.0f, 0f);
+                        this.enemyUnitList[i].TakeHit(null, unitBase, direction, ControllerHelper.inGameGUIController, damageBonus, BattleCardBase.CardType.NONE, -1.0f, 0f);
                     }
                 }
             }
