@@ -646,7 +646,7 @@ public partial class PeopleController : MonoBehaviour
 			{
 				x1 = 0;
 			}
-			else if(GVar.Instance.playerMap.GetCurrentMap().IsCanyonAt(destMapPosition.x+1, destMapPosition.y))
+			if(GVar.Instance.playerMap.GetCurrentMap().IsCanyonAt(destMapPosition.x+1, destMapPosition.y))
 			{
 				x2 = 1;
 			}
@@ -655,7 +655,7 @@ public partial class PeopleController : MonoBehaviour
 			{
 				y1 = 0;
 			}
-			else if(GVar.Instance.playerMap.GetCurrentMap().IsCanyonAt(destMapPosition.x, destMapPosition.y+1))
+			if(GVar.Instance.playerMap.GetCurrentMap().IsCanyonAt(destMapPosition.x, destMapPosition.y+1))
 			{
 				y2 = 1;
 			}
