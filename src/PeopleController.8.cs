@@ -489,8 +489,13 @@ public partial class PeopleController : MonoBehaviour
 				if (shootingTargetUnit)
 				{
 					isThereShootingTargetUnit = true;
+					shootingTargetUnitWrapper = shootingTargetUnit.transform.FindChild("MovingPlane/Wrapper");
 				}
-				shootingTargetUnitWrapper = shootingTargetUnit.transform.FindChild("MovingPlane/Wrapper");
+				else
+				{
+					isThereShootingTargetUnit = false;
+					shootingTargetUnitWrapper = null;
+				}
 				shootingTargetUnitUnitObject = shootingTargetUnitObject;
 				ResetAttackToBuilding();
 			}
