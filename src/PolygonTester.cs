@@ -14,6 +14,11 @@ public class PolygonTester : MonoBehaviour
 	/// </summary>
 	private float thickness = 0.2f;
 
+	/// <summary>
+	/// Mesh made by the last call to DoMesh, destroyed when the next one replaces it.
+	/// </summary>
+	private Mesh builtMesh;
+
 	void Start () 
 	{
 		Vector2[] points = new Vector2[4] 
@@ -67,7 +72,12 @@ public class PolygonTester : MonoBehaviour
 			vertices[i] = new Vector3(points[i].x, points[i].y, 0);
 		}
 
+		if (builtMesh != null)
+		{
+			Destroy(builtMesh);
+		}
 		Mesh lightningMesh = new Mesh();
+		builtMesh = lightningMesh;
 		lightningMesh.vertices = vertices;
 		lightningMesh.triangles = indices;
 		lightningMesh.RecalculateNormals();
