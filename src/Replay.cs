@@ -98,6 +98,7 @@ public class Replay : MonoBehaviour{
 						commandIndex ++;
 						fixedUpdateFrameCounter = replayObject.replayCommands[i+1].fixedFrameNumber;
 					}
+					isPlayerStartFastForwardDone = true;
 				}
 			}
 			
