@@ -61,6 +61,8 @@ public class SelectedBuilding : MonoBehaviour {
 			isOriginalLocalPositionSet = true;
 			
 			if (this.selectedBuildingTransform.GetComponent<Renderer>()!=null) {
+				greenMovingPlaneTexture = null;
+				redMovingPlaneTexture = null;
 				if (this.selectedBuildingTransform.GetComponent<Renderer>().material.name.Contains("2x2")) {
 					greenMovingPlaneTexture = Resources.Load("Textures/Grids/grid_2x2_green") as Texture2D;
 					redMovingPlaneTexture = Resources.Load("Textures/Grids/grid_2x2_red") as Texture2D;
@@ -132,6 +134,7 @@ public class SelectedBuilding : MonoBehaviour {
 				scaleTo2.x*=1.036f;
 			}
 			
+			part01NoSprite3dBlinkHelper = null;
 			Transform part01Transform = this.selectedBuildingTransform.FindChild("Wrapper/Part_01");
 			if (part01Transform!=null) {
 				part01Sprite3dAnimated = part01Transform.GetComponent<Sprite3dAnimated>();
@@ -250,6 +253,7 @@ public class SelectedBuilding : MonoBehaviour {
 			}
 			blinkTweenLerpValue = 0f;
 			selectedBuildingTransform.localPosition = originalLocalPosition;
+			isFar = false;
 			
 			if (part01Sprite3dAnimated!=null) {
 				part01Sprite3dAnimated.SetColor(originalColor);
