@@ -88,6 +88,8 @@ public class SimpleTimer : MonoBehaviour
     {
         startTime = GVar.Instance.timestamp;
         endTime = GVar.Instance.timestamp.AddSeconds(duration.TotalSeconds);
+        boostEndTime = DateTime.MinValue;
+        boostFactor = 1.0f;
         preText = newPreText;
         waitingText = newWaitingText;
         
