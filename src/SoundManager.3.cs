@@ -878,12 +878,19 @@ public partial class SoundManager : MonoBehaviour
     public void SetAmbientWhenTerrainChange()
     {
         SetAmbientRelatedToTerrain();
-        if (ambientAudioSource != null && ambientAudioSource.isPlaying)
+        if (ambientAudioSource != null)
         {
+            bool wasPlaying = ambientAudioSource.isPlaying;
             float currentAudioTime = ambientAudioSource.time;
             ambientAudioSource.clip = ownBaseAmbientClip;
-            ambientAudioSource.time = currentAudioTime;
-            ambientAudioSource.Play();
+            if (wasPlaying)
+            {
+                if (ownBaseAmbientClip != null && currentAudioTime < ownBaseAmbientClip.length)
+                {
+                    ambientAudioSource.time = currentAudioTime;
+                }
+                ambientAudioSource.Play();
+            }
         }
     }
 }
