@@ -339,6 +339,8 @@ public static class SpriteNameHelper
                 return infantryRiflemanPose;
             case UnitBase.UnitType.Grenadier:
                 return infantryGrenadierPose;
+            case UnitBase.UnitType.Raider:
+                return infantryRaider;
             case UnitBase.UnitType.MissileTrooper:
                 return infantryMissileTrooperPose;
             case UnitBase.UnitType.Paratrooper:
