@@ -67,6 +67,7 @@ public class TextDownloader : MonoBehaviour
 		      	    goToMessage.GetComponent<Main>().OneCSVFileDownloadedSuccesfully();
 			}
 		}
+		www.Dispose();
         Destroy(this.gameObject);
     }
 	
