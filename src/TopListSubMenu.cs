@@ -653,6 +653,8 @@ public class TopListSubMenu : SubMenuBase
             if (selectedPlayerIndex < 0 || selectedPlayerIndex >= currentTopPlayersList.Length)
             {
                 Debug.Log("Player index " + selectedPlayerIndex + " isn't valid!");
+                selectedPlayerIndex = oldSelectedPlayerIndex;
+                return;
             }
 
             if (isPlayerContextMenuVisible && oldSelectedPlayerIndex == selectedPlayerIndex)
@@ -682,6 +684,8 @@ public class TopListSubMenu : SubMenuBase
             if (selectedAllianceIndex < 0 || selectedAllianceIndex >= currentTopAlliancesList.names.Length)
             {
                 Debug.Log("Alliance index " + selectedAllianceIndex + " isn't valid!");
+                selectedAllianceIndex = oldSelectedAllianceIndex;
+                return;
             }
 
             if (isAllianceContextMenuVisible && oldSelectedAllianceIndex == selectedAllianceIndex)
