@@ -13,6 +13,7 @@ public class TutorialHandSwipe : MonoBehaviour
 	private Transform myTransform;
 	private Vector3 startPos;
 	private bool animationRunning;
+	private Coroutine animationRoutine;
 	private GameObject guiCamera;
 	private GameObject mainCamera;
 	
@@ -58,14 +59,19 @@ public class TutorialHandSwipe : MonoBehaviour
 		if (!animationRunning)
 		{
 			animationRunning = true;
-			StartCoroutine(RunAnimation());
+			animationRoutine = StartCoroutine(RunAnimation());
 		}
 	}
 	
 	public void StopAnimation()
 	{
 		animationRunning = false;
-		myTransform.localPosition = startPos;
+		if (animationRoutine != null)
+		{
+			StopCoroutine(animationRoutine);
+			animationRoutine = null;
+		}
+		myTransform.position = startPos;
 	}
 	
 	IEnumerator RunAnimation()
