@@ -74,92 +74,92 @@ public class GenerateGround : MonoBehaviour {
 			}
 
 	    for (int i = 0; i < childs; i++) {
-	      	Transform child = (Transform)this.transform.GetChild(i);
+	      	Transform child = this.transform.GetChild(i);
 	      	
-			if(((GameObject)((Component)child).gameObject).name != null && ((GameObject)((Component)child).gameObject).name.Contains("Exit")) {
+			if(child.gameObject.name != null && child.gameObject.name.Contains("Exit")) {
 				continue;
 			} else {
 	      	
-				if(((GameObject)((Component)child).gameObject).name != null && ((GameObject)((Component)child).gameObject).name.Contains("Edge")) {
+				if(child.gameObject.name != null && child.gameObject.name.Contains("Edge")) {
 						string edgePart = "";
 						int folderNumber = 1;
 						
-						((Component)child).GetComponent<Renderer>().sharedMaterial.mainTexture = null;
+						child.GetComponent<Renderer>().sharedMaterial.mainTexture = null;
 						
 						Resources.UnloadUnusedAssets();
 						
 	            		switch (GVar.Instance.GetCurrentBase().terrainType)
 	            		{
 	            		case Base.TerrainType.Sand:
-							if(((GameObject)((Component)child).gameObject).name.Contains("2") || ((GameObject)((Component)child).gameObject).name.Contains("4")){
+							if(child.gameObject.name.Contains("2") || child.gameObject.name.Contains("4")){
 								folderNumber = 2;
 							}
 						
-							TextAsset mapedgepoints = (TextAsset)Resources.Load("Textures/Terrain/terrain_edges" + folderNumber + "_sprite") as TextAsset;
-		              		if (mapedgepoints != null) 
+							TextAsset sandEdgeSprite = (TextAsset)Resources.Load("Textures/Terrain/terrain_edges" + folderNumber + "_sprite");
+		              		if (sandEdgeSprite != null) 
 							{
-								edgePart = mapedgepoints.text;
+								edgePart = sandEdgeSprite.text;
 		              		}
-		              		Texture2D texture10 = (Texture2D) Resources.Load("Textures/Terrain/terrain_edges" + folderNumber + "_atlas") as Texture2D;
-		              		if (texture10 != null) 
+		              		Texture2D sandEdgeAtlas = (Texture2D)Resources.Load("Textures/Terrain/terrain_edges" + folderNumber + "_atlas");
+		              		if (sandEdgeAtlas != null) 
 							{
-		                		((GameObject)((Component)child).gameObject).GetComponent<Renderer>().sharedMaterial.mainTexture = texture10;
+		                		child.gameObject.GetComponent<Renderer>().sharedMaterial.mainTexture = sandEdgeAtlas;
 		              		}
 	            		
 		         		break;
 	            		
 	            		case Base.TerrainType.Grass:
 	            		
-							if(((GameObject)((Component)child).gameObject).name.Contains("2") || ((GameObject)((Component)child).gameObject).name.Contains("4")){
+							if(child.gameObject.name.Contains("2") || child.gameObject.name.Contains("4")){
 								folderNumber = 2;
 							}
 							
-							TextAsset mapedgepointstretrewds = (TextAsset)Resources.Load("Textures/Terrain/terrain_grass_edges" + folderNumber + "_sprite") as TextAsset;
-		              		if (mapedgepointstretrewds != null) 
+							TextAsset grassEdgeSprite = (TextAsset)Resources.Load("Textures/Terrain/terrain_grass_edges" + folderNumber + "_sprite");
+		              		if (grassEdgeSprite != null) 
 							{
-								edgePart = mapedgepointstretrewds.text;
+								edgePart = grassEdgeSprite.text;
 		              		}
-		              		Texture2D texturesdffdsfd10 = (Texture2D) Resources.Load("Textures/Terrain/terrain_grass_edges" + folderNumber + "_atlas") as Texture2D;
-		              		if (texturesdffdsfd10 != null) 
+		              		Texture2D grassEdgeAtlas = (Texture2D)Resources.Load("Textures/Terrain/terrain_grass_edges" + folderNumber + "_atlas");
+		              		if (grassEdgeAtlas != null) 
 							{
-		                		((GameObject)((Component)child).gameObject).GetComponent<Renderer>().sharedMaterial.mainTexture = texturesdffdsfd10;
+		                		child.gameObject.GetComponent<Renderer>().sharedMaterial.mainTexture = grassEdgeAtlas;
 		              		}
 	            		
 		         		break;
 	            		
 	            		case Base.TerrainType.Snow:
 	            		
-							if(((GameObject)((Component)child).gameObject).name.Contains("2") || ((GameObject)((Component)child).gameObject).name.Contains("4")){
+							if(child.gameObject.name.Contains("2") || child.gameObject.name.Contains("4")){
 								folderNumber = 2;
 							}
 							
-							TextAsset mapedgepoijklyylipktestright = (TextAsset)Resources.Load("Textures/Terrain/terrain_snow_edges" + folderNumber + "_sprite") as TextAsset;
-		              		if (mapedgepoijklyylipktestright != null) 
+							TextAsset snowEdgeSprite = (TextAsset)Resources.Load("Textures/Terrain/terrain_snow_edges" + folderNumber + "_sprite");
+		              		if (snowEdgeSprite != null) 
 							{
-								edgePart = mapedgepoijklyylipktestright.text;
+								edgePart = snowEdgeSprite.text;
 		              		}
-		              		Texture2D texturesdffsdfdf10 = (Texture2D) Resources.Load("Textures/Terrain/terrain_snow_edges" + folderNumber + "_atlas") as Texture2D;
-		              		if (texturesdffsdfdf10 != null) 
+		              		Texture2D snowEdgeAtlas = (Texture2D)Resources.Load("Textures/Terrain/terrain_snow_edges" + folderNumber + "_atlas");
+		              		if (snowEdgeAtlas != null) 
 							{
-		                		((GameObject)((Component)child).gameObject).GetComponent<Renderer>().sharedMaterial.mainTexture = texturesdffsdfdf10;
+		                		child.gameObject.GetComponent<Renderer>().sharedMaterial.mainTexture = snowEdgeAtlas;
 		              		}
 	            		
 		         		break;
 						
 						case Base.TerrainType.City:
 	            		
-							if(((GameObject)((Component)child).gameObject).name.Contains("2") || ((GameObject)((Component)child).gameObject).name.Contains("4")){
+							if(child.gameObject.name.Contains("2") || child.gameObject.name.Contains("4")){
 								folderNumber = 2;
 							}
-							TextAsset mapedgepointstretrewdssdfgs = (TextAsset)Resources.Load("Textures/Terrain/terrain_city_edges" + folderNumber + "_sprite") as TextAsset;
-		              		if (mapedgepointstretrewdssdfgs != null) 
+							TextAsset cityEdgeSprite = (TextAsset)Resources.Load("Textures/Terrain/terrain_city_edges" + folderNumber + "_sprite");
+		              		if (cityEdgeSprite != null) 
 							{
-								edgePart = mapedgepointstretrewdssdfgs.text;
+								edgePart = cityEdgeSprite.text;
 		              		}
-		              		Texture2D texturesfdasfdgf10 = (Texture2D) Resources.Load("Textures/Terrain/terrain_city_edges" + folderNumber + "_atlas") as Texture2D;
-		              		if (texturesfdasfdgf10 != null) 
+		              		Texture2D cityEdgeAtlas = (Texture2D)Resources.Load("Textures/Terrain/terrain_city_edges" + folderNumber + "_atlas");
+		              		if (cityEdgeAtlas != null) 
 							{
-		                		((GameObject)((Component)child).gameObject).GetComponent<Renderer>().sharedMaterial.mainTexture = texturesfdasfdgf10;
+		                		child.gameObject.GetComponent<Renderer>().sharedMaterial.mainTexture = cityEdgeAtlas;
 		              		}
 	            		
 		         		break;
@@ -169,12 +169,12 @@ public class GenerateGround : MonoBehaviour {
 	              		if(maptilepointsobject	== null) return;
 	              		Hashtable frames = (Hashtable) maptilepointsobject["frames"];
 						
-						int tileWidth  = ((GameObject)((Component)child).gameObject).GetComponent<Renderer>().sharedMaterial.mainTexture.width;
-						int tileHeight = ((GameObject)((Component)child).gameObject).GetComponent<Renderer>().sharedMaterial.mainTexture.height;
+						int tileWidth  = child.gameObject.GetComponent<Renderer>().sharedMaterial.mainTexture.width;
+						int tileHeight = child.gameObject.GetComponent<Renderer>().sharedMaterial.mainTexture.height;
 						
 		              Vector2 texOffset = Vector2.zero;
 		              Vector2 texScale  = Vector2.zero;
-					  float width = (float) 1.0 / ((GameObject)((Component)child).gameObject).GetComponent<Renderer>().sharedMaterial.mainTexture.width;
+					  float width = (float) 1.0 / child.gameObject.GetComponent<Renderer>().sharedMaterial.mainTexture.width;
 					  Dictionary<int, TexturePointsForReadBaseBlockMap> texturePointsHashtable = new Dictionary<int, TexturePointsForReadBaseBlockMap>();
 					  TexturePointsForReadBaseBlockMap tmppoints = new TexturePointsForReadBaseBlockMap();
 					  for(int i2=0; i2 < frames.Count; i2++) {
@@ -184,7 +184,7 @@ public class GenerateGround : MonoBehaviour {
 						Vector2 texDim = new Vector2(0,0);
 						string foundIn = "";
 						foreach (DictionaryEntry f in frames) {
-							if(!f.Key.ToString().Contains(((GameObject)((Component)child).gameObject).name.ToLower())) {
+							if(!f.Key.ToString().Contains(child.gameObject.name.ToLower())) {
 								continue;
 							}
 							foundIn = f.Key.ToString();
@@ -205,7 +205,7 @@ public class GenerateGround : MonoBehaviour {
 							texturePointsHashtable[i2] = tmppoints;
 						}
 					  }
-					  mesh = ((Component)child).GetComponent<MeshFilter>().mesh;
+					  mesh = child.GetComponent<MeshFilter>().mesh;
 					  uvs   = new Vector2[4];
 		              uvs[0] = new Vector2(tmppoints.textureOffset.x + width, tmppoints.textureOffset.y + width);
 		              uvs[1] = new Vector2((tmppoints.textureOffset.x + tmppoints.textureScale.x) - width, tmppoints.textureOffset.y + tmppoints.textureScale.y - width);
@@ -214,7 +214,7 @@ public class GenerateGround : MonoBehaviour {
 					  mesh.uv = uvs;
 				} else {
 					int index = Mathf.FloorToInt(child.localPosition.y - 4f) * -8 + Mathf.FloorToInt(child.localPosition.x) + 4;
-					mesh = ((Component)child).GetComponent<MeshFilter>().mesh;
+					mesh = child.GetComponent<MeshFilter>().mesh;
 					
 		            uvs   = new Vector2[4];
 					int id = tileName[tileType[index]];
@@ -226,49 +226,49 @@ public class GenerateGround : MonoBehaviour {
 						id += 20;
 						switch (id) {
 						case 21:
-		              		SetFishJumpPosition(((Component)child).gameObject, new Vector3(-2.25335f, 1.285572f, -1.08335f), PeopleController.Direction.N);
+		              		SetFishJumpPosition(child.gameObject, new Vector3(-2.25335f, 1.285572f, -1.08335f), PeopleController.Direction.N);
 							break;
 						case 22:
-							SetFishJumpPosition(((Component)child).gameObject, new Vector3(-2.68335f, 1.285572f, -4.28335f), PeopleController.Direction.N);
+							SetFishJumpPosition(child.gameObject, new Vector3(-2.68335f, 1.285572f, -4.28335f), PeopleController.Direction.N);
 							break;
 						case 24:
-		              		SetFishJumpPosition(((Component)child).gameObject, new Vector3(-2.46335f, 1.285572f, -2.583352f), PeopleController.Direction.N);
+		              		SetFishJumpPosition(child.gameObject, new Vector3(-2.46335f, 1.285572f, -2.583352f), PeopleController.Direction.N);
 							break;
 						case 25:
-		              		SetFishJumpPosition(((Component)child).gameObject, new Vector3(-2.58335f, 1.285572f, -2.08335f), PeopleController.Direction.N);
+		              		SetFishJumpPosition(child.gameObject, new Vector3(-2.58335f, 1.285572f, -2.08335f), PeopleController.Direction.N);
 							break;
 						case 26:
-		              		SetFishJumpPosition(((Component)child).gameObject, new Vector3(-2.383348f, 1.285572f, -2.84335f), PeopleController.Direction.W);
+		              		SetFishJumpPosition(child.gameObject, new Vector3(-2.383348f, 1.285572f, -2.84335f), PeopleController.Direction.W);
 							break;
 						case 27:
-		              		SetFishJumpPosition(((Component)child).gameObject, new Vector3(-2.38335f, 1.285572f, -4.58335f), PeopleController.Direction.N);
+		              		SetFishJumpPosition(child.gameObject, new Vector3(-2.38335f, 1.285572f, -4.58335f), PeopleController.Direction.N);
 							break;
 						case 28:
-		              		SetFishJumpPosition(((Component)child).gameObject, new Vector3(-2.38335f, 1.285572f, -3.38335f), PeopleController.Direction.N);
+		              		SetFishJumpPosition(child.gameObject, new Vector3(-2.38335f, 1.285572f, -3.38335f), PeopleController.Direction.N);
 							break;
 						case 30:
-		              		SetFishJumpPosition(((Component)child).gameObject, new Vector3(-2.35507f, 1.285572f, 0f), PeopleController.Direction.N);
+		              		SetFishJumpPosition(child.gameObject, new Vector3(-2.35507f, 1.285572f, 0f), PeopleController.Direction.N);
 							break;
 						case 31:
-		              		SetFishJumpPosition(((Component)child).gameObject, new Vector3(-0.65335f, 1.285572f, -2.783352f), PeopleController.Direction.W);
+		              		SetFishJumpPosition(child.gameObject, new Vector3(-0.65335f, 1.285572f, -2.783352f), PeopleController.Direction.W);
 							break;
 						case 32:
-							SetFishJumpPosition(((Component)child).gameObject, new Vector3(-2.38335f, 1.285572f, -4.78335f), PeopleController.Direction.N);
+							SetFishJumpPosition(child.gameObject, new Vector3(-2.38335f, 1.285572f, -4.78335f), PeopleController.Direction.N);
 							break;
 						case 33:
-		              		SetFishJumpPosition(((Component)child).gameObject, new Vector3(0f, 1.285572f, -2.68335f), PeopleController.Direction.W);
+		              		SetFishJumpPosition(child.gameObject, new Vector3(0f, 1.285572f, -2.68335f), PeopleController.Direction.W);
 							break;
 						case 36:
-							SetFishJumpPosition(((Component)child).gameObject, new Vector3(0.68335f, 1.285572f, -2.78335f), PeopleController.Direction.W);
+							SetFishJumpPosition(child.gameObject, new Vector3(0.68335f, 1.285572f, -2.78335f), PeopleController.Direction.W);
 							break;
 						case 37:
-							SetFishJumpPosition(((Component)child).gameObject, new Vector3(-2.47335f, 1.285572f, -4.083354f), PeopleController.Direction.N);
+							SetFishJumpPosition(child.gameObject, new Vector3(-2.47335f, 1.285572f, -4.083354f), PeopleController.Direction.N);
 							break;
 						case 38:
-		              		SetFishJumpPosition(((Component)child).gameObject, new Vector3(-4.38335f, 1.285572f, -2.98335f), PeopleController.Direction.W);
+		              		SetFishJumpPosition(child.gameObject, new Vector3(-4.38335f, 1.285572f, -2.98335f), PeopleController.Direction.W);
 							break;
 						case 39:
-		              		SetFishJumpPosition(((Component)child).gameObject, new Vector3(-2.37335f, 1.285572f, 0.583354f), PeopleController.Direction.N);
+		              		SetFishJumpPosition(child.gameObject, new Vector3(-2.37335f, 1.285572f, 0.583354f), PeopleController.Direction.N);
 							break;
 						}
 							break;
