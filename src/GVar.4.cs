@@ -192,7 +192,7 @@ public partial class GVar
 		if (freeSpace.x != -1 - mapToBaseEdgeSize && freeSpace.y != -1 - mapToBaseEdgeSize)
 		{
 			user.currentGeneratedTreeId++;
-			map.SetBlockage(freeSpace.x + 48, freeSpace.y + 48, size, user.currentGeneratedTreeId);
+			map.SetBlockage(freeSpace.x + mapToBaseEdgeSize, freeSpace.y + mapToBaseEdgeSize, size, user.currentGeneratedTreeId);
 			playerBase.AddDestroyable(type, user.currentGeneratedTreeId, freeSpace);
 			return playerBase.GetDestroyableWithId(user.currentGeneratedTreeId);
 		}
