@@ -31,10 +31,10 @@ public partial class InGameGUIController : MonoBehaviour
         }
         // Marks which slots were filled in this pass. All start false, so any slot left unset is
         // deactivated at the end, which hides buttons left over from the previous tap.
-        bool[] array = new bool[this.contextButtons.Length];
+        bool[] isButtonShown = new bool[this.contextButtons.Length];
         // Next free slot. It starts at 1 because slot 0 is kept for the Info button, and the
         // obstacle branches reset it to 0 because obstacles have no Info button.
-        int num = 1;
+        int buttonIndex = 1;
         // A visited base gets a read-only menu: a building shows its labels and Info, and an
         // obstacle shows no buttons at all.
         if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.VisitHq)
@@ -44,7 +44,7 @@ public partial class InGameGUIController : MonoBehaviour
                 case TouchClicker.SelectedType.Destructable:
                     // Zero slots for an obstacle in a visited base. The name labels are not
                     // rewritten in this case.
-                    num = 0;
+                    buttonIndex = 0;
                     break;
                 case TouchClicker.SelectedType.Building:
                     // A Building hit with no building object closes the menu instead of showing
@@ -91,7 +91,7 @@ public partial class InGameGUIController : MonoBehaviour
                             this.contextBuildingReinforcementLabel.text = string.Empty;
                         }
                     }
-                    array[0] = true;
+                    isButtonShown[0] = true;
                     this.SetupContextMenuButton(0, string.Empty, TextManager.GetText("CONTEXT_INFO"), InGameGUIController.ContextMenuButtonAction.Info, SpriteNameHelper.contextMenuInfoSpriteName, default(TimeSpan), 0, 0f);
                     break;
             }
@@ -99,10 +99,10 @@ public partial class InGameGUIController : MonoBehaviour
             // an obstacle.
             for (int j = 0; j < this.contextButtons.Length; j++)
             {
-                this.contextButtons[j].SetActive(array[j]);
+                this.contextButtons[j].SetActive(isButtonShown[j]);
             }
-            // Lays out using num, which is 1 for a building (Info only) and 0 for an obstacle.
-            this.AdjustContextMenuButtonPositions(num);
+            // Lays out using buttonIndex, which is 1 for a building (Info only) and 0 for an obstacle.
+            this.AdjustContextMenuButtonPositions(buttonIndex);
             return false;
         }
         // Own base. Hit types other than the two handled here leave every mark false, so no
@@ -126,45 +126,45 @@ public partial class InGameGUIController : MonoBehaviour
                 this.contextBuildingLabel.color = ColorHelper.nameYellow;
                 this.contextBuildingLabel.text = LocalizationHelper.GetDestroyableName(ControllerHelper.touchClicker.GetLastClickedDestroyable().destroyableType);
                 this.contextBuildingReinforcementLabel.text = string.Empty;
-                // Both sub-branches below reset num to 0 and fill slot 0 themselves, so the Info
+                // Both sub-branches below reset buttonIndex to 0 and fill slot 0 themselves, so the Info
                 // slot is taken by Cancel or Remove.
-                array[0] = true;
+                isButtonShown[0] = true;
                 // An obstacle already being removed gets Cancel in slot 0 and Finish Now in slot
-                // 1, which leaves num at 2.
+                // 1, which leaves buttonIndex at 2.
                 if (ControllerHelper.touchClicker.GetLastClickedDestroyable().IsDestructionUnderWork())
                 {
-                    num = 0;
-                    array[num] = true;
-                    this.SetupContextMenuButton(num, string.Empty, TextManager.GetText("CONTEXT_CANCEL"), InGameGUIController.ContextMenuButtonAction.CancelDestruct, SpriteNameHelper.contextMenuCancel, default(TimeSpan), 0, 0f);
-                    GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                    num++;
-                    array[num] = true;
+                    buttonIndex = 0;
+                    isButtonShown[buttonIndex] = true;
+                    this.SetupContextMenuButton(buttonIndex, string.Empty, TextManager.GetText("CONTEXT_CANCEL"), InGameGUIController.ContextMenuButtonAction.CancelDestruct, SpriteNameHelper.contextMenuCancel, default(TimeSpan), 0, 0f);
+                    GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                    buttonIndex++;
+                    isButtonShown[buttonIndex] = true;
                     // The remaining time is used twice: ConvertTimeToMedals turns it into the
                     // medal price, and it is passed as ts so SetupContextMenuButton puts a top
                     // timer on the Finish Now button.
                     TimeSpan destructTimeRemaining = ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructTimeRemaining();
-                    this.SetupContextMenuButton(num, GVar.Instance.ConvertTimeToMedals(destructTimeRemaining).ToString(), TextManager.GetText("CONTEXT_FINISH_NOW"), InGameGUIController.ContextMenuButtonAction.FinishDestructNow, SpriteNameHelper.GetCurrencyIconNameWithResourceType(GameResource.ResourceType.Medals), destructTimeRemaining, 0, 0f);
-                    GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                    num++;
+                    this.SetupContextMenuButton(buttonIndex, GVar.Instance.ConvertTimeToMedals(destructTimeRemaining).ToString(), TextManager.GetText("CONTEXT_FINISH_NOW"), InGameGUIController.ContextMenuButtonAction.FinishDestructNow, SpriteNameHelper.GetCurrencyIconNameWithResourceType(GameResource.ResourceType.Medals), destructTimeRemaining, 0, 0f);
+                    GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                    buttonIndex++;
                 }
                 else
                 {
-                    num = 0;
+                    buttonIndex = 0;
                     GameResource destructCost = ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructCost();
                     // When the user can't afford the removal, the price text is prefixed with the
                     // NGUI color code for negativeRed, so the price shows in red. The same prefix
                     // pattern is used for every priced button below.
-                    string str = string.Empty;
+                    string removePriceColor = string.Empty;
                     if (!GVar.Instance.user.CanAfford(destructCost))
                     {
-                        str = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
+                        removePriceColor = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
                     }
                     // The cost is fetched again and joined to the string as a whole GameResource.
                     // Its text therefore comes from GameResource's string form rather than from
                     // amount plus an icon tag, as on the other buttons.
-                    this.SetupContextMenuButton(num, str + ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructCost(), TextManager.GetText("CONTEXT_REMOVE"), InGameGUIController.ContextMenuButtonAction.Destruct, SpriteNameHelper.contextMenuRemoveSpriteName, default(TimeSpan), 0, 0f);
-                    GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                    num++;
+                    this.SetupContextMenuButton(buttonIndex, removePriceColor + ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructCost(), TextManager.GetText("CONTEXT_REMOVE"), InGameGUIController.ContextMenuButtonAction.Destruct, SpriteNameHelper.contextMenuRemoveSpriteName, default(TimeSpan), 0, 0f);
+                    GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                    buttonIndex++;
                 }
                 break;
             case TouchClicker.SelectedType.Building:
@@ -204,9 +204,9 @@ public partial class InGameGUIController : MonoBehaviour
                             this.contextBuildingReinforcementLabel.text = string.Empty;
                         }
                     }
-                    // Info always takes slot 0. num is still 1 here, so the first action button
+                    // Info always takes slot 0. buttonIndex is still 1 here, so the first action button
                     // lands in slot 1.
-                    array[0] = true;
+                    isButtonShown[0] = true;
                     this.SetupContextMenuButton(0, string.Empty, TextManager.GetText("CONTEXT_INFO"), InGameGUIController.ContextMenuButtonAction.Info, SpriteNameHelper.contextMenuInfoSpriteName, default(TimeSpan), 0, 0f);
                     // Boost needs support for the action, IsBoostPossible, and a tutorial not in
                     // Started. An active boost gets a button with the Nothing action and the boost
@@ -217,28 +217,28 @@ public partial class InGameGUIController : MonoBehaviour
                     {
                         if (lastClickedBuilding.IsBoostActive())
                         {
-                            array[num] = true;
+                            isButtonShown[buttonIndex] = true;
                             TimeSpan boostTimeRemaining = ControllerHelper.touchClicker.GetLastClickedBuilding().GetBoostTimeRemaining();
-                            this.SetupContextMenuButton(num, TextManager.GetText("CONTEXT_BOOST_LEFT"), string.Empty, InGameGUIController.ContextMenuButtonAction.Nothing, SpriteNameHelper.contextMenuBoostSpriteName, boostTimeRemaining, 0, 0f);
-                            GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                            num++;
+                            this.SetupContextMenuButton(buttonIndex, TextManager.GetText("CONTEXT_BOOST_LEFT"), string.Empty, InGameGUIController.ContextMenuButtonAction.Nothing, SpriteNameHelper.contextMenuBoostSpriteName, boostTimeRemaining, 0, 0f);
+                            GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                            buttonIndex++;
                         }
                         else
                         {
-                            array[num] = true;
+                            isButtonShown[buttonIndex] = true;
                             GameResource amount = lastClickedBuilding.GetBoostCost();
-                            string str2 = string.Empty;
+                            string boostPriceColor = string.Empty;
                             if (!GVar.Instance.user.CanAfford(amount))
                             {
-                                str2 = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
+                                boostPriceColor = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
                             }
                             // The duration comes from the building type in seconds; for example,
                             // 3600 gives a one-hour TimeSpan. It is passed as ts, and
                             // SetupContextMenuButton formats it into the "Label - Boost" child.
                             TimeSpan ts = TimeSpan.FromSeconds((double)GVar.Instance.GetBuildingBoostTimeInSeconds(lastClickedBuilding.buildingType));
-                            this.SetupContextMenuButton(num, str2 + amount.amount + StringHelper.allianceTag, TextManager.GetText("CONTEXT_BOOST"), InGameGUIController.ContextMenuButtonAction.Boost, SpriteNameHelper.contextMenuBoostSpriteName, ts, 0, 0f);
-                            GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                            num++;
+                            this.SetupContextMenuButton(buttonIndex, boostPriceColor + amount.amount + StringHelper.allianceTag, TextManager.GetText("CONTEXT_BOOST"), InGameGUIController.ContextMenuButtonAction.Boost, SpriteNameHelper.contextMenuBoostSpriteName, ts, 0, 0f);
+                            GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                            buttonIndex++;
                         }
                     }
                     // Tapping the HQ hides the video panel. The alliance building instead gets War
@@ -249,14 +249,14 @@ public partial class InGameGUIController : MonoBehaviour
                     }
                     else if (lastClickedBuilding.buildingType == Base.BuildingType.AllianceBuilding && GVar.Instance.user.tutorial.tutorialStatus != TutorialStatus.Started)
                     {
-                        array[num] = true;
-                        this.SetupContextMenuButton(num, string.Empty, TextManager.GetText("CONTEXT_WAR"), InGameGUIController.ContextMenuButtonAction.AllianceWar, SpriteNameHelper.contextMenuWarSpriteName, default(TimeSpan), 0, 0f);
-                        GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                        num++;
-                        array[num] = true;
-                        this.SetupContextMenuButton(num, string.Empty, TextManager.GetText("CONTEXT_ALLIANCE"), InGameGUIController.ContextMenuButtonAction.Alliance, SpriteNameHelper.contextMenuAllianceSpriteName, default(TimeSpan), 0, 0f);
-                        GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                        num++;
+                        isButtonShown[buttonIndex] = true;
+                        this.SetupContextMenuButton(buttonIndex, string.Empty, TextManager.GetText("CONTEXT_WAR"), InGameGUIController.ContextMenuButtonAction.AllianceWar, SpriteNameHelper.contextMenuWarSpriteName, default(TimeSpan), 0, 0f);
+                        GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                        buttonIndex++;
+                        isButtonShown[buttonIndex] = true;
+                        this.SetupContextMenuButton(buttonIndex, string.Empty, TextManager.GetText("CONTEXT_ALLIANCE"), InGameGUIController.ContextMenuButtonAction.Alliance, SpriteNameHelper.contextMenuAllianceSpriteName, default(TimeSpan), 0, 0f);
+                        GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                        buttonIndex++;
                     }
                     // Fortify needs an armour-upgradeable building that is neither upgrading nor
                     // being built and is below its max armour level, plus a tutorial in the
@@ -265,17 +265,17 @@ public partial class InGameGUIController : MonoBehaviour
                     // icon and print the level in blue when it is above zero.
                     if (lastClickedBuilding.IsArmourUpgradeBuilding() && !lastClickedBuilding.IsUpgradeUnderWork() && !lastClickedBuilding.IsBuildingUnderWork() && !lastClickedBuilding.HasBuildingReachedMaxArmourLevel() && GVar.Instance.user.tutorial.tutorialStatus == TutorialStatus.Finished)
                     {
-                        array[num] = true;
+                        isButtonShown[buttonIndex] = true;
                         GameResource nextArmourUpdateCost = lastClickedBuilding.GetNextArmourUpdateCost();
-                        string str3 = string.Empty;
+                        string fortifyPriceColor = string.Empty;
                         if (!GVar.Instance.user.CanAfford(nextArmourUpdateCost))
                         {
-                            str3 = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
+                            fortifyPriceColor = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
                         }
                         byte armourLevel = lastClickedBuilding.armourLevel;
-                        this.SetupContextMenuButton(num, str3 + nextArmourUpdateCost.amount + nextArmourUpdateCost.GetTypeNguiIcon(), TextManager.GetText("BUTTON_FORTIFY"), InGameGUIController.ContextMenuButtonAction.Reinforce, SpriteNameHelper.contextMenuReinforcementSpriteName, default(TimeSpan), armourLevel, 0f);
-                        GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                        num++;
+                        this.SetupContextMenuButton(buttonIndex, fortifyPriceColor + nextArmourUpdateCost.amount + nextArmourUpdateCost.GetTypeNguiIcon(), TextManager.GetText("BUTTON_FORTIFY"), InGameGUIController.ContextMenuButtonAction.Reinforce, SpriteNameHelper.contextMenuReinforcementSpriteName, default(TimeSpan), armourLevel, 0f);
+                        GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                        buttonIndex++;
                     }
                     // These three branches are exclusive. An idle, upgradeable building with a
                     // positive price gets Upgrade. An upgrade in progress gets Cancel plus Finish
@@ -289,127 +289,127 @@ public partial class InGameGUIController : MonoBehaviour
                         // the declared order of TutorialStep.
                         if (!(GVar.Instance.user.tutorial.tutorialStatus == TutorialStatus.Started && (ControllerHelper.touchClicker.GetLastClickedBuilding().buildingType != Base.BuildingType.HQ || GVar.Instance.user.tutorial.currentStep < TutorialStep.D_GoBackToTheRightClickAndClickUpgradeHQ)))
                         {
-                            array[num] = true;
+                            isButtonShown[buttonIndex] = true;
                             GameResource upgradeCost = lastClickedBuilding.GetUpgradeCost();
-                            string str4 = string.Empty;
+                            string upgradePriceColor = string.Empty;
                             if (!GVar.Instance.user.CanAfford(upgradeCost))
                             {
-                                str4 = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
+                                upgradePriceColor = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
                             }
                             // The currency tag follows the cost type: Supplies gets steelTag, and
                             // any other type gets coinsTag.
-                            string str5 = StringHelper.coinsTag;
+                            string upgradePriceTag = StringHelper.coinsTag;
                             if (upgradeCost.type == GameResource.ResourceType.Supplies)
                             {
-                                str5 = StringHelper.steelTag;
+                                upgradePriceTag = StringHelper.steelTag;
                             }
-                            this.SetupContextMenuButton(num, str4 + upgradeCost.amount + str5, TextManager.GetText("CONTEXT_UPGRADE"), InGameGUIController.ContextMenuButtonAction.Upgrade, SpriteNameHelper.contextMenuUpgradeSpriteName, default(TimeSpan), 0, 0f);
-                            GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                            num++;
+                            this.SetupContextMenuButton(buttonIndex, upgradePriceColor + upgradeCost.amount + upgradePriceTag, TextManager.GetText("CONTEXT_UPGRADE"), InGameGUIController.ContextMenuButtonAction.Upgrade, SpriteNameHelper.contextMenuUpgradeSpriteName, default(TimeSpan), 0, 0f);
+                            GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                            buttonIndex++;
                         }
                     }
                     else if (lastClickedBuilding.DoesSupport(BuildingBase.BuildingActions.Upgrade) && lastClickedBuilding.IsUpgradeUnderWork() && !lastClickedBuilding.IsBuildingUnderWork())
                     {
                         if (GVar.Instance.user.tutorial.tutorialStatus != TutorialStatus.Started)
                         {
-                            array[num] = true;
-                            this.SetupContextMenuButton(num, string.Empty, TextManager.GetText("CONTEXT_CANCEL"), InGameGUIController.ContextMenuButtonAction.CancelUpgrade, SpriteNameHelper.contextMenuCancel, default(TimeSpan), 0, 0f);
-                            GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                            num++;
+                            isButtonShown[buttonIndex] = true;
+                            this.SetupContextMenuButton(buttonIndex, string.Empty, TextManager.GetText("CONTEXT_CANCEL"), InGameGUIController.ContextMenuButtonAction.CancelUpgrade, SpriteNameHelper.contextMenuCancel, default(TimeSpan), 0, 0f);
+                            GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                            buttonIndex++;
                         }
-                        array[num] = true;
+                        isButtonShown[buttonIndex] = true;
                         TimeSpan upgradeTimeRemaining = lastClickedBuilding.GetUpgradeTimeRemaining();
                         // The medal price is recomputed from the remaining time each time the menu
                         // is built, and the same TimeSpan drives the top timer.
-                        this.SetupContextMenuButton(num, GVar.Instance.ConvertTimeToMedals(upgradeTimeRemaining).ToString(), TextManager.GetText("CONTEXT_FINISH_NOW"), InGameGUIController.ContextMenuButtonAction.FinishUpgradeNow, SpriteNameHelper.GetCurrencyIconNameWithResourceType(GameResource.ResourceType.Medals), upgradeTimeRemaining, 0, 0f);
-                        GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                        num++;
+                        this.SetupContextMenuButton(buttonIndex, GVar.Instance.ConvertTimeToMedals(upgradeTimeRemaining).ToString(), TextManager.GetText("CONTEXT_FINISH_NOW"), InGameGUIController.ContextMenuButtonAction.FinishUpgradeNow, SpriteNameHelper.GetCurrencyIconNameWithResourceType(GameResource.ResourceType.Medals), upgradeTimeRemaining, 0, 0f);
+                        GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                        buttonIndex++;
                     }
                     else if (lastClickedBuilding.IsBuildingUnderWork())
                     {
                         if (GVar.Instance.user.tutorial.tutorialStatus != TutorialStatus.Started)
                         {
-                            array[num] = true;
-                            this.SetupContextMenuButton(num, string.Empty, TextManager.GetText("CONTEXT_CANCEL"), InGameGUIController.ContextMenuButtonAction.CancelBuild, SpriteNameHelper.contextMenuCancel, default(TimeSpan), 0, 0f);
-                            GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                            num++;
+                            isButtonShown[buttonIndex] = true;
+                            this.SetupContextMenuButton(buttonIndex, string.Empty, TextManager.GetText("CONTEXT_CANCEL"), InGameGUIController.ContextMenuButtonAction.CancelBuild, SpriteNameHelper.contextMenuCancel, default(TimeSpan), 0, 0f);
+                            GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                            buttonIndex++;
                         }
-                        array[num] = true;
+                        isButtonShown[buttonIndex] = true;
                         TimeSpan buildTimeRemaining = lastClickedBuilding.GetBuildTimeRemaining();
-                        this.SetupContextMenuButton(num, GVar.Instance.ConvertTimeToMedals(buildTimeRemaining).ToString(), TextManager.GetText("CONTEXT_FINISH_NOW"), InGameGUIController.ContextMenuButtonAction.FinishBuildNow, SpriteNameHelper.GetCurrencyIconNameWithResourceType(GameResource.ResourceType.Medals), buildTimeRemaining, 0, 0f);
-                        GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[num]);
-                        num++;
+                        this.SetupContextMenuButton(buttonIndex, GVar.Instance.ConvertTimeToMedals(buildTimeRemaining).ToString(), TextManager.GetText("CONTEXT_FINISH_NOW"), InGameGUIController.ContextMenuButtonAction.FinishBuildNow, SpriteNameHelper.GetCurrencyIconNameWithResourceType(GameResource.ResourceType.Medals), buildTimeRemaining, 0, 0f);
+                        GUIHelper.EnableBasicButtonIfNeeded(this.contextButtons[buttonIndex]);
+                        buttonIndex++;
                     }
                     // Only the first supported action in this chain gets a button, checked in this
                     // order: Harvest, Train, SelectDefence, Develop, Research, SelectShoot, and
                     // finally Sell for decorations.
                     if (lastClickedBuilding.DoesSupport(BuildingBase.BuildingActions.Harvest))
                     {
-                        array[num] = true;
-                        this.SetupContextMenuButton(num, string.Empty, TextManager.GetText("CONTEXT_COLLECT"), InGameGUIController.ContextMenuButtonAction.Harvest, SpriteNameHelper.GetCurrencyIconNameWithResourceType(ControllerHelper.touchClicker.GetLastClickedBuilding().generateType), default(TimeSpan), 0, 0f);
+                        isButtonShown[buttonIndex] = true;
+                        this.SetupContextMenuButton(buttonIndex, string.Empty, TextManager.GetText("CONTEXT_COLLECT"), InGameGUIController.ContextMenuButtonAction.Harvest, SpriteNameHelper.GetCurrencyIconNameWithResourceType(ControllerHelper.touchClicker.GetLastClickedBuilding().generateType), default(TimeSpan), 0, 0f);
                         // When nothing can be collected yet, the button is set to its disabled
                         // state and a timed update is flagged for one second after the game
                         // timestamp. The slot index and building id are stored alongside that
                         // flag.
-                        bool flag = lastClickedBuilding.CanHarvest();
-                        if (!flag)
+                        bool canHarvest = lastClickedBuilding.CanHarvest();
+                        if (!canHarvest)
                         {
                             this.doesHarvestButtonNeedTimedUpdate = true;
                             this.nextHarvestButtonUpdate = GVar.Instance.timestamp.AddSeconds(1.0);
                         }
-                        this.harvestButtonIndex = num;
+                        this.harvestButtonIndex = buttonIndex;
                         this.harvestBuildingId = lastClickedBuilding.id;
-                        GUIHelper.UpdateBasicButtonState(this.contextButtons[num], flag);
-                        num++;
+                        GUIHelper.UpdateBasicButtonState(this.contextButtons[buttonIndex], canHarvest);
+                        buttonIndex++;
                     }
                     else if (lastClickedBuilding.DoesSupport(BuildingBase.BuildingActions.Train))
                     {
-                        array[num] = true;
-                        this.SetupContextMenuButton(num, string.Empty, TextManager.GetText("CONTEXT_TRAIN"), InGameGUIController.ContextMenuButtonAction.Train, SpriteNameHelper.contextMenuTrainSpriteName, default(TimeSpan), 0, 0f);
+                        isButtonShown[buttonIndex] = true;
+                        this.SetupContextMenuButton(buttonIndex, string.Empty, TextManager.GetText("CONTEXT_TRAIN"), InGameGUIController.ContextMenuButtonAction.Train, SpriteNameHelper.contextMenuTrainSpriteName, default(TimeSpan), 0, 0f);
                         // Train, SelectDefence, Develop, Research and SelectShoot are disabled
                         // while the building is under construction. Sell for decorations is always
                         // enabled.
-                        GUIHelper.UpdateBasicButtonState(this.contextButtons[num], !lastClickedBuilding.IsBuildingUnderWork());
-                        num++;
+                        GUIHelper.UpdateBasicButtonState(this.contextButtons[buttonIndex], !lastClickedBuilding.IsBuildingUnderWork());
+                        buttonIndex++;
                     }
                     else if (lastClickedBuilding.DoesSupport(BuildingBase.BuildingActions.SelectDefence))
                     {
-                        array[num] = true;
-                        this.SetupContextMenuButton(num, string.Empty, TextManager.GetText("CONTEXT_SELECT"), InGameGUIController.ContextMenuButtonAction.SelectDefence, SpriteNameHelper.contextMenuReserveSpriteName, default(TimeSpan), 0, 0f);
-                        GUIHelper.UpdateBasicButtonState(this.contextButtons[num], !lastClickedBuilding.IsBuildingUnderWork());
-                        num++;
+                        isButtonShown[buttonIndex] = true;
+                        this.SetupContextMenuButton(buttonIndex, string.Empty, TextManager.GetText("CONTEXT_SELECT"), InGameGUIController.ContextMenuButtonAction.SelectDefence, SpriteNameHelper.contextMenuReserveSpriteName, default(TimeSpan), 0, 0f);
+                        GUIHelper.UpdateBasicButtonState(this.contextButtons[buttonIndex], !lastClickedBuilding.IsBuildingUnderWork());
+                        buttonIndex++;
                     }
                     else if (lastClickedBuilding.DoesSupport(BuildingBase.BuildingActions.Develop))
                     {
-                        array[num] = true;
-                        this.SetupContextMenuButton(num, string.Empty, TextManager.GetText("CONTEXT_DEVELOP"), InGameGUIController.ContextMenuButtonAction.Develop, SpriteNameHelper.contextMenuDevelopSpriteName, default(TimeSpan), 0, 0f);
-                        GUIHelper.UpdateBasicButtonState(this.contextButtons[num], !lastClickedBuilding.IsBuildingUnderWork());
-                        num++;
+                        isButtonShown[buttonIndex] = true;
+                        this.SetupContextMenuButton(buttonIndex, string.Empty, TextManager.GetText("CONTEXT_DEVELOP"), InGameGUIController.ContextMenuButtonAction.Develop, SpriteNameHelper.contextMenuDevelopSpriteName, default(TimeSpan), 0, 0f);
+                        GUIHelper.UpdateBasicButtonState(this.contextButtons[buttonIndex], !lastClickedBuilding.IsBuildingUnderWork());
+                        buttonIndex++;
                     }
                     else if (lastClickedBuilding.DoesSupport(BuildingBase.BuildingActions.Research))
                     {
-                        array[num] = true;
-                        this.SetupContextMenuButton(num, string.Empty, TextManager.GetText("CONTEXT_RESEARCH"), InGameGUIController.ContextMenuButtonAction.Research, SpriteNameHelper.contextMenuResearchSpriteName, default(TimeSpan), 0, 0f);
-                        GUIHelper.UpdateBasicButtonState(this.contextButtons[num], !lastClickedBuilding.IsBuildingUnderWork());
-                        num++;
+                        isButtonShown[buttonIndex] = true;
+                        this.SetupContextMenuButton(buttonIndex, string.Empty, TextManager.GetText("CONTEXT_RESEARCH"), InGameGUIController.ContextMenuButtonAction.Research, SpriteNameHelper.contextMenuResearchSpriteName, default(TimeSpan), 0, 0f);
+                        GUIHelper.UpdateBasicButtonState(this.contextButtons[buttonIndex], !lastClickedBuilding.IsBuildingUnderWork());
+                        buttonIndex++;
                     }
                     else if (lastClickedBuilding.DoesSupport(BuildingBase.BuildingActions.SelectShoot))
                     {
-                        array[num] = true;
+                        isButtonShown[buttonIndex] = true;
                         // SelectShoot is handled by casting the building to Tesla. The negated
                         // singleOrMultipleFlag picks the label text from GetSingleOrMultiTarget.
-                        bool flag2 = !((Tesla)lastClickedBuilding).singleOrMultipleFlag;
-                        string singleOrMultiTarget = LocalizationHelper.GetSingleOrMultiTarget(flag2);
-                        this.SetupContextMenuButton(num, string.Empty, singleOrMultiTarget, InGameGUIController.ContextMenuButtonAction.SelectShootMode, SpriteNameHelper.contextMenuSelectShoot, default(TimeSpan), 0, 0f);
-                        GUIHelper.UpdateBasicButtonState(this.contextButtons[num], !lastClickedBuilding.IsBuildingUnderWork());
-                        num++;
+                        bool isMultiTarget = !((Tesla)lastClickedBuilding).singleOrMultipleFlag;
+                        string singleOrMultiTarget = LocalizationHelper.GetSingleOrMultiTarget(isMultiTarget);
+                        this.SetupContextMenuButton(buttonIndex, string.Empty, singleOrMultiTarget, InGameGUIController.ContextMenuButtonAction.SelectShootMode, SpriteNameHelper.contextMenuSelectShoot, default(TimeSpan), 0, 0f);
+                        GUIHelper.UpdateBasicButtonState(this.contextButtons[buttonIndex], !lastClickedBuilding.IsBuildingUnderWork());
+                        buttonIndex++;
                     }
                     else if (lastClickedBuilding.isDecoration)
                     {
-                        array[num] = true;
-                        this.SetupContextMenuButton(num, string.Empty, TextManager.GetText("CONTEXT_SELL"), InGameGUIController.ContextMenuButtonAction.SellDecoration, SpriteNameHelper.contextMenuRemoveSpriteName, default(TimeSpan), 0, 0f);
-                        GUIHelper.UpdateBasicButtonState(this.contextButtons[num], true);
-                        num++;
+                        isButtonShown[buttonIndex] = true;
+                        this.SetupContextMenuButton(buttonIndex, string.Empty, TextManager.GetText("CONTEXT_SELL"), InGameGUIController.ContextMenuButtonAction.SellDecoration, SpriteNameHelper.contextMenuRemoveSpriteName, default(TimeSpan), 0, 0f);
+                        GUIHelper.UpdateBasicButtonState(this.contextButtons[buttonIndex], true);
+                        buttonIndex++;
                     }
                     // The four mine types share rearm handling, which applies only when the
                     // base-wide rearm price is above zero. Rearm for this mine appears when it
@@ -423,36 +423,36 @@ public partial class InGameGUIController : MonoBehaviour
                         {
                             // Stays a freshly constructed GameResource when this mine needs no
                             // rearming, and in that case it is what the total is compared against.
-                            GameResource gameResource = new GameResource();
-                            string str6 = string.Empty;
-                            string resourceTagFromType = string.Empty;
+                            GameResource rearmPrice = new GameResource();
+                            string rearmPriceColor = string.Empty;
+                            string rearmPriceTag = string.Empty;
                             if (lastClickedBuilding.needRearming)
                             {
-                                gameResource = GVar.Instance.GetBuildingRearmCost(lastClickedBuilding.buildingType, lastClickedBuilding.level);
-                                if (!GVar.Instance.user.CanAfford(gameResource))
+                                rearmPrice = GVar.Instance.GetBuildingRearmCost(lastClickedBuilding.buildingType, lastClickedBuilding.level);
+                                if (!GVar.Instance.user.CanAfford(rearmPrice))
                                 {
-                                    str6 = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
+                                    rearmPriceColor = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
                                 }
-                                resourceTagFromType = StringHelper.GetResourceTagFromType(gameResource.type);
-                                array[num] = true;
-                                this.SetupContextMenuButton(num, str6 + gameResource.amount.ToString() + resourceTagFromType, TextManager.GetText("CONTEXT_REARM"), InGameGUIController.ContextMenuButtonAction.Rearm, SpriteNameHelper.contextMenuRearmSpriteName, default(TimeSpan), 0, 0f);
-                                GUIHelper.UpdateBasicButtonState(this.contextButtons[num], true);
-                                num++;
+                                rearmPriceTag = StringHelper.GetResourceTagFromType(rearmPrice.type);
+                                isButtonShown[buttonIndex] = true;
+                                this.SetupContextMenuButton(buttonIndex, rearmPriceColor + rearmPrice.amount.ToString() + rearmPriceTag, TextManager.GetText("CONTEXT_REARM"), InGameGUIController.ContextMenuButtonAction.Rearm, SpriteNameHelper.contextMenuRearmSpriteName, default(TimeSpan), 0, 0f);
+                                GUIHelper.UpdateBasicButtonState(this.contextButtons[buttonIndex], true);
+                                buttonIndex++;
                             }
-                            if (allMinesRearmingPrice.amount > gameResource.amount)
+                            if (allMinesRearmingPrice.amount > rearmPrice.amount)
                             {
                                 // The color prefix is cleared so that Rearm's red does not carry
                                 // over to the RearmAll price.
-                                str6 = string.Empty;
+                                rearmPriceColor = string.Empty;
                                 if (!GVar.Instance.user.CanAfford(allMinesRearmingPrice))
                                 {
-                                    str6 = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
+                                    rearmPriceColor = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
                                 }
-                                resourceTagFromType = StringHelper.GetResourceTagFromType(allMinesRearmingPrice.type);
-                                array[num] = true;
-                                this.SetupContextMenuButton(num, str6 + allMinesRearmingPrice.amount.ToString() + resourceTagFromType, TextManager.GetText("CONTEXT_REARM_ALL"), InGameGUIController.ContextMenuButtonAction.RearmAll, SpriteNameHelper.contextMenuRearmAllSpriteName, default(TimeSpan), 0, 0f);
-                                GUIHelper.UpdateBasicButtonState(this.contextButtons[num], true);
-                                num++;
+                                rearmPriceTag = StringHelper.GetResourceTagFromType(allMinesRearmingPrice.type);
+                                isButtonShown[buttonIndex] = true;
+                                this.SetupContextMenuButton(buttonIndex, rearmPriceColor + allMinesRearmingPrice.amount.ToString() + rearmPriceTag, TextManager.GetText("CONTEXT_REARM_ALL"), InGameGUIController.ContextMenuButtonAction.RearmAll, SpriteNameHelper.contextMenuRearmAllSpriteName, default(TimeSpan), 0, 0f);
+                                GUIHelper.UpdateBasicButtonState(this.contextButtons[buttonIndex], true);
+                                buttonIndex++;
                             }
                         }
                     }
@@ -463,36 +463,36 @@ public partial class InGameGUIController : MonoBehaviour
                         {
                             // Stays a freshly constructed GameResource when this Tesla is already
                             // full, and in that case it is what the total is compared against.
-                            GameResource gameResource2 = new GameResource();
-                            string str7 = string.Empty;
-                            string resourceTagFromType2 = string.Empty;
+                            GameResource reloadPrice = new GameResource();
+                            string reloadPriceColor = string.Empty;
+                            string reloadPriceTag = string.Empty;
                             if (GVar.Instance.teslaLoadedAmountMax != ((Tesla)lastClickedBuilding).loadedAmount)
                             {
-                                gameResource2 = GVar.Instance.GetBuildingReloadCost(lastClickedBuilding);
-                                if (!GVar.Instance.user.CanAfford(gameResource2))
+                                reloadPrice = GVar.Instance.GetBuildingReloadCost(lastClickedBuilding);
+                                if (!GVar.Instance.user.CanAfford(reloadPrice))
                                 {
-                                    str7 = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
+                                    reloadPriceColor = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
                                 }
-                                resourceTagFromType2 = StringHelper.GetResourceTagFromType(gameResource2.type);
-                                array[num] = true;
-                                this.SetupContextMenuButton(num, str7 + gameResource2.amount.ToString() + resourceTagFromType2, TextManager.GetText("BUBBLE_RELOAD"), InGameGUIController.ContextMenuButtonAction.Reload, SpriteNameHelper.contextMenuReloadSpriteName, default(TimeSpan), 0, (float)((Tesla)lastClickedBuilding).loadedAmount / (float)GVar.Instance.teslaLoadedAmountMax);
-                                GUIHelper.UpdateBasicButtonState(this.contextButtons[num], true);
-                                num++;
+                                reloadPriceTag = StringHelper.GetResourceTagFromType(reloadPrice.type);
+                                isButtonShown[buttonIndex] = true;
+                                this.SetupContextMenuButton(buttonIndex, reloadPriceColor + reloadPrice.amount.ToString() + reloadPriceTag, TextManager.GetText("BUBBLE_RELOAD"), InGameGUIController.ContextMenuButtonAction.Reload, SpriteNameHelper.contextMenuReloadSpriteName, default(TimeSpan), 0, (float)((Tesla)lastClickedBuilding).loadedAmount / (float)GVar.Instance.teslaLoadedAmountMax);
+                                GUIHelper.UpdateBasicButtonState(this.contextButtons[buttonIndex], true);
+                                buttonIndex++;
                             }
-                            if (allTeslasReloadPrice.amount > gameResource2.amount)
+                            if (allTeslasReloadPrice.amount > reloadPrice.amount)
                             {
                                 // The red prefix is reset so that the single-reload color does not
                                 // leak into the ReloadAll price.
-                                str7 = string.Empty;
+                                reloadPriceColor = string.Empty;
                                 if (!GVar.Instance.user.CanAfford(allTeslasReloadPrice))
                                 {
-                                    str7 = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
+                                    reloadPriceColor = ColorHelper.ColorToNguiHex(ColorHelper.negativeRed);
                                 }
-                                resourceTagFromType2 = StringHelper.GetResourceTagFromType(allTeslasReloadPrice.type);
-                                array[num] = true;
-                                this.SetupContextMenuButton(num, str7 + allTeslasReloadPrice.amount.ToString() + resourceTagFromType2, TextManager.GetText("RELOAD_ALL"), InGameGUIController.ContextMenuButtonAction.ReloadAll, SpriteNameHelper.contextMenuReloadAllSpriteName, default(TimeSpan), 0, 0f);
-                                GUIHelper.UpdateBasicButtonState(this.contextButtons[num], true);
-                                num++;
+                                reloadPriceTag = StringHelper.GetResourceTagFromType(allTeslasReloadPrice.type);
+                                isButtonShown[buttonIndex] = true;
+                                this.SetupContextMenuButton(buttonIndex, reloadPriceColor + allTeslasReloadPrice.amount.ToString() + reloadPriceTag, TextManager.GetText("RELOAD_ALL"), InGameGUIController.ContextMenuButtonAction.ReloadAll, SpriteNameHelper.contextMenuReloadAllSpriteName, default(TimeSpan), 0, 0f);
+                                GUIHelper.UpdateBasicButtonState(this.contextButtons[buttonIndex], true);
+                                buttonIndex++;
                             }
                         }
                     }
@@ -503,12 +503,12 @@ public partial class InGameGUIController : MonoBehaviour
         // deactivated.
         for (int k = 0; k < this.contextButtons.Length; k++)
         {
-            this.contextButtons[k].SetActive(array[k]);
+            this.contextButtons[k].SetActive(isButtonShown[k]);
         }
-        this.AdjustContextMenuButtonPositions(num);
+        this.AdjustContextMenuButtonPositions(buttonIndex);
         // Returns true for more than five filled slots, counting Info. For example, Info + Boost +
-        // Upgrade + Collect + Rearm + RearmAll gives num 6 and returns true.
-        return num > 5;
+        // Upgrade + Collect + Rearm + RearmAll gives buttonIndex 6 and returns true.
+        return buttonIndex > 5;
     }
 
     /// <summary>

@@ -243,8 +243,8 @@ public partial class PeopleController : MonoBehaviour
 				{
 					return;
 				}
-				Vector3 vector = buildingBorderArea[0];
-				Vector3 worldCoordinateFromPathPosition = Positioner.GetWorldCoordinateFromPathPosition(new Vector2i((int)vector.x, (int)vector.y));
+				Vector3 borderCell = buildingBorderArea[0];
+				Vector3 worldCoordinateFromPathPosition = Positioner.GetWorldCoordinateFromPathPosition(new Vector2i((int)borderCell.x, (int)borderCell.y));
 				GetUnitGameObject().transform.position = new Vector3(worldCoordinateFromPathPosition.x, GetUnitGameObject().transform.position.y, worldCoordinateFromPathPosition.z);
 				start = new Vector2(worldCoordinateFromPathPosition.x, worldCoordinateFromPathPosition.z);
 				destination = new Vector2(worldCoordinateFromPathPosition.x, worldCoordinateFromPathPosition.z);
@@ -263,14 +263,14 @@ public partial class PeopleController : MonoBehaviour
 
 		public int GetPathLength()
 		{
-			int num = 0;
+			int length = 0;
 			AStar.SearchNode searchNode = null;
 			if (pathNode != null)
 			{
 				searchNode = pathNode.next;
 				if (searchNode != null)
 				{
-					while (num < 9999999)
+					while (length < 9999999)
 					{
 						if (searchNode.next != null)
 						{
@@ -279,7 +279,7 @@ public partial class PeopleController : MonoBehaviour
 							{
 								break;
 							}
-							num++;
+							length++;
 						}
 						else
 						{
@@ -288,7 +288,7 @@ public partial class PeopleController : MonoBehaviour
 					}
 				}
 			}
-			return num;
+			return length;
 		}
 
 		public void SetSearchNodeAndDestination(AStar.SearchNode searchNode, Vector2 destination)
@@ -520,10 +520,8 @@ public partial class PeopleController : MonoBehaviour
 
 		private void InitAircraftHovering()
 		{
-			Vector3 vector = -wrapper.up * aircraftHoveringMaxMoveFactor;
-			aircraftHoveringMinMovePosition = wrapper.localPosition + vector;
-			Vector3 vector2 = wrapper.up * aircraftHoveringMaxMoveFactor;
-			aircraftHoveringMaxMovePosition = wrapper.localPosition + vector2;
+			aircraftHoveringMinMovePosition = wrapper.localPosition + -wrapper.up * aircraftHoveringMaxMoveFactor;
+			aircraftHoveringMaxMovePosition = wrapper.localPosition + wrapper.up * aircraftHoveringMaxMoveFactor;
 			aircraftHoveringMinQuaternion = Quaternion.AngleAxis(-aircraftHoveringMaxRotateAngle, wrapper.forward);
 			aircraftHoveringMaxQuaternion = Quaternion.AngleAxis(aircraftHoveringMaxRotateAngle, wrapper.forward);
 			isAircraftHoveringInitialized = true;
@@ -532,10 +530,8 @@ public partial class PeopleController : MonoBehaviour
 		private void InitHovercraftHovering()
 		{
 			hovercraftHoveringMoveTimer = battleRandom.Range(0f, 10f);
-			Vector3 vector = -Vector3.up * hovercraftHoveringMaxMoveFactor;
-			hovercraftHoveringMinMovePosition = wrapper.localPosition + vector;
-			Vector3 vector2 = Vector3.up * hovercraftHoveringMaxMoveFactor;
-			hovercraftHoveringMaxMovePosition = wrapper.localPosition + vector2;
+			hovercraftHoveringMinMovePosition = wrapper.localPosition + -Vector3.up * hovercraftHoveringMaxMoveFactor;
+			hovercraftHoveringMaxMovePosition = wrapper.localPosition + Vector3.up * hovercraftHoveringMaxMoveFactor;
 			isHovercraftHoveringInitialized = true;
 		}
 
@@ -568,21 +564,21 @@ public partial class PeopleController : MonoBehaviour
 
 		private void Move()
 		{
-			float num = 1f;
+			float speedFactor = 1f;
 			if (isUnitSpeedBonusOn)
 			{
-				num = 1f + unitSpeedBonus;
+				speedFactor = 1f + unitSpeedBonus;
 			}
-			bool flag = false;
+			bool isJumping = false;
 			if (unitUnitBase.unitType == UnitBase.UnitType.Jetpack && jetpackTrailParticle != null)
 			{
 				SetWrapperOriginalLocalPosition();
-				Vector3 vector = wrapper.localPosition;
+				Vector3 wrapperPosition = wrapper.localPosition;
 				if (pathNode != null)
 				{
 					if (GVar.Instance.playerMap.GetCurrentMap().IsCanyonJumpBridgeAt(new Vector2i(pathNode.position.X, pathNode.position.Y)))
 					{
-						flag = true;
+						isJumping = true;
 						if (!isJetpackTrailParticlePlaying)
 						{
 							jetpackTrailParticle.Play();
@@ -591,15 +587,15 @@ public partial class PeopleController : MonoBehaviour
 						}
 						if (pathNode.next == null || (pathNode.next != null && !GVar.Instance.playerMap.GetCurrentMap().IsCanyonJumpBridgeAt(new Vector2i(pathNode.next.position.X, pathNode.next.position.Y))))
 						{
-							vector += -Vector3.up * Time.fixedDeltaTime * jumpChangeYSpeed;
-							if (vector.y < wrapperOriginalLocalPosition.y)
+							wrapperPosition += -Vector3.up * Time.fixedDeltaTime * jumpChangeYSpeed;
+							if (wrapperPosition.y < wrapperOriginalLocalPosition.y)
 							{
-								vector = wrapperOriginalLocalPosition;
+								wrapperPosition = wrapperOriginalLocalPosition;
 							}
 						}
-						else if (vector.y < jumpMaxYPosition)
+						else if (wrapperPosition.y < jumpMaxYPosition)
 						{
-							vector += Vector3.up * Time.fixedDeltaTime * jumpChangeYSpeed;
+							wrapperPosition += Vector3.up * Time.fixedDeltaTime * jumpChangeYSpeed;
 						}
 						ChangeAnimation(Sprite3dAnimated.AnimationPrefixPart.Fly, lastDirectionEnum, true, playbackFPSIdle);
 						if (jetpackTrailParticle != null)
@@ -640,10 +636,10 @@ public partial class PeopleController : MonoBehaviour
 					}
 					else
 					{
-						vector += -Vector3.up * Time.fixedDeltaTime * jumpChangeYSpeed;
-						if (vector.y < wrapperOriginalLocalPosition.y)
+						wrapperPosition += -Vector3.up * Time.fixedDeltaTime * jumpChangeYSpeed;
+						if (wrapperPosition.y < wrapperOriginalLocalPosition.y)
 						{
-							vector = wrapperOriginalLocalPosition;
+							wrapperPosition = wrapperOriginalLocalPosition;
 							if (isJetpackTrailParticlePlaying)
 							{
 								jetpackTrailParticle.Stop();
@@ -656,18 +652,18 @@ public partial class PeopleController : MonoBehaviour
 								}
 							}
 						}
-						else if (vector.y > wrapperOriginalLocalPosition.y && !isJetpackTrailParticlePlaying)
+						else if (wrapperPosition.y > wrapperOriginalLocalPosition.y && !isJetpackTrailParticlePlaying)
 						{
 							jetpackTrailParticle.Play();
 							isJetpackTrailParticlePlaying = true;
 						}
 					}
 				}
-				wrapper.localPosition = vector;
+				wrapper.localPosition = wrapperPosition;
 			}
-			IncreaseProgress(Time.fixedDeltaTime * (moveSpeed * num * ((!flag) ? 1f : GVar.Instance.jumpSpeedFactor)) / Mathf.Sqrt((destination - start).SqrMagnitude()));
-			Vector2 vector2 = Vector2.Lerp(start, destination, progress);
-			unitTransfom.position = new Vector3(vector2.x, unitTransfom.position.y, vector2.y);
+			IncreaseProgress(Time.fixedDeltaTime * (moveSpeed * speedFactor * ((!isJumping) ? 1f : GVar.Instance.jumpSpeedFactor)) / Mathf.Sqrt((destination - start).SqrMagnitude()));
+			Vector2 groundPosition = Vector2.Lerp(start, destination, progress);
+			unitTransfom.position = new Vector3(groundPosition.x, unitTransfom.position.y, groundPosition.y);
 			if (unitUnitBase.unitType == UnitBase.UnitType.Hovercraft && hovercraftHoverTrailsSprite3dAnimated != null && hovercraftHoverTrailsSprite3dAnimated.Length > 0)
 			{
 				for (int j = 0; j < hovercraftHoverTrailsSprite3dAnimated.Length; j++)
@@ -750,17 +746,17 @@ public partial class PeopleController : MonoBehaviour
 			SetProgress(0f);
 			Vector3 v = new Vector2(unitTransfom.position.x, unitTransfom.position.z);
 			SetStart(v);
-			float num = 0.2f;
+			float randomOffsetRange = 0.2f;
 			if (pathNode.next.next != null)
 			{
 				Vector3 worldCoordinateFromPathPosition = Positioner.GetWorldCoordinateFromPathPosition(new Vector2i(pathNode.next.next.position.X, pathNode.next.next.position.Y));
-				destination = new Vector2(worldCoordinateFromPathPosition.x + battleRandom.Range(-num, num), worldCoordinateFromPathPosition.z + battleRandom.Range(-num, num));
+				destination = new Vector2(worldCoordinateFromPathPosition.x + battleRandom.Range(-randomOffsetRange, randomOffsetRange), worldCoordinateFromPathPosition.z + battleRandom.Range(-randomOffsetRange, randomOffsetRange));
 				pathNode = pathNode.next.next;
 			}
 			else
 			{
 				Vector3 worldCoordinateFromPathPosition2 = Positioner.GetWorldCoordinateFromPathPosition(new Vector2i(pathNode.next.position.X, pathNode.next.position.Y));
-				destination = new Vector2(worldCoordinateFromPathPosition2.x + battleRandom.Range(-num, num), worldCoordinateFromPathPosition2.z + battleRandom.Range(-num, num));
+				destination = new Vector2(worldCoordinateFromPathPosition2.x + battleRandom.Range(-randomOffsetRange, randomOffsetRange), worldCoordinateFromPathPosition2.z + battleRandom.Range(-randomOffsetRange, randomOffsetRange));
 				pathNode = pathNode.next;
 			}
 			shouldCheckSmoothTurningMove = true;
