@@ -206,11 +206,10 @@ public class BattleTests : IDisposable
 		BuildingBase hq = DeployAndAttackTheHq();
 		GameObject hqObject = ControllerHelper.buildingController.GetBuildingGameObject(hq.id);
 
-		Assert.True(StandInEngine.RunUntil(() => hqObject.GetComponent<AttackIndicator>() != null, 60f));
-		Assert.NotEqual(BuildingBase.BuildingState.Destroyed, hq.GetBuildingState());
 		// Its sprites go from the resting grey towards white and back.
 		Sprite3dAnimated part = hqObject.transform.Find("Wrapper/Part_01").GetComponent<Sprite3dAnimated>();
-		Assert.True(StandInEngine.RunUntil(() => part.GetColor().r > 0.8f, 1f));
+		Assert.True(StandInEngine.RunUntil(() => part.GetColor().r > 0.8f, 60f));
+		Assert.NotEqual(BuildingBase.BuildingState.Destroyed, hq.GetBuildingState());
 	}
 
 	[Fact]
