@@ -157,6 +157,7 @@ public static class NetClient {
 				MemoryStream memoryStream = new MemoryStream(data);
 				BinaryWriter binaryWriter = new BinaryWriter(memoryStream);
 				
+				// The first read takes the message's length alone, so no read runs into the next message.
 				int firstRead = net.EndRead(ar);
 				binaryWriter.Write(received, 0, firstRead);
 				
@@ -196,7 +197,7 @@ public static class NetClient {
 				}
 
 				SendContainer();
-				net.BeginRead(received, 0, received.Length, new AsyncCallback(OnBeginRead), net);
+				net.BeginRead(received, 0, 4, new AsyncCallback(OnBeginRead), net);
 			} catch(Exception e) {
 				Debug.Log("Exception in OnBeginRead: " + e.Message);
 			}
@@ -1157,7 +1158,7 @@ public static class NetClient {
 				client.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, true);
 				networkStream = client.GetStream();
 				if(!reconnecting) {
-					networkStream.BeginRead(received, 0, received.Length, new AsyncCallback(OnBeginRead), networkStream);
+					networkStream.BeginRead(received, 0, 4, new AsyncCallback(OnBeginRead), networkStream);
 				}
 				if(!reconnecting) {
 					lastSyncTime = DateTime.UtcNow;
@@ -1534,7 +1535,7 @@ public static class NetClient {
 				
 				SendStream(ms1, true, false);
 				
-				client.GetStream().BeginRead(received, 0, received.Length, new AsyncCallback(OnBeginRead), networkStream);
+				client.GetStream().BeginRead(received, 0, 4, new AsyncCallback(OnBeginRead), networkStream);
 			}
 		}
 	}

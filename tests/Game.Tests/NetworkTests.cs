@@ -144,6 +144,24 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
+	public void TwoShortFramesSentTogetherBothArrive()
+	{
+		byte[] first = ServerFrame("ChatMessage", new ChatMessage("Ann", 7, string.Empty, 0, "hi"));
+		byte[] second = ServerFrame("ChatMessage", new ChatMessage("Bob", 8, string.Empty, 0, "hello"));
+		byte[] both = new byte[first.Length + second.Length];
+		first.CopyTo(both, 0);
+		second.CopyTo(both, first.Length);
+		stream.Write(both, 0, both.Length);
+		ReadClientFrame();
+		ReadClientFrame();
+
+		lock (NetClient.netClientLock)
+		{
+			Assert.Equal(new[] { "hi", "hello" }, NetClient.newChatMessages.ConvertAll(m => m.message));
+		}
+	}
+
+	[Fact]
 	public void FrameWithInvalidLengthIsDroppedAndEndsTheReadLoop()
 	{
 		stream.Write(BitConverter.GetBytes(-1), 0, 4);
