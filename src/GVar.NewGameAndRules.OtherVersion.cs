@@ -196,7 +196,7 @@ public partial class GVar
 		finalPosition.y-= 48;
 		
 		//we want to make sure the indexes are not out of range, which might happen when there is isn't any free 3x3 space on the base
-		if(finalPosition.x != -1 && finalPosition.y != -1){
+		if(finalPosition.x != -1 - 48 && finalPosition.y != -1 - 48){
 			
 			//next, we need to update the current GeneratedTreeId so we can add a new destroyable
 			user.currentGeneratedTreeId++;

@@ -206,8 +206,11 @@ public partial class PeopleController : MonoBehaviour
 					
 					health -= damageWithArmourBonus;
 					
-					inGameGUIController.battleSubMenu.ShowTakingHitEffectInSlot(
-						GVar.Instance.GetPlayerBase().GetUnitSlotIdFromUnitId(unitUnitBase.id));
+					if(inGameGUIController != null)
+					{
+						inGameGUIController.battleSubMenu.ShowTakingHitEffectInSlot(
+							GVar.Instance.GetPlayerBase().GetUnitSlotIdFromUnitId(unitUnitBase.id));
+					}
 					
 					if(inGameGUIController != null && guiTargetPoint != null
 						&& unitState != UnitState.Dead)

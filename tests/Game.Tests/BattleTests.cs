@@ -210,6 +210,11 @@ public class BattleTests : IDisposable
 		Sprite3dAnimated part = hqObject.transform.Find("Wrapper/Part_01").GetComponent<Sprite3dAnimated>();
 		Assert.True(StandInEngine.RunUntil(() => part.GetColor().r > 0.8f, 60f));
 		Assert.NotEqual(BuildingBase.BuildingState.Destroyed, hq.GetBuildingState());
+
+		// A unit's hit taken with no GUI controller, which TakeHit allows, still kills it.
+		PeopleController.UnitObject unit = ControllerHelper.peopleController.unitList[0];
+		unit.TakeHit(null, unit.GetUnitBase(), PeopleController.Direction.N, null, 1000f);
+		Assert.Equal(PeopleController.UnitObject.UnitState.Dead, unit.GetUnitState());
 	}
 
 	[Fact]
